@@ -1,0 +1,354 @@
+using System;
+using TorroRia.Model;
+using System.Text;
+using System.Windows;
+using TorroRia.Handler;
+using TorroRia.BLL.Facade.ConfigFacade;
+using TorroRia.Model.Config;
+using TorroRia.Model.Product;
+using TorroRia.Utils;
+using System.Windows.Controls;
+using System.Linq;
+using System.Windows.Markup;
+using System.IO;
+using System.Xml;
+using TorroRia.Common;
+using TorroRia.BLL.Services;
+
+namespace TorroRia
+{
+    public partial class ComponentInstallerupdate : BaseComponentWindow
+    {
+        
+        public void ShowIndividualComponent()
+        {
+            var individualComponentsList = individualComponentConfigFacade.AcquireAllIndividualComponents();
+            individualComponentsList = ComponentChangeIndividual(individualComponentsList);
+            // One builder is reused, and it is cleared on every pass so each parse sees exactly
+            // one root element.
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            for (int i = 0; i < individualComponentsList.Count; i++)
+            {
+                string productstr = individualComponentsList[i].Name;
+                string componentstr = individualComponentsList[i].ComponentName;
+                string versionstr = individualComponentsList[i].Version;
+                sb.Clear();
+                // Each value is pasted between single quotes without escaping, so a value
+                // containing an apostrophe makes XamlReader.Load throw. ComponentName is also the
+                // element Name, so it must be a valid XAML name. The Tag packs seven fields in
+                // this order: ZipName|ComponentName|Name|FileSize|Type|InstallSize|Version.
+                sb.Append("<xctk:MaterialCheckBox   Cursor='Hand'  " +
+                    "CheckMarkBrush='White'   " +
+                    "MaterialAccent='Orange'   MaterialForeground='White' Tag='" + individualComponentsList[i].ZipName + "|" + individualComponentsList[i].ComponentName + "|" +
+                              individualComponentsList[i].Name + "|" + individualComponentsList[i].FileSize + "|" + individualComponentsList[i].Type + "|" + individualComponentsList[i].InstallSize + "|" +
+                              individualComponentsList[i].Version + "'   " +
+                              "Name='" + individualComponentsList[i].ComponentName + "'  " +
+                              "Style='{StaticResource ResourceKey=two_checkbox_style}' " +
+                              "xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' "
+                              + "xmlns:xctk='http://schemas.xceed.com/wpf/xaml/toolkit'  " +
+                              "Content='" + ChangeIndividualName(productstr, componentstr, versionstr) + "'   " +
+                              "HorizontalAlignment='Left' " +
+                              "VerticalAlignment='Top'  Margin='0,10,0,0'/>");
+
+                var com = (CheckBox)XamlReader.Load(new XmlTextReader(new StringReader(sb.ToString())));
+                // The parsed root is this same check box, and XamlReader.Load gives it its own
+                // name scope, so FindName looks up the Name set in the markup.
+                var checkBox = (CheckBox)com.FindName(individualComponentsList[i].ComponentName);
+                if ("7".Equals(individualComponentsList[i].Type))
+                {
+                    checkBox.IsEnabled = false;
+                }
+                if (checkBox != null)
+                {
+                    checkBox.Click += new RoutedEventHandler(Chk_Individual_Click);
+
+                    // RegisterName throws on a duplicate name. ComponentName must therefore be
+                    // unique in the list, and running this method a second time without clearing
+                    // the registrations fails.
+                    IndividualComponents.RegisterName(individualComponentsList[i].ComponentName, checkBox);
+                    // These branches match on Contains and are tried in order, so only the first
+                    // matching branch runs. The panel grouping further down uses exact Equals.
+                    if (individualComponentsList[i].ComponentName.Contains("netframework"))
+                    {
+                        if (CommonUtilService.CheckDotNetFxSDK(individualComponentsList[i].Version))
+                        {
+                            checkBox.IsEnabled = false;
+                            checkBox.IsChecked = false;
+                            checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                        }
+                    }
+                    else if (individualComponentsList[i].ComponentName.Contains("netcoresdk"))
+                    {
+                        // On a 64-bit OS, names containing "64" use CheckDotNetCoreSDK and the
+                        // rest use CheckDotNetCoreSDK_86. On a 32-bit OS, every netcoresdk entry
+                        // uses CheckDotNetCoreSDK.
+                        if (System.Environment.Is64BitOperatingSystem)
+                        {
+                            if (individualComponentsList[i].ComponentName.Contains("64"))
+                            {
+                                if (CommonUtilService.CheckDotNetCoreSDK(individualComponentsList[i].Version))
+                                {
+                                    checkBox.IsEnabled = false;
+                                    checkBox.IsChecked = false;
+                                    checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                                }
+                            }
+                            else
+                            {
+                                if (CommonUtilService.CheckDotNetCoreSDK_86(individualComponentsList[i].Version))
+                                {
+                                    checkBox.IsEnabled = false;
+                                    checkBox.IsChecked = false;
+                                    checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (CommonUtilService.CheckDotNetCoreSDK(individualComponentsList[i].Version))
+                            {
+                                checkBox.IsEnabled = false;
+                                checkBox.IsChecked = false;
+                                checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                            }
+                        }
+                    }
+                    else if (individualComponentsList[i].ComponentName.Contains("typescript"))
+                    {
+                        if (CommonUtilService.CheckTypeScriptSDK(individualComponentsList[i].Version))
+                        {
+                            checkBox.IsEnabled = false;
+                            checkBox.IsChecked = false;
+                            checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                        }
+                    }
+                    else if (individualComponentsList[i].ComponentName.Contains("DwExport"))
+                    {
+                        if (CommonUtilService.CheckDwExportInstalled(TorroRiaConfig.PbMajorVersion))
+                        {
+                            checkBox.IsEnabled = false;
+                            checkBox.IsChecked = false;
+                            checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                        }
+                        else
+                        {
+                            var producinfor = installedList.Where(x => x.ComponetName.Equals("PowerBuilder")).FirstOrDefault();
+                            var comconfig = allComponentConfigs.Where(P => P.ComponentName.Equals("DwExport") && P.Type.Equals("1")).FirstOrDefault();
+                            if (producinfor != null && comconfig != null)
+                            {
+                                // string.Compare with ignoreCase is a text comparison, not a
+                                // numeric one, so "10.0" sorts before "9.0". If either the
+                                // installed PowerBuilder entry or the DwExport config of Type "1"
+                                // is missing, the box stays as it is.
+                                if (string.Compare(producinfor.Version, comconfig.Version, true) < 0)
+                                {
+                                    checkBox.IsEnabled = false;
+                                    checkBox.IsChecked = false;
+                                    checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                                }
+                            }
+
+                        }
+                    }
+                    else if (individualComponentsList[i].ComponentName.Contains("DwConverter"))
+                    {
+                        if (CommonUtilService.CheckDwConverterInstalled(TorroRiaConfig.PbMajorVersion))
+                        {
+                            checkBox.IsEnabled = false;
+                            checkBox.IsChecked = false;
+                            checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                        }
+                    }
+                    else if (individualComponentsList[i].ComponentName.Contains("ScriptMigrator"))
+                    {
+                        if (CommonUtilService.CheckPSMigratorInstalled(TorroRiaConfig.PbMajorVersion))
+                        {
+                            checkBox.IsEnabled = false;
+                            checkBox.IsChecked = false;
+                            checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                        }
+                    }
+                    else if (individualComponentsList[i].ComponentName.Contains("toolkitpackage"))
+                    {
+                        if (CheckToolkitPackageInstalledUI())
+                        {
+                            checkBox.IsEnabled = false;
+                            checkBox.IsChecked = false;
+                            checkBox.Content = checkBox.Content + " (" + BaseUtil.getResource("page_label_product_lbl_IndividualComponents_installed") + ")";
+                        }
+                    }
+                }
+                // Type "7" entries go to the common panel only when IsAddIndividualComponent
+                // allows it. A name outside the four groups is still registered and wired to the
+                // click handler, but it is never placed in any panel.
+                if ("7".Equals(individualComponentsList[i].Type))
+                {
+                    if (IsAddIndividualComponent(individualComponentsList[i].ComponentName))
+                    {
+                        type_Installation.Children.Add(com);
+                    }
+                }
+                else if ("DwExport".Equals(individualComponentsList[i].ComponentName))
+                {
+                    typetwo_Installation.Children.Add(com);
+                }
+                else if ("DwConverter".Equals(individualComponentsList[i].ComponentName) || "ScriptMigrator".Equals(individualComponentsList[i].ComponentName))
+                {
+                    typethree_Installation.Children.Add(com);
+                }
+                else if ("toolkitpackage".Equals(individualComponentsList[i].ComponentName))
+                {
+                    typefour_Installation.Children.Add(com);
+                }
+            }
+
+            // Selected products are applied with false. The installed list is applied afterwards
+            // with true, so installed entries are handled last.
+            for (int i = 0; i < sub.Count; i++)
+            {
+                // Field 1 is the product name, and fields 6 and 7 feed selectComponentVersion, so
+                // every entry in sub needs at least eight fields.
+                var temp = sub[i].Split('|');
+                var tempname = temp[1];
+                var tmepVersion = selectComponentVersion(temp[6], temp[7]);
+
+                IndividualComponentShow(tempname, tmepVersion, IndividualComponents, 2, false);
+                if ("0".Equals(ProductVersionIndex(tmepVersion, tempname)))
+                {
+                    if ("PowerBuilder".Equals(tempname)) IndividualComponentShow("DwExport", tmepVersion, IndividualComponents, 2, false);
+                }
+
+                if ("1".Equals(ProductVersionIndex(tmepVersion, tempname)))
+                {
+                    if ("SnapDevelop".Equals(tempname)) IndividualComponentShow("DwExport", tmepVersion, IndividualComponents, 2, false);
+                }
+            }
+
+            // DwExport is tied to PowerBuilder at index "0". DwConverter and RsDwConverter are
+            // tied to SnapDevelop and RapidSnapDevelop at index "1".
+            for (int i = 0; i < installedList.Count; i++)
+            {
+                if ("PowerBuilder".Equals(installedList[i].ComponetName) && "0".Equals(ProductVersionIndex(installedList[i].Version, installedList[i].ComponetName)))
+                {
+                    IndividualComponentShow("DwExport", installedList[i].Version, IndividualComponents, 2, false);
+                }
+                if ("SnapDevelop".Equals(installedList[i].ComponetName) && "1".Equals(ProductVersionIndex(installedList[i].Version, installedList[i].ComponetName)))
+                {
+                    IndividualComponentShow("DwConverter", installedList[i].Version, IndividualComponents, 2, true);
+                }
+                if ("RapidSnapDevelop".Equals(installedList[i].ComponetName) && "1".Equals(ProductVersionIndex(installedList[i].Version, installedList[i].ComponetName)))
+                {
+                    IndividualComponentShow("RsDwConverter", installedList[i].Version, IndividualComponents, 2, true);
+                }
+
+                IndividualComponentShow(installedList[i].ComponetName, installedList[i].Version, IndividualComponents, 2, true);
+            }
+            IndividualComponentTypeTitle(type_Installation, common);
+            IndividualComponentTypeTitle(typetwo_Installation, pbindividual);
+            IndividualComponentTypeTitle(typethree_Installation, snapIndividual);
+            IndividualComponentTypeTitle(typefour_Installation, toolkitIndividual);
+
+            // The groups are added in a fixed display order: common, PowerBuilder, SnapDevelop,
+            // toolkit.
+            Individual_Component_type.Add(type_Installation);
+            Individual_Component_type.Add(typetwo_Installation);
+            Individual_Component_type.Add(typethree_Installation);
+            Individual_Component_type.Add(typefour_Installation);
+        }
+
+        private void SetSnapLocationName(string p_index)
+        {
+            // Index "0" always shows the 2019 label with "(x64)". Any other index picks the suffix
+            // from the OS bitness.
+            if ("0".Equals(p_index))
+            {
+                l_snap_localtion.Content = string.Format(BaseUtil.getResource("page_component_name_sanp_location_2019"), "(x64)");
+            }
+            else
+            {
+                if (Environment.Is64BitOperatingSystem)
+                {
+                    l_snap_localtion.Content = string.Format(BaseUtil.getResource("page_component_name_sanp_location"), "(x64)");
+                }
+                else
+                {
+                    l_snap_localtion.Content = string.Format(BaseUtil.getResource("page_component_name_sanp_location"), "(x86)");
+                }
+            }
+        }
+
+        private void ResetInstallPathForShow()
+        {
+            // Paths are filled only when the chosen version index is "1". With an empty
+            // installedList2019, the location button stays visible and nothing is filled.
+            if ("1".Equals(productVersionconfigFacade.Config.Index))
+            {
+                if (installedList2019.Count > 0)
+                {
+                    // When any earlier product is present, the location button is hidden so the
+                    // paths copied below are used as they are.
+                    btn_install_location.Visibility = Visibility.Collapsed;
+                }
+                for (int i = 0; i < installedList2019.Count; i++)
+                {
+                    // Names not listed here are ignored. If a name appears twice, the later
+                    // entry's path overwrites the earlier one.
+                    switch (installedList2019[i].ComponetName)
+                    {
+                        case "PowerBuilder":
+                            this.set_PBIDE.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "InfoMaker":
+                            this.set_InfoMaker_url.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "SnapDevelop":
+                            this.set_Snap.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "RapidSnapDevelop":
+                            this.set_rs_Snap.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "PowerServerMobile":
+                            this.set_psm.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "Toolkit":
+                            this.set_tookit.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "WebComponent":
+                            this.set_Component.Text = installedList2019[i].InstallPath;
+                            break;
+                        case "Help":
+                            this.set_psh.Text = installedList2019[i].InstallPath;
+                            break;
+                        default:
+                            break;
+                    }
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// Returns false as soon as any selected product (field 1 of a sub entry) is in the in-use
+        /// list. If sub is empty, it returns true.
+        /// </summary>
+        public bool EnableInstall()
+        {
+            // The in-use list is stored in updatecomponent on every call, before sub is checked.
+            updatecomponent = CheckComponentRelationFileInUse(installedList2019);
+            bool state = true;
+            for (int i = 0; i < sub.Count; i++)
+            {
+                var tempname = sub[i].Split('|')[1];
+
+                if (updatecomponent.Contains(tempname))
+                {
+                    state = false;
+                    break;
+                }
+            }
+
+            return state;
+        }
+
+    }
+}
