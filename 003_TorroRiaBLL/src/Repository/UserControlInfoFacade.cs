@@ -7,8 +7,6 @@
  * list the caller passes in.
  */
 using TorroRia.Common;
-using TorroRia.Common.FileOperateUtil.WebConfig;
-using TorroRia.Common.FileOperateUtil.XMLConfig;
 using TorroRia.Common.Util;
 using TorroRia.Model;
 using TorroRia.Model.Component;
