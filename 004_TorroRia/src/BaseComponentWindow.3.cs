@@ -7,7 +7,6 @@ using System.IO;
 using TorroRia.Model.Config;
 using TorroRia.Common.Log;
 using System.Reflection;
-using TorroRia.Common.Resources;
 using TorroRia.Common.Util;
 using TorroRia.BLL.Repository;
 using TorroRia.Common;

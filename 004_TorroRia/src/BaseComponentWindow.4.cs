@@ -4,7 +4,6 @@ using TorroRia.BLL.Services;
 using TorroRia.Custom;
 using TorroRia.Model.Component;
 using TorroRia.Model.Config;
-using TorroRia.Resources;
 using TorroRia.Services;
 using TorroRia.Utils;
 using System;
@@ -14,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using TorroRia.Download;
-using TorroRia.Model.Enums;
 using TorroRia.Common.Util;
 
 namespace TorroRia

@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.IO;
-using Microsoft.WindowsAPICodePack.Shell;
 using System.Windows.Threading;
 using System.Data;
 using System.Text;

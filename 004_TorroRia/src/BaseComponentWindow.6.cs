@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows;
 using TorroRia.Model.Component;
 using TorroRia.BLL.Services;
-using TorroRia.BLL.Services.MR;
-using TorroRia.BLL.Services.ApplicationBuild;
 using TorroRia.Model;
 using TorroRia.Custom;
 using TorroRia.Model.Config;
@@ -18,7 +16,6 @@ using TorroRia.Common.Util;
 using TorroRia.Common.Log;
 using System.Reflection;
 using TorroRia.BLL.Services.Util;
-using TorroRia.BLL.Services.SA;
 using System.Linq;
 using static TorroRia.BLL.Services.Util.IISHelper;
 
@@ -30,7 +27,6 @@ namespace TorroRia
         public static List<ComponentParameters> ComponentParameterstotal = new List<ComponentParameters>();
         public static UserControlInfoFacade userControlInfoFacade =null;
         public static string MR_setwindow = "1";
-        public delegate void ChangeComponent(Object text, MR_Set owner);
         public delegate void ChangeTextHandler(Object text);
 
         public static bool pack_onlydown_delete = false;

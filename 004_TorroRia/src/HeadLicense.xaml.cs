@@ -4,8 +4,6 @@ using TorroRia.Common.Util;
 using TorroRia.Custom;
 using TorroRia.Download;
 using TorroRia.Model.Config;
-using TorroRia.Model.Request;
-using TorroRia.Model.Response;
 using TorroRia.Utils;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;

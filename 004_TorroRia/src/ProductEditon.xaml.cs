@@ -21,10 +21,8 @@ using System.Text;
 using TorroRia.Model.Component;
 using TorroRia.BLL.Services;
 using System.Reflection;
-using TorroRia.BLL.Util;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using TorroRia.BLL.Services.Util;
-using TorroRia.BLL.Services.Config;
 using System.Windows.Input;
 
 namespace TorroRia
