@@ -15,32 +15,6 @@ namespace TorroRia
 {
     public abstract partial class BaseComponentWindow : Window
     {
-        public ProductConfig productconfig;
-
-        public ProductVersionConfigFacade productVersionconfigFacade;
-
-        public TorroRiaConfig TorroRiaConfig;
-
-        public bool update_url = false;
-        protected List<ComponentConfig> allComponentConfigs;
-
-        protected List<IndividualComponentConfig> allIndividualComponentConfigs;
-
-        protected ComponentConfig mainInstallPackage;
-        protected List<ComponentConfig> mrMainInstallPackages;
-
-        protected List<IncludeMainPackageConfig> lsMainPackages;
-
-        protected int curPowerServerPlatform;
-
-        public abstract List<InstallParaConfig> SetInstallPara(string componentName);
-
-        public List<string> sub = new List<string>();
-
-        public List<string> sub_Individual = new List<string>();
-
-        public static UserControlInfoFacade userControlInfoFacade;
-
         private void SaveHisConfig(TorroRiaHistoryConfigFacade whf, string save_download_url, string save_installer_url, int operateType)
         {
             try

@@ -31,17 +31,6 @@ namespace TorroRia
         /// <summary>
         /// define variable
         /// </summary>
-        public TorroRiaConfig TorroRiaConfig;
-        public List<Install_Component_Information> installedList;
-        public int Occupy, InstallOccupy;
-        protected List<ProductVersionConfig> allProductVersionConfigs;
-        protected List<ComponentConfig> allComponentConfigs, allVersionComponentConfigs;
-        public string p_index;
-
-        public string Componentslocation;
-        public List<string> componentChangeIndividual = new List<string>();
-        public List<string> sub = new List<string>();
-        public static List<ComponentParameters> ComponentParameterstotal = new List<ComponentParameters>();
         #endregion
 
         #region The basic function   

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TorroRia.Model;
 using System.Text;
 using System.Windows;
@@ -17,6 +18,19 @@ namespace TorroRia
     public partial class ComponentInstallerupdate : BaseComponentWindow
     {
         
+        /// <summary>Lays the window's components out again; the individual components are listed by ShowIndividualComponent.</summary>
+        public override void PrepareInitComponent(int colomnpare)
+        {
+            ShowIndividualComponent();
+        }
+
+        /// <summary>The install parameters that the config states for the component.</summary>
+        public override List<InstallParaConfig> SetInstallPara(string componentName)
+        {
+            ComponentConfig component = (allComponentConfigs ?? new List<ComponentConfig>()).FirstOrDefault(x => x.ComponentName.Equals(componentName));
+            return component == null ? new List<InstallParaConfig>() : component.InstallParas;
+        }
+
         public void ShowIndividualComponent()
         {
             var individualComponentsList = individualComponentConfigFacade.AcquireAllIndividualComponents();
