@@ -14,6 +14,7 @@ using TorroRia.BLL.Repository;
 using Microsoft.Win32;
 using TorroRia.Common.Util;
 using TorroRia.Common.Log;
+using Log = TorroRia.Common.Log;
 using System.Reflection;
 using TorroRia.BLL.Services.Util;
 using System.Linq;

@@ -17,11 +17,103 @@ namespace TorroRia
 {
     public partial class ComponentInstallerupdate : BaseComponentWindow
     {
-        
-        /// <summary>Lays the window's components out again; the individual components are listed by ShowIndividualComponent.</summary>
+        public int fromPage;
+        public string selectVersionName;
+        public string selectInnerVersion;
+
+        public ComponentInstallerupdate()
+        {
+            InitializeComponent();
+            operatePara = (int)ProcessPageEnum.INSTALL;
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            InitConfig(p_index);
+            getAllComponentInstalled(componentConfigs, lbl__installed, installed_dtdata, l_vailable, Products_dtdata, true);
+            set_download_url.Text = GetUserSelectDownLoadPath(OsReplace(TorroRiaConfig.DownloadLocation));
+            set_installer_url.Text = GetUserSelectInstallerPath(OsReplace(TorroRiaConfig.MainInstallLocation));
+            PrepareInitComponent(initcloum);
+            ShowIndividualComponent();
+            SetSnapLocationName(p_index);
+            ResetInstallPathForShow();
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (isCloseProcess)
+            {
+                Environment.Exit(0);
+            }
+        }
+
+        /// <summary>
+        /// Lays the components of the chosen version out in colomnpare columns, one check box each.
+        /// The check box Tag is ZipName|ComponentName|DisplayName|FileSize|Type|InstallSize|GA
+        /// version|MR version|UnpackSize, the layout that sub and the size sums read.
+        /// </summary>
         public override void PrepareInitComponent(int colomnpare)
         {
-            ShowIndividualComponent();
+            Products_dtdata.Children.Clear();
+            Products_dtdata.RowDefinitions.Clear();
+            Products_dtdata.ColumnDefinitions.Clear();
+            InitRows((componentConfigs.Count + colomnpare - 1) / colomnpare, Products_dtdata);
+            InitColumns(colomnpare, Products_dtdata);
+            for (int i = 0; i < componentConfigs.Count; i++)
+            {
+                ComponentConfig cc = componentConfigs[i];
+                string tag = cc.ZipName + "|" + cc.ComponentName + "|" + cc.Name + "|" + cc.FileSize + "|" + cc.Type + "|" + cc.InstallSize + "|" + cc.Version + "||" + cc.UnpackSize;
+                CheckBox checkBox = new CheckBox { Content = cc.Name + " " + cc.Version, Tag = tag, IsChecked = sub.Contains(tag) };
+                checkBox.Click += Chk_Component_Click;
+                Grid tile = new Grid { Tag = cc.ComponentName + "|" + cc.Version, Margin = new Thickness(0, 10, 0, 0) };
+                tile.Children.Add(checkBox);
+                Grid.SetRow(tile, i / colomnpare);
+                Grid.SetColumn(tile, i % colomnpare);
+                Products_dtdata.Children.Add(tile);
+            }
+        }
+
+        private void Chk_Component_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBox checkBox = (CheckBox)sender;
+            string tag = checkBox.Tag.ToString();
+            if (checkBox.IsChecked == true)
+            {
+                CheckComponent(tag.Split('|'), tag, 3);
+            }
+            else
+            {
+                UncheckComponent(tag.Split('|'), tag, 3);
+            }
+        }
+
+        private void Chk_Individual_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBox checkBox = (CheckBox)sender;
+            string tag = checkBox.Tag.ToString();
+            string name = tag.Split('|')[1];
+            if (checkBox.IsChecked == true)
+            {
+                IndividualComponent_add(name, operatePara, tag);
+            }
+            else
+            {
+                checkBox.IsChecked = IndividualComponent_remove(name, operatePara, tag);
+            }
+        }
+
+        private void Btn_install_location_Click(object sender, RoutedEventArgs e)
+        {
+            string path = OpenFileDialog(set_installer_url.Text, 200);
+            if (!string.IsNullOrEmpty(path))
+            {
+                set_installer_url.Text = path;
+            }
+        }
+
+        private void Btn_start_Click(object sender, RoutedEventArgs e)
+        {
+            Btn_Click(operatePara, set_download_url.Text, set_installer_url.Text);
         }
 
         /// <summary>The install parameters that the config states for the component.</summary>

@@ -14,6 +14,7 @@ using System.Xml;
 using TorroRia.Custom;
 using System.Windows.Documents;
 using TorroRia.Common;
+using Log = TorroRia.Common.Log;
 using TorroRia.Utils;
 using System.Data;
 using TorroRia.BLL.Models;
