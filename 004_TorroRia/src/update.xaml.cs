@@ -153,7 +153,7 @@ namespace TorroRia
 			}
 			try
 			{
-				Process[] p = Process.GetProcessesByName("{0}Installer_setup");
+				Process[] p = Process.GetProcessesByName(string.Format(Globals.Update_Program_Name, BaseUtil.GetMainProductName(main_flag)));
 
 				Logger.LogDebug(typeof(Update), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetExecutingMethodLog(MethodBase.GetCurrentMethod().Name, "p.Length:" + p.Length));
 				if (p != null && p.Length > 0)

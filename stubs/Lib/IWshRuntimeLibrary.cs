@@ -21,6 +21,10 @@ namespace IWshRuntimeLibrary
     {
         public object CreateShortcut(string pathLink)
         {
+            if (!pathLink.EndsWith(".lnk", System.StringComparison.OrdinalIgnoreCase) && !pathLink.EndsWith(".url", System.StringComparison.OrdinalIgnoreCase))
+            {
+                throw new System.ArgumentException("The shortcut pathname must end with .lnk or .url.", "pathLink");
+            }
             return new WshShortcut(pathLink);
         }
     }

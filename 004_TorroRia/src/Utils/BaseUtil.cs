@@ -111,7 +111,7 @@ namespace TorroRia.Utils
                 // and swallowed, never thrown.
                 string desLink = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonPrograms), shortcutName);
 
-                string targetPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, GetProgrameName(app)+ ".exe");
+                string targetPath = Assembly.GetEntryAssembly().Location;
 
                 string iconLocation = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App.ico");
 
