@@ -2,35 +2,20 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace TorroRia.Tests
 {
     /// <summary>
-    /// The code joins paths such as BaseDirectory + @"config\torroria.config". Mono on Linux does not map
-    /// backslashes, so each shipped config file also gets a link under that literal name.
-    /// The local package server (stubs/update-server) is started the way the README starts it.
+    /// The code joins paths such as BaseDirectory + @"config\torroria.config"; tests/run sets
+    /// MONO_IOMAP=all so that Mono maps the backslashes. The local package server
+    /// (stubs/update-server) is started the way the README starts it.
     /// </summary>
     public static class TestEnv
     {
         public static readonly string Base = AppDomain.CurrentDomain.BaseDirectory;
         public static readonly string ServerRoot = Path.GetFullPath(Path.Combine(Base, "..", "..", "..", "..", "stubs", "update-server"));
         private static Process server;
-
-        static TestEnv()
-        {
-            if (Path.DirectorySeparatorChar == '\\') return;
-            foreach (string file in Directory.GetFiles(Path.Combine(Base, "config")))
-            {
-                string link = Path.Combine(Base, @"config\" + Path.GetFileName(file));
-                if (File.Exists(link)) File.Delete(link);
-                if (symlink(file, link) != 0) File.Copy(file, link);
-            }
-        }
-
-        [DllImport("libc")]
-        private static extern int symlink(string target, string link);
 
         public static void Init() { }
 

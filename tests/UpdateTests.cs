@@ -53,21 +53,20 @@ namespace TorroRia.Tests
         {
             string name = config.UpdateConfig.UpdateConfigFileName;
             Assert.Equal(Globals.CONFIG_ZIP_NAME, name);
-            string target = TestEnv.TempDir() + Path.DirectorySeparatorChar;
+            string target = TestEnv.TempDir();
             string zip = Path.Combine(target, name + Globals.COMPONENT_EXPAND_NAME);
             Assert.True(HttpFileHelper.Download(Path.Combine(config.UpdateConfig.UpdateUrl, name + Globals.COMPONENT_EXPAND_NAME), zip));
             Assert.True(Zip.ZipToFile(zip, target, false, out string error), error);
 
-            // Zip.ZipToFile joins with backslashes, which make plain file names under Mono.
-            string folder = target + @"\" + name + @"\";
-            TorroRiaConfig updated = TorroRiaConfigFacade.loadConfig(folder + Globals.TORRORIA_CONFIG);
+            string folder = Path.Combine(target, name);
+            TorroRiaConfig updated = TorroRiaConfigFacade.loadConfig(Path.Combine(folder, Globals.TORRORIA_CONFIG));
             Assert.NotEqual(config.NewestConfigVersion, updated.NewestConfigVersion);
             Assert.Equal(config.NewestVersion, updated.NewestVersion);
             foreach (string file in Directory.GetFiles(Path.Combine(Root, "004_TorroRia", "src", "config")))
             {
                 if (Path.GetFileName(file) != Globals.TORRORIA_CONFIG)
                 {
-                    Assert.Equal(File.ReadAllText(file), File.ReadAllText(folder + Path.GetFileName(file)));
+                    Assert.Equal(File.ReadAllText(file), File.ReadAllText(Path.Combine(folder, Path.GetFileName(file))));
                 }
             }
         }
