@@ -1,8 +1,14 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Resources;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using TorroRia.BLL.Repository;
+using TorroRia.BLL.Services;
+using TorroRia.Common;
+using TorroRia.Model;
 using TorroRia.Common.Util;
 using TorroRia.Download;
 using TorroRia.Model.Config;
@@ -19,20 +25,74 @@ namespace TorroRia.Tests
         public AppTests() { TestEnv.Init(); }
 
         [Fact]
-        public void PackageIsDownloadedFromTheLocalServerAndPassesItsHashCheck()
+        public void DownloadAndInstallRunFindsEachSetupAndItsFilledParametersTwiceInARow()
         {
             TestEnv.StartServer();
-            ProductVersionConfigFacade facade = ProductVersionConfigFacade.GetInstance("product_2025.config");
-            ComponentConfig cc = facade.AcquireAllComponents()[0];
-            var d = new Downloader(new DownloadInfoConfig(cc, facade.UrlPrefix(cc.Type, cc.Index, cc.ComponentName)), TestEnv.TempDir());
+            TorroRiaConfigFacade.Reload();
+            IndividualComponentsConfigFacade.Reload();
+            ProductVersionConfigFacade versions = ProductVersionConfigFacade.GetInstance("product_2025.config");
+            string root = TestEnv.TempDir(), cache = Path.Combine(root, "cache"), home = Path.Combine(root, "home");
+            List<DownloadInfoConfig> infos = versions.AcquireAllComponents().Where(c => c.Type == "1" && (c.ComponentName == "WebComponent" || c.ComponentName == "Help"))
+                .Select(c => new DownloadInfoConfig(c, versions.UrlPrefix(c.Type, c.Index, c.ComponentName))
+                {
+                    ParentPath = Path.Combine("_temp", "Sample Studio 2025", c.ComponentName),
+                    InstallParas = InstallUtil.setInstallPath(c.InstallParas, c.ComponentName, Path.Combine(home, c.ComponentName))
+                }).ToList();
+            TorroRiaHistoryConfigFacade history = TorroRiaHistoryConfigFacade.GetInstance();
+            history.RemoveAll();
+            history.UpdateDownloadInfos(infos, true);
+            history.Persist();
 
-            Assert.True(d.Start());
-            Assert.Equal(DownloadUtil.Verify_OK, DownloadUtil.ValidateFileMD5(d, true, true));
-            Assert.Contains(FileMD5Util.GetMD5HashFromFile(d.LocalFile), cc.MD5.Split('|'));
+            for (int run = 0; run < 2; run++)
+            {
+                // DownloadAndInstallTwo.Run's calls, in its order.
+                List<DownloadInfoConfig> existDownloads = DownloadInstallService.GetExistDownloaded(cache, new List<DownloadInfoConfig>(infos));
+                Assert.Equal(run * 2, existDownloads.Count);
+                var listinstall = new List<InstallModel>();
+                foreach (DownloadInfoConfig info in infos)
+                {
+                    Downloader d = new Downloader(info, cache);
+                    bool cached = existDownloads.Contains(info) && DownloadUtil.ValidateFileMD5(d, true, false) == DownloadUtil.Verify_OK;
+                    Assert.True(cached || DownloadUtil.ValidateFileMD5(d, d.Start(), true) == DownloadUtil.Verify_OK);
+                    Assert.True(DownloadUtil.DownloadUnpack(info, root, cache, infos));
+                    Assert.True(InstallUtil.AddInstallList(d, listinstall, new List<InstallModel>(), new List<InstallModel>(), "test"));
+                }
+                Assert.Equal(2, listinstall.Count);
+                foreach (InstallModel itm in listinstall)
+                {
+                    string setup = InstallUtil.ModifyInstallPara(itm, itm.ZipRelievePath);
+                    Assert.EndsWith(Globals.INSTALL_FILE_NAME, setup);
+                    Assert.True(File.Exists(setup));
+                    string filled = File.ReadAllText(Path.Combine(Path.GetDirectoryName(setup), Globals.INSTALL_SUB_PATH, Globals.SILENTINSTALL_FILE_NAME));
+                    Assert.Contains("=" + Path.Combine(home, itm.ComponentName), filled);
+                    Assert.DoesNotContain("$", filled);
+                }
+            }
 
-            File.AppendAllText(d.LocalFile, "x");
-            Assert.Equal(DownloadUtil.Verify_FAIL, DownloadUtil.ValidateFileMD5(d, true, false));
-            Assert.False(File.Exists(d.LocalFile));
+            // A cached package that fails its hash check is deleted, so the next run fetches it again.
+            Downloader spoilt = new Downloader(infos[0], cache);
+            File.AppendAllText(spoilt.LocalFile, "x");
+            Assert.Equal(DownloadUtil.Verify_FAIL, DownloadUtil.ValidateFileMD5(spoilt, true, false));
+            Assert.Empty(DownloadInstallService.GetExistDownloaded(cache, new List<DownloadInfoConfig> { infos[0] }));
+        }
+
+        [Fact]
+        public void EveryImageTheWindowsNameIsBuiltIntoTheApp()
+        {
+            string src = Path.Combine(Root, "004_TorroRia", "src");
+            string code = string.Concat(Directory.GetFiles(src, "*.*", SearchOption.AllDirectories).Where(f => f.EndsWith(".cs") || f.EndsWith(".xaml")).Select(File.ReadAllText));
+            var named = Regex.Matches(code, @"Resource/image/(\w+\.(?:png|PNG))").Cast<Match>().Select(m => m.Groups[1].Value)
+                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "002_TorroRiaCommon", "src", "Util", "CommonUtil.cs")), @"icon_name = ""(\w+\.png)""").Cast<Match>().Select(m => m.Groups[1].Value))
+                .Select(n => "resource/image/" + n.ToLowerInvariant()).Distinct().ToList();
+            var built = new List<string>();
+            using (var reader = new ResourceReader(typeof(BaseUtil).Assembly.GetManifestResourceStream("TorroRia.g.resources")))
+            {
+                foreach (DictionaryEntry entry in reader) built.Add((string)entry.Key);
+            }
+
+            Assert.True(named.Count >= 10);
+            Assert.Empty(named.Except(built));
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(BaseUtil).Assembly.Location), "App.ico")));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
@@ -5,6 +6,7 @@ using TorroRia.BLL.Repository;
 using TorroRia.BLL.Services;
 using TorroRia.Common.Util;
 using TorroRia.Model.Config;
+using TorroRia.Utils;
 using Xunit;
 
 namespace TorroRia.Tests
@@ -14,35 +16,66 @@ namespace TorroRia.Tests
         public ConfigTests() { TestEnv.Init(); }
 
         [Fact]
-        public void ShippedConfigsAreReadByTheirFacades()
+        public void ProductChoiceEndsInTwoSavedDownloadsWithTheChosenInstallLocation()
         {
+            TestEnv.StartServer();
             TorroRiaConfigFacade facade = TorroRiaConfigFacade.Reload();
-            Assert.Equal(2, facade.AcquireProducts().Count);
+            TorroRiaConfig config = facade.Config;
+            Assert.False(string.IsNullOrEmpty(config.DownloadLocation));
+            Assert.False(string.IsNullOrEmpty(config.MainInstallLocation));
             ProductConfig product = facade.AcquireProduct("2");
-            Assert.Equal("Sample Runtime 2025", product.ProductName);
-            Assert.Equal(2, facade.GetTorroRiaConfig().ProductEditions.ProductEditions.Count);
+            ProductVersionConfigFacade versions = ProductVersionConfigFacade.GetInstance(product.IncludeConfig);
+            List<ComponentConfig> all = versions.AcquireAllComponents();
 
-            var components = ProductVersionConfigFacade.GetInstance(product.IncludeConfig).AcquireAllComponents();
-            Assert.Equal(new[] { "Runtime", "Samples" }, components.Select(c => c.ComponentName));
-            Assert.All(components, c => Assert.Equal("2025", c.Index));
+            // The component page's GetShowComponent for version index "0", then its included and
+            // not installed components, which Install_checkInclude ticks.
+            Assert.Equal("0", versions.Config.Index);
+            List<ComponentConfig> shown = versions.AcquireFirstComponents().Where(x => x.Type.Equals("1") && product.IncludeComponents.Any(y => y.ComponentName.Equals(x.ComponentName))).ToList();
+            Assert.Equal(new[] { "WebComponent", "Help", "Toolkit" }, shown.Select(c => c.ComponentName));
+            Assert.Empty(CommonUtilService.CheckAllProductInstalled(shown, config.PbMajorVersion, config.PsMajorVersion));
+            List<ComponentConfig> ticked = shown.Where(c => product.IncludeComponents.First(y => y.ComponentName.Equals(c.ComponentName)).Include == "1").ToList();
+            Assert.Equal(new[] { "WebComponent", "Help" }, ticked.Select(c => c.ComponentName));
+            Assert.NotNull(all.FirstOrDefault(c => c.ComponentName.Equals("MainInstallPackage")));
 
-            Assert.NotNull(IndividualComponentsConfigFacade.Reload().AcquireAllIndividualComponents());
-            Assert.NotNull(ProxyConfigFacade.GetInstance().ProxyModelConfig);
+            // Toolkit's prerequisite is an individual (type 7) component; Help has a newer version
+            // that the update page offers.
+            string prerequisite = shown.Last().IncludeIndividualComponents.Single().IndividualComponentName;
+            Assert.Equal("7", IndividualComponentsConfigFacade.Reload().AcquireAllIndividualComponents().Single(c => c.ComponentName.Equals(prerequisite)).Type);
+            ComponentConfig newer = all.Single(c => c.ComponentName.Equals("Help") && c.Type.Equals("3"));
+            Assert.True(VersionUtil.CompareVersion(ticked[1].Version, newer.Version) && !ticked[1].Version.Equals(newer.Version));
+
+            string location = @"D:\Apps\TorroRia";
+            TorroRiaHistoryConfigFacade history = TorroRiaHistoryConfigFacade.GetInstance();
+            history.RemoveAll();
+            history.UpdateDownloadInfos(ticked.Select(c => new DownloadInfoConfig(c, versions.UrlPrefix(c.Type, c.Index, c.ComponentName))
+            {
+                InstallParas = InstallUtil.setInstallPath(c.InstallParas, c.ComponentName, location + @"\" + c.ComponentName)
+            }).ToList(), true);
+            history.Persist();
+
+            List<DownloadInfoConfig> saved = TorroRiaHistoryConfigFacade.ReloadConfig().AcquireDownloadInfos();
+            Assert.Equal(2, saved.Count);
+            string dir = TestEnv.TempDir();
+            foreach (DownloadInfoConfig info in saved.Concat(new[] { new DownloadInfoConfig(newer, versions.UrlPrefix(newer.Type, newer.Index, newer.ComponentName)) }))
+            {
+                Assert.True(HttpFileHelper.Download(info.DownloadUrl, Path.Combine(dir, info.FileName + ".zip")), info.DownloadUrl);
+            }
+            Assert.All(saved, info => Assert.Equal(location + @"\" + info.ComponentName, InstallUtil.getInstallPath(info, info.ComponentName)));
+            Assert.Equal(@"C:\Program Files\TorroRia\Help", InstallUtil.getInstallPath(new DownloadInfoConfig { InstallParas = ticked[1].InstallParas }, "Help"));
         }
 
         [Fact]
         public void InstallHistoryEntryIsWrittenAndReadBack()
         {
-            ComponentConfig component = TorroRiaConfigFacade.Reload().AcquireAllComponents().FirstOrDefault()
-                ?? ProductVersionConfigFacade.GetInstance("product_2025.config").AcquireAllComponents()[0];
+            ComponentConfig component = ProductVersionConfigFacade.GetInstance("product_2025.config").AcquireAllComponents().First(c => c.ComponentName.Equals("Help"));
             TorroRiaHistoryConfigFacade history = TorroRiaHistoryConfigFacade.GetInstance();
             history.RemoveAll();
             history.AddDownloadInfo(new DownloadInfoConfig(component, "http://localhost:8765/packages"));
             history.Persist();
 
-            DownloadInfoConfig read = TorroRiaHistoryConfigFacade.ReloadConfig().IsExistDownloadInfo("Runtime");
-            Assert.Equal("http://localhost:8765/packages/ga/runtime.zip", read.DownloadUrl);
-            Assert.Equal("runtime", read.FileName);
+            DownloadInfoConfig read = TorroRiaHistoryConfigFacade.ReloadConfig().IsExistDownloadInfo("Help");
+            Assert.Equal("http://localhost:8765/packages/ga/help.zip", read.DownloadUrl);
+            Assert.Equal("help", read.FileName);
         }
     }
 

@@ -4,6 +4,8 @@ using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TorroRia.Tests
 {
     /// <summary>

@@ -12,6 +12,10 @@ using System.IO;
 using System.Xml;
 using TorroRia.Common;
 using TorroRia.BLL.Services;
+using TorroRia.BLL.Models;
+using TorroRia.BLL.Repository;
+using TorroRia.Common.Util;
+using TorroRia.Custom;
 
 namespace TorroRia
 {
@@ -31,12 +35,18 @@ namespace TorroRia
         {
             InitConfig(p_index);
             getAllComponentInstalled(componentConfigs, lbl__installed, installed_dtdata, l_vailable, Products_dtdata, true);
+            websitelist = iiscontrol.getAllWebsites();
+            SetInstallParaNative();
+            CheckInstalledEnv(installedList, operatePara);
+            CheckAsaEnv(componentConfigs);
+            CheckPowerServerEnv(operatePara);
             set_download_url.Text = GetUserSelectDownLoadPath(OsReplace(TorroRiaConfig.DownloadLocation));
             set_installer_url.Text = GetUserSelectInstallerPath(OsReplace(TorroRiaConfig.MainInstallLocation));
             PrepareInitComponent(initcloum);
             ShowIndividualComponent();
             SetSnapLocationName(p_index);
             ResetInstallPathForShow();
+            ShowOccupySpace();
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -50,7 +60,9 @@ namespace TorroRia
         /// <summary>
         /// Lays the components of the chosen version out in colomnpare columns, one check box each.
         /// The check box Tag is ZipName|ComponentName|DisplayName|FileSize|Type|InstallSize|GA
-        /// version|MR version|UnpackSize, the layout that sub and the size sums read.
+        /// version|MR version|UnpackSize, the layout that sub and the size sums read. In update mode
+        /// the MR version is the newer type "3" or "4" version of the component, which replaces the
+        /// GA version. Install_checkInclude ticks the included components that are not installed.
         /// </summary>
         public override void PrepareInitComponent(int colomnpare)
         {
@@ -62,8 +74,16 @@ namespace TorroRia
             for (int i = 0; i < componentConfigs.Count; i++)
             {
                 ComponentConfig cc = componentConfigs[i];
-                string tag = cc.ZipName + "|" + cc.ComponentName + "|" + cc.Name + "|" + cc.FileSize + "|" + cc.Type + "|" + cc.InstallSize + "|" + cc.Version + "||" + cc.UnpackSize;
-                CheckBox checkBox = new CheckBox { Content = cc.Name + " " + cc.Version, Tag = tag, IsChecked = sub.Contains(tag) };
+                string gaVersion = cc.Version;
+                string mrVersion = "";
+                if (operatePara == (int)ProcessPageEnum.UPGRADE)
+                {
+                    mrVersion = allComponentConfigs.Where(x => x.ComponentName.Equals(cc.ComponentName) && (x.Type.Equals("3") || x.Type.Equals("4")) && !x.Version.Equals(cc.Version)).Select(x => x.Version).LastOrDefault() ?? "";
+                    gaVersion = mrVersion == "" ? cc.Version : "";
+                }
+                string tag = cc.ZipName + "|" + cc.ComponentName + "|" + cc.Name + "|" + cc.FileSize + "|" + cc.Type + "|" + cc.InstallSize + "|" + gaVersion + "|" + mrVersion + "|" + cc.UnpackSize;
+                Install_checkInclude(cc.ComponentName, cc.ZipName, cc.Name, CommonUtil.ConvertInt(cc.FileSize), CommonUtil.ConvertInt(cc.UnpackSize), CommonUtil.ConvertInt(cc.InstallSize), gaVersion, mrVersion, cc.Type, operatePara, 0);
+                CheckBox checkBox = new CheckBox { Content = cc.Name + " " + selectComponentVersion(gaVersion, mrVersion), Tag = tag, IsChecked = sub.Contains(tag) };
                 checkBox.Click += Chk_Component_Click;
                 Grid tile = new Grid { Tag = cc.ComponentName + "|" + cc.Version, Margin = new Thickness(0, 10, 0, 0) };
                 tile.Children.Add(checkBox);
@@ -77,13 +97,30 @@ namespace TorroRia
         {
             CheckBox checkBox = (CheckBox)sender;
             string tag = checkBox.Tag.ToString();
+            string[] fields = tag.Split('|');
             if (checkBox.IsChecked == true)
             {
-                CheckComponent(tag.Split('|'), tag, 3);
+                CheckComponent(fields, tag, 3);
+                IndividualComponentShow(fields[1], selectComponentVersion(fields[6], fields[7]), IndividualComponents, operatePara);
             }
             else
             {
-                UncheckComponent(tag.Split('|'), tag, 3);
+                UncheckComponent(fields, tag, 3);
+                Individual_Component_remove(fields[1], selectComponentVersion(fields[6], fields[7]), IndividualComponents, operatePara);
+            }
+            ShowOccupySpace();
+        }
+
+        /// <summary>Shows the space the chosen components need and sets ComponentsOccupy, which ValidateInstallPara reads.</summary>
+        private void ShowOccupySpace()
+        {
+            if (operatePara == (int)ProcessPageEnum.DOWNLOAD)
+            {
+                NewDownloadOccupySpace(Occupy, otherOccupy, otherspace, space, totalspace, warnspace, warnspacetotal, warnotherspace, set_download_url.Text);
+            }
+            else
+            {
+                NewInstallOccupySpace(Occupy, otherOccupy, InstallOccupy, otherspace, space, totalspace, warnspace, warnspacetotal, warnotherspace, set_download_url.Text, set_installer_url.Text);
             }
         }
 
@@ -113,14 +150,62 @@ namespace TorroRia
 
         private void Btn_start_Click(object sender, RoutedEventArgs e)
         {
+            // The site connection, install environment and files-in-use checks of the chosen
+            // components; any of them stops the hand-on.
+            foreach (string componentName in sub.Select(x => x.Split('|')[1]).ToList())
+            {
+                ResultMsg site = "PowerServerMobile".Equals(componentName) ? CheckPowerServer() : null;
+                if ((site != null && site.StatusCode == StatusCodeEnum.Error) || !Check_env(componentName))
+                {
+                    CustomMessageBox.Show(BaseUtil.getResource("message_box_btn_label_title"), site != null && site.StatusCode == StatusCodeEnum.Error ? site.Message : rm.Message, CustomMessageBoxButton.OK, CustomMessageBoxIcon.Warning);
+                    return;
+                }
+                string sharedWith;
+                if (SharedFilesWith.TryGetValue(componentName, out sharedWith) && CheckProgramIsRun(componentName, sharedWith))
+                {
+                    return;
+                }
+            }
+            TorroRiaHistoryConfigFacade history = TorroRiaHistoryConfigFacade.GetInstance();
+            if (operatePara == (int)ProcessPageEnum.UPGRADE)
+            {
+                SaveBaseInfoUpgrade(history, set_download_url.Text, set_installer_url.Text);
+            }
+            else
+            {
+                SaveUserControlInfoFacade(history, set_download_url.Text, set_installer_url.Text, operatePara, Products_dtdata);
+            }
             Btn_Click(operatePara, set_download_url.Text, set_installer_url.Text);
         }
 
-        /// <summary>The install parameters that the config states for the component.</summary>
+        /// <summary>The product whose files each component shares, as CheckPbOrImEnv checks them.</summary>
+        private static readonly Dictionary<string, string> SharedFilesWith = new Dictionary<string, string>
+        {
+            { "PowerBuilder", "InfoMaker" }, { "Toolkit", "InfoMaker" }, { "InfoMaker", "PowerBuilder" },
+            { "SnapDevelop", "PowerBuilder" }, { "RapidSnapDevelop", "PowerBuilder" },
+            { "DwConverter", "SnapDevelop" }, { "ScriptMigrator", "SnapDevelop" },
+            { "RsDwConverter", "RapidSnapDevelop" }, { "RsScriptMigrator", "RapidSnapDevelop" }
+        };
+
+        /// <summary>
+        /// The install parameters that the config states for the component, with its home folder
+        /// set to the component's location box, or the install location and the component's name.
+        /// </summary>
         public override List<InstallParaConfig> SetInstallPara(string componentName)
         {
             ComponentConfig component = (allComponentConfigs ?? new List<ComponentConfig>()).FirstOrDefault(x => x.ComponentName.Equals(componentName));
-            return component == null ? new List<InstallParaConfig>() : component.InstallParas;
+            if (component == null)
+            {
+                return new List<InstallParaConfig>();
+            }
+            TextBox box;
+            Dictionary<string, TextBox> locations = new Dictionary<string, TextBox>
+            {
+                { "PowerBuilder", set_PBIDE }, { "InfoMaker", set_InfoMaker_url }, { "Toolkit", set_tookit },
+                { "WebComponent", set_Component }, { "Help", set_psh }
+            };
+            string location = locations.TryGetValue(componentName, out box) && !string.IsNullOrEmpty(box.Text) ? box.Text : Path.Combine(set_installer_url.Text, componentName);
+            return InstallUtil.setInstallPath(component.InstallParas, componentName, location);
         }
 
         public void ShowIndividualComponent()

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using TorroRia.BLL.Models;
 using TorroRia.BLL.Repository;
+using TorroRia.BLL.Services;
 using TorroRia.Common.Util;
 using TorroRia.Download;
 using TorroRia.Model;
@@ -58,12 +59,16 @@ namespace TorroRia
 
         private void Run(List<DownloadInfoConfig> downloadInfos, List<downloadwpf> rows, string saveDownloadRootPath, string saveDownloadPath, int unpackIfDownload)
         {
+            // Packages that an earlier run left in the cache are checked and used when they pass;
+            // one that fails is deleted by the check and fetched again.
+            List<DownloadInfoConfig> existDownloads = DownloadInstallService.GetExistDownloaded(saveDownloadPath, new List<DownloadInfoConfig>(downloadInfos));
             for (int i = 0; i < downloadInfos.Count; i++)
             {
                 DownloadInfoConfig info = downloadInfos[i];
                 rows[i].Status = "Downloading";
                 Downloader d = new Downloader(info, saveDownloadPath);
-                if (DownloadUtil.ValidateFileMD5(d, d.Start(), true) != DownloadUtil.Verify_OK)
+                bool cached = existDownloads.Contains(info) && DownloadUtil.ValidateFileMD5(d, true, false) == DownloadUtil.Verify_OK;
+                if (!cached && DownloadUtil.ValidateFileMD5(d, d.Start(), true) != DownloadUtil.Verify_OK)
                 {
                     InstallUtil.AddDownloadFailList(d, downloadInfos, downloadFailList, installFailList, installFailList);
                     rows[i].Status = "Download failed";
@@ -125,6 +130,12 @@ namespace TorroRia
         private void Btn_close_Click(object sender, RoutedEventArgs e)
         {
             Close();
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            // The component window was only hidden, so closing this last window ends the program.
+            Environment.Exit(0);
         }
     }
 }

@@ -695,8 +695,28 @@ namespace TorroRia.Utils
         //获取安装路径hkey
         public static string getInstallPath(DownloadInfoConfig dic, string componentName)
         {
-            String paraKey = "";
+            String paraKey = getInstallParaKey(componentName);
             List<InstallParaConfig> list = dic.InstallParas;
+            // Requires dic.InstallParas to contain an entry with the key built above. For
+            // PowerServerMobile and for names not listed, the key is empty, so FirstOrDefault
+            // returns null and reading ParaValue throws.
+            string path = list.Where(x => { return x.ParaName.Equals(paraKey); }).FirstOrDefault().ParaValue;
+            return path;
+        }
+
+        /// <summary>
+        /// A copy of the install parameters with the component's home key, the one getInstallPath
+        /// reads, set to installPath.
+        /// </summary>
+        public static List<InstallParaConfig> setInstallPath(List<InstallParaConfig> installParas, string componentName, string installPath)
+        {
+            string paraKey = getInstallParaKey(componentName);
+            return installParas.Select(x => new InstallParaConfig { ParaName = x.ParaName, ParaValue = x.ParaName.Equals(paraKey) ? installPath : x.ParaValue }).ToList();
+        }
+
+        private static string getInstallParaKey(string componentName)
+        {
+            String paraKey = "";
             switch (componentName)
             {
                 case "Toolkit":
@@ -720,11 +740,7 @@ namespace TorroRia.Utils
                 case "PowerServerMobile":
                     break;
             }
-            // Requires dic.InstallParas to contain an entry with the key built above. For
-            // PowerServerMobile and for names not listed, the key is empty, so FirstOrDefault
-            // returns null and reading ParaValue throws.
-            string path = list.Where(x => { return x.ParaName.Equals(paraKey); }).FirstOrDefault().ParaValue;
-            return path;
+            return paraKey;
         }
 
 
