@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using TorroRia.BLL.Repository;
+using TorroRia.BLL.Models;
 using TorroRia.BLL.Services;
+using TorroRia.BLL.Services.Util;
 using TorroRia.Common.Util;
 using TorroRia.Model.Config;
 using TorroRia.Utils;
@@ -166,6 +169,38 @@ namespace TorroRia.Tests
             config.NewestVersion = "0.9.0.1";
             Assert.True(UpgradeService.CheckUpgrade(url, config).IsMainUpgrade);
             Assert.Equal(UpgradeService.StatusCodeEnum.VersionNotFound, UpgradeService.CheckUpgrade(url + ".missing", config).status);
+        }
+    }
+
+    public class IisTests
+    {
+        [Fact]
+        public void SitesComeFromTheIisConfigurationAndTheSiteConnectionIsTested()
+        {
+            TestEnv.StartServer();
+            string file = Path.Combine(TestEnv.TempDir(), "applicationHost.txt");
+            File.WriteAllLines(file, new[]
+            {
+                "site\t1\tDefault Web Site\thttp\t*:8765:",
+                "app\t/\t%SystemDrive%\\inetpub\\wwwroot",
+                "site\t2\tClosed Site\thttp\t*:8766:",
+                "app\t/\tC:\\sites\\closed"
+            });
+            Environment.SetEnvironmentVariable("IIS_APPHOST_FILE", file);
+            try
+            {
+                List<WebSite> sites = new IISControl().getAllWebsites();
+                Assert.Equal(new[] { "Default Web Site", "Closed Site" }, sites.Select(x => x.NAME));
+                Assert.Equal(8765, sites[0].Port);
+                Assert.Equal(@"C:\sites\closed", sites[1].Path);
+
+                Assert.Equal(StatusCodeEnum.OK, IISControl.TestIISConnect(sites[0].NAME, sites[0].Port.ToString(), sites[0].Protocol).StatusCode);
+                Assert.Equal(StatusCodeEnum.Error, IISControl.TestIISConnect(sites[1].NAME, sites[1].Port.ToString(), sites[1].Protocol).StatusCode);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("IIS_APPHOST_FILE", null);
+            }
         }
     }
 }
