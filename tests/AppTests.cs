@@ -38,6 +38,14 @@ namespace TorroRia.Tests
                     ParentPath = Path.Combine("_temp", "Sample Studio 2025", c.ComponentName),
                     InstallParas = InstallUtil.setInstallPath(c.InstallParas, c.ComponentName, Path.Combine(home, c.ComponentName))
                 }).ToList();
+            // Toolkit's prerequisite as the install page adds it: unpacked under its own folder of
+            // the product's Public folder, where its start file lies.
+            IndividualComponentConfig prerequisite = IndividualComponentsConfigFacade.GetInstance().AcquireAllIndividualComponents().Single();
+            infos.Add(new DownloadInfoConfig(prerequisite, versions.UrlPrefix(prerequisite.Type, prerequisite.Index, prerequisite.ComponentName))
+            {
+                ParentPath = CommonUtil.Combine("_temp", "Sample Studio 2025", "Public", prerequisite.ParentPath),
+                StartFileName = prerequisite.StartFileName
+            });
             TorroRiaHistoryConfigFacade history = TorroRiaHistoryConfigFacade.GetInstance();
             history.RemoveAll();
             history.UpdateDownloadInfos(infos, true);
@@ -47,7 +55,7 @@ namespace TorroRia.Tests
             {
                 // DownloadAndInstallTwo.Run's calls, in its order.
                 List<DownloadInfoConfig> existDownloads = DownloadInstallService.GetExistDownloaded(cache, new List<DownloadInfoConfig>(infos));
-                Assert.Equal(run * 2, existDownloads.Count);
+                Assert.Equal(run * 3, existDownloads.Count);
                 var listinstall = new List<InstallModel>();
                 foreach (DownloadInfoConfig info in infos)
                 {
@@ -57,8 +65,9 @@ namespace TorroRia.Tests
                     Assert.True(DownloadUtil.DownloadUnpack(info, root, cache, infos));
                     Assert.True(InstallUtil.AddInstallList(d, listinstall, new List<InstallModel>(), new List<InstallModel>(), "test"));
                 }
-                Assert.Equal(2, listinstall.Count);
-                foreach (InstallModel itm in listinstall)
+                Assert.Equal(3, listinstall.Count);
+                Assert.True(File.Exists(InstallUtil.ModifyInstallPara(listinstall[2], listinstall[2].ZipRelievePath)));
+                foreach (InstallModel itm in listinstall.Take(2))
                 {
                     string setup = InstallUtil.ModifyInstallPara(itm, itm.ZipRelievePath);
                     Assert.EndsWith(Globals.INSTALL_FILE_NAME, setup);
