@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -86,20 +87,31 @@ namespace TorroRia.Tests
         }
 
         [Fact]
-        public void EveryImageTheWindowsNameIsBuiltIntoTheApp()
+        public void EveryImageAndPageResolvesAgainstThePageThatNamesItToABuiltResource()
         {
             string src = Path.Combine(Root, "004_TorroRia", "src");
-            string code = string.Concat(Directory.GetFiles(src, "*.*", SearchOption.AllDirectories).Where(f => f.EndsWith(".cs") || f.EndsWith(".xaml")).Select(File.ReadAllText));
-            var named = Regex.Matches(code, @"Resource/image/(\w+\.(?:png|PNG))").Cast<Match>().Select(m => m.Groups[1].Value)
-                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "002_TorroRiaCommon", "src", "Util", "CommonUtil.cs")), @"icon_name = ""(\w+\.png)""").Cast<Match>().Select(m => m.Groups[1].Value))
-                .Select(n => "resource/image/" + n.ToLowerInvariant()).Distinct().ToList();
             var built = new List<string>();
             using (var reader = new ResourceReader(typeof(BaseUtil).Assembly.GetManifestResourceStream("TorroRia.g.resources")))
             {
                 foreach (DictionaryEntry entry in reader) built.Add((string)entry.Key);
             }
+            Func<string, string> builtPage = page => built.Single(k => ("/" + k).EndsWith("/" + Path.ChangeExtension(page, ".baml").Replace('\\', '/').ToLowerInvariant()));
+            // (built page, relative path) pairs as WPF resolves them: a page's own paths against the
+            // page, the message box's ImagePath against the box's page, markup parsed by code and
+            // the start page at the root.
+            var named = Directory.GetFiles(src, "*.xaml", SearchOption.AllDirectories)
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Source=""([^""{]+\.(?:png|xaml))""", RegexOptions.IgnoreCase).Cast<Match>()
+                    .Select(m => new { Page = builtPage(f.Substring(src.Length + 1)), Path = m.Groups[1].Value }))
+                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(src, "Custom", "CustomMessageBox.cs")), @"ImagePath = ""([^""]+)""").Cast<Match>()
+                    .Select(m => new { Page = builtPage(@"Custom\CustomMessageBoxWindow.xaml"), Path = m.Groups[1].Value }))
+                .Concat(Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories).SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Source='(Resource/image/\w+\.PNG)'|new Uri\(""(\w+\.xaml)""").Cast<Match>())
+                    .Select(m => new { Page = "", Path = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value }))
+                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "002_TorroRiaCommon", "src", "Util", "CommonUtil.cs")), @"icon_name = ""(\w+\.png)""").Cast<Match>()
+                    .Select(m => new { Page = "", Path = "Resource/image/" + m.Groups[1].Value }))
+                .Select(n => new Uri(new Uri("http://app/" + n.Page), n.Path.Replace('\\', '/')).AbsolutePath.TrimStart('/').ToLowerInvariant().Replace(".xaml", ".baml"))
+                .Distinct().ToList();
 
-            Assert.True(named.Count >= 10);
+            Assert.True(named.Count >= 15);
             Assert.Empty(named.Except(built));
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(BaseUtil).Assembly.Location), "App.ico")));
         }

@@ -86,7 +86,18 @@ namespace TorroRia
                 CheckBox checkBox = new CheckBox { Content = cc.Name + " " + selectComponentVersion(gaVersion, mrVersion), Tag = tag, IsChecked = sub.Contains(tag) };
                 checkBox.Click += Chk_Component_Click;
                 Grid tile = new Grid { Tag = cc.ComponentName + "|" + cc.Version, Margin = new Thickness(0, 10, 0, 0) };
+                tile.RowDefinitions.Add(new RowDefinition());
                 tile.Children.Add(checkBox);
+                // The environment check results of the component, one row each below its check box.
+                int row = 1;
+                List<ResultMsg> results;
+                if (envInfos.TryGetValue(cc.ComponentName, out results))
+                {
+                    foreach (ResultMsg result in results)
+                    {
+                        ComponentEvnInformation(ref row, tile, result, cc.ComponentName);
+                    }
+                }
                 Grid.SetRow(tile, i / colomnpare);
                 Grid.SetColumn(tile, i % colomnpare);
                 Products_dtdata.Children.Add(tile);
@@ -146,6 +157,13 @@ namespace TorroRia
             {
                 set_installer_url.Text = path;
             }
+        }
+
+        /// <summary>Back to the product page; this window closes without ending the program.</summary>
+        private void Btn_back_Click(object sender, RoutedEventArgs e)
+        {
+            isCloseProcess = false;
+            Back_Click(this);
         }
 
         private void Btn_start_Click(object sender, RoutedEventArgs e)
