@@ -6,6 +6,7 @@ using System.Resources;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using TorroRia.BLL.Models;
 using TorroRia.BLL.Repository;
 using TorroRia.BLL.Services;
 using TorroRia.Common;
@@ -84,6 +85,37 @@ namespace TorroRia.Tests
             File.AppendAllText(spoilt.LocalFile, "x");
             Assert.Equal(DownloadUtil.Verify_FAIL, DownloadUtil.ValidateFileMD5(spoilt, true, false));
             Assert.Empty(DownloadInstallService.GetExistDownloaded(cache, new List<DownloadInfoConfig> { infos[0] }));
+        }
+
+        [Fact]
+        public void PrerequisiteUnpackFailsWhenOneOfItsComponentFoldersCannotBeMade()
+        {
+            string root = TestEnv.TempDir(), cache = Path.Combine(root, "cache");
+            Directory.CreateDirectory(Path.Combine(root, "src"));
+            File.WriteAllText(Path.Combine(root, "src", "setup.exe"), "x");
+            Directory.CreateDirectory(cache);
+            new ICSharpCode.SharpZipLib.Zip.FastZip().CreateZip(Path.Combine(cache, "typescript49.zip"), Path.Combine(root, "src"), true, null);
+            // A file stands where the first component's folder would be made.
+            File.WriteAllText(Path.Combine(root, "Blocked"), "");
+            var prerequisite = new DownloadInfoConfig { ComponentName = "typescript49", Type = "7", FileName = "typescript49", ParentPath = "_temp/Public/Prerequisites" };
+            var components = new List<DownloadInfoConfig> { new DownloadInfoConfig { ParentPath = "Blocked" }, new DownloadInfoConfig { ParentPath = "Open" } };
+
+            Assert.False(DownloadUtil.DownloadUnpack(prerequisite, root, cache, components));
+            Assert.True(DownloadUtil.DownloadUnpack(prerequisite, root, cache, components.Skip(1).ToList()));
+            Assert.True(File.Exists(Path.Combine(root, "Open", "Public", "Prerequisites", "setup.exe")));
+        }
+
+        [Fact]
+        public void ASetupStartsAfterOneThatCouldNotStart()
+        {
+            var started = new List<ProcessModel>();
+            InstallUtil.StartExecBat(Path.Combine(TestEnv.TempDir(), "missing.bat"), new InstallModel(), started);
+            Assert.Empty(started);
+            string setup = Path.Combine(TestEnv.TempDir(), "setup.sh");
+            File.WriteAllText(setup, "#!/bin/sh\nsleep 2\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + setup).WaitForExit();
+            InstallUtil.StartExecBat(setup, new InstallModel(), started);
+            Assert.Single(started);
         }
 
         [Fact]

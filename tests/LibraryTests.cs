@@ -2,12 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using TorroRia.BLL.Repository;
 using TorroRia.BLL.Models;
 using TorroRia.BLL.Services;
 using TorroRia.BLL.Services.Util;
+using TorroRia.Common;
+using TorroRia.Common.Log;
 using TorroRia.Common.Util;
+using TorroRia.Model;
 using TorroRia.Model.Config;
 using TorroRia.Utils;
 using Xunit;
@@ -79,6 +84,24 @@ namespace TorroRia.Tests
             DownloadInfoConfig read = TorroRiaHistoryConfigFacade.ReloadConfig().IsExistDownloadInfo("Help");
             Assert.Equal("http://localhost:8765/packages/ga/help.zip", read.DownloadUrl);
             Assert.Equal("help", read.FileName);
+
+            // A history file that cannot be read leaves the history in memory as it was.
+            File.WriteAllText(Globals.TorroRia_CUS_HIS_CONFIG_FILE, "<broken");
+            Assert.Equal("help", TorroRiaHistoryConfigFacade.GetInstance().IsExistDownloadInfo("Help").FileName);
+            history.Persist();
+        }
+
+        [Fact]
+        public void ComponentHelpInfoIsReadAndAVersionWithoutADotIsItsOwnMajorVersion()
+        {
+            string file = Path.Combine(TestEnv.TempDir(), "component.config");
+            File.WriteAllText(file, "<component><component-name>Help</component-name><help-info><name>Guide</name><target>guide.chm</target></help-info></component>");
+            ComponentConfig component = ConfigUtil.LoadConfig<ComponentConfig>(file);
+            Assert.Equal("Guide", component.HelpInfo.Name);
+            Assert.Equal("guide.chm", component.HelpInfo.Target);
+
+            Assert.Equal("2025", new ProductModel { InnerVersion = "2025" }.MajorVersion);
+            Assert.Equal("7.0", new ProductModel { InnerVersion = "7.0.3" }.MajorVersion);
         }
     }
 
@@ -102,8 +125,8 @@ namespace TorroRia.Tests
             string zip = Path.Combine(dir, "pkg.zip");
             new FastZip().CreateZip(zip, Path.Combine(dir, "src"), true, null);
 
+            // FastZip writes no entries for folders, so the unzip makes them.
             string target = Path.Combine(dir, "out");
-            Directory.CreateDirectory(Path.Combine(target, "sub"));
             Assert.True(Zip.UnZip(zip, target));
             Assert.Equal("content", File.ReadAllText(Path.Combine(target, "sub", "a.txt")));
 
@@ -128,6 +151,50 @@ namespace TorroRia.Tests
             Assert.Contains(@"C:\App\app.exe", text);
             Assert.Contains("/start", text);
             Assert.Contains(@"C:\App", text);
+
+            // A shortcut whose target moved is made again with the values handed in.
+            CommonUtil.RecreateShortcut(@"C:\App2\app.exe", lnk, "", "App", "/again", "", @"C:\App2");
+            text = File.ReadAllText(lnk);
+            Assert.Contains("TargetPath=C:\\App2\\app.exe", text);
+            Assert.Contains("Arguments=/again", text);
+            Assert.Contains("WorkingDirectory=C:\\App2", text);
+            Assert.Contains("Description=App", text);
+        }
+
+        [Fact]
+        public void ConfigCopyReplacesTheWholeOldFile()
+        {
+            string dir = TestEnv.TempDir();
+            string source = Path.Combine(dir, "new.config"), target = Path.Combine(dir, "old.config");
+            File.WriteAllText(source, "<new/>");
+            File.WriteAllText(target, "<old>a longer old config</old>");
+            Assert.True(FileUtil.CopyFile(source, target));
+            Assert.Equal("<new/>" + Environment.NewLine, File.ReadAllText(target));
+        }
+
+        [Fact]
+        public void LogLinesKeepTheirMessageAndTheLogThreadDoesNotKeepTheProcessAlive()
+        {
+            Logger logger = Logger.GetInstance(3);
+            Assert.True(Logger.IsLogInfoAble);
+            Assert.True(((Thread)typeof(Logger).GetField("newThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(logger)).IsBackground);
+
+            string id = Guid.NewGuid().ToString("N");
+            Logger.LogError(typeof(FileTests), "Run", "E1", "error " + id);
+            Logger.LogDownload(typeof(FileTests), "Run", "D1", "download " + id);
+            string dir = Path.Combine(TestEnv.Base, "log");
+            Func<string, string> read = name =>
+            {
+                using (var reader = new StreamReader(new FileStream(Path.Combine(dir, name), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) return reader.ReadToEnd();
+            };
+            for (int i = 0; i < 50 && !read("TorroRiaDownload.log").Contains(id); i++) Thread.Sleep(100);
+            Assert.Contains("[FileTests (Run)] E1 error " + id, read("TorroRia.log"));
+            Assert.Contains("[FileTests (Run)] D1 download " + id, read("TorroRiaDownload.log"));
+
+            // Lines split on a last or lone line break lose the break.
+            Assert.Equal(new[] { "a" }, CommonBean.StringToLines("a\n"));
+            Assert.Equal(new[] { "a" }, CommonBean.StringToLines("a\r"));
+            Assert.Equal(new[] { "a", "b" }, CommonBean.StringToLines("a\r\nb"));
         }
     }
 
@@ -149,6 +216,7 @@ namespace TorroRia.Tests
             Assert.True(VersionUtil.CompareVersion("22.1.100.7", "22.1.200.7", true));
             Assert.False(VersionUtil.CompareVersion("22.1.100.7", "22.1.200.7", false));
             Assert.False(VersionUtil.CompareVersion("22.1.100.7", "23.1.100.7", true));
+            Assert.False(VersionUtil.CompareVersion("22.1.100.7", "22.10.100.7", true));
         }
     }
 

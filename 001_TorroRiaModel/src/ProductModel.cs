@@ -35,11 +35,11 @@ namespace TorroRia.Model
             get {
                 // A non-empty InnerVersion always wins, so a value assigned to MajorVersion is
                 // hidden until InnerVersion is null or empty. Only the first two dot-separated
-                // parts are joined, so "7.0.3" gives "7.0".
+                // parts are joined, so "7.0.3" gives "7.0"; a version without a dot is returned whole.
                 if (this.innerVersion != null && !"".Equals(innerVersion))
                 {
                     String[] str = this.innerVersion.Split('.');
-                    return str[0] + "." + str[1];
+                    return str.Length > 1 ? str[0] + "." + str[1] : innerVersion;
                 }
                 else 
                 {

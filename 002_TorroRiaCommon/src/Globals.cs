@@ -692,9 +692,10 @@ namespace TorroRia.Common {
             // Next() returns a non-negative int below int.MaxValue, and the key is its decimal
             // text: 1234567 becomes "1234567". Keys are random, not sequential.
             String key = seed.Next().ToString();
-            if (!outStream.ContainsKey(key)) {
-                outStream.Add(key, o);
+            while (outStream.ContainsKey(key)) {
+                key = seed.Next().ToString();
             }
+            outStream.Add(key, o);
             return key;
         }
 

@@ -753,6 +753,7 @@ namespace TorroRia
                 else
                 {
                     warnspace.Visibility = Visibility.Collapsed;
+                    warnotherspace.Visibility = Visibility.Collapsed;
                     warnspacetotal.Visibility = Visibility.Collapsed;
                     ComponentsOccupy = false;
                 }
@@ -773,6 +774,7 @@ namespace TorroRia
                 }
                 else
                 {
+                    warnspace.Visibility = Visibility.Collapsed;
                     warnotherspace.Visibility = Visibility.Collapsed;
                     warnspacetotal.Visibility = Visibility.Collapsed;
                     ComponentsOccupy = false;
@@ -2141,6 +2143,10 @@ namespace TorroRia
                 {
                     CustomMessageBox.Show(BaseUtil.getResource("message_box_btn_label_title"), BaseUtil.getResource("tip_system_check_installed_list_fail"), CustomMessageBoxButton.OK,
                                 CustomMessageBoxIcon.Error);
+                    if (installedList == null)
+                    {
+                        installedList = new List<Install_Component_Information>();
+                    }
                 }
                 // When installed checking is off, an empty list is kept instead, so the scan is
                 // not repeated and every component counts as not installed.
@@ -2558,10 +2564,9 @@ namespace TorroRia
                                         {
                                             
                                             // DwExport is skipped when the installed PowerBuilder
-                                            // version sorts below the config version. The versions
-                                            // are compared as case-insensitive text, so "10" sorts
-                                            // below "9". If no type "1" DwExport config exists,
-                                            // nothing is added.
+                                            // version is below the config version, compared part
+                                            // by part as numbers. If no type "1" DwExport config
+                                            // exists, nothing is added.
                                             var DwExport_17 = installedList.Where(P => P.ComponetName.Equals("PowerBuilder")).FirstOrDefault();
                                             var all =
                                                   allComponentConfigs.Where(P => P.ComponentName.Equals("DwExport") && P.Type.Equals("1")).FirstOrDefault();
@@ -2569,7 +2574,7 @@ namespace TorroRia
                                             {
                                                 if (all != null)
                                                 {
-                                                    if (string.Compare(DwExport_17.Version, all.Version, true) < 0)
+                                                    if (new Version(DwExport_17.Version).CompareTo(new Version(all.Version)) < 0)
                                                     {
                                                         //跳过
                                                         checkBoxIndividual.IsChecked = false;
@@ -3180,8 +3185,7 @@ namespace TorroRia
             }
             else
             {
-                // A tooltip takes precedence: SubList is then not rendered, though the SubList
-                // check below still skips loading the fragment.
+                // A tooltip takes precedence: SubList is then not rendered.
                 if (evn_error.Tooltip != null)
                 {
                     evn_str.Append(@"<StackPanel  xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'   Grid.Row='" + row + @"'  Tag='" + evn_error.Type + @"'   Orientation='Horizontal' HorizontalAlignment='Left' >");
@@ -3213,7 +3217,7 @@ namespace TorroRia
 
             // The SubList path has already loaded and added its own rows. Only the single-row
             // fragment built here is parsed and added.
-            if (evn_error.SubList == null)
+            if (evn_str.Length > 0)
             {
                 object content = XamlReader.Load(new XmlTextReader(new StringReader(evn_str.ToString())));
                 Hyperlink myHyperlink = (Hyperlink)((FrameworkElement)content).FindName("link");
@@ -3430,9 +3434,7 @@ namespace TorroRia
 
             RemoveMRSize(spacearry2[6], spacearry2[7], spacearry2[1], 2);
 
-            // Unlike UncheckComponent, an empty index 5 is not mapped to "0" here, so
-            // Convert.ToInt32 throws on an empty install-size field.
-            InstallOccupy -= Convert.ToInt32(spacearry2[5]);
+            InstallOccupy -= Convert.ToInt32(spacearry2[5] == "" ? "0" : spacearry2[5]);
             Remove(dwconvert_tag);
 
             //如果snap develop安装包已经选中，需要刷新下相关界面
@@ -3451,7 +3453,7 @@ namespace TorroRia
 
             RemoveMRSize(spacearry2[6], spacearry2[7], spacearry2[1], 2);
 
-            InstallOccupy -= Convert.ToInt32(spacearry2[5]);
+            InstallOccupy -= Convert.ToInt32(spacearry2[5] == "" ? "0" : spacearry2[5]);
             Remove(powerscript_tag);
 
             //如果snap develop安装包已经选中，需要刷新下相关界面
@@ -3481,8 +3483,7 @@ namespace TorroRia
                 RemoveMRSize(spacearry[6], spacearry[7], spacearry[1], 2);
             }
 
-            // An empty install-size field counts as 0 here. CheckComponent has no such guard, so a
-            // tag with an empty index 5 can be unchecked but throws when checked.
+            // An empty install-size field counts as 0, as in CheckComponent.
             InstallOccupy -= Convert.ToInt32(spacearry[5] == "" ? "0" : spacearry[5]);
 
             Remove(componentTag);
@@ -3508,7 +3509,7 @@ namespace TorroRia
                 AddMRSize(spacearry[6], spacearry[7], spacearry[1], 2);
             }
 
-            InstallOccupy += Convert.ToInt32(spacearry[5]);
+            InstallOccupy += Convert.ToInt32(spacearry[5] == "" ? "0" : spacearry[5]);
             Add(componentTag);
         }
 

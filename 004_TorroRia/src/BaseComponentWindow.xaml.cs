@@ -60,8 +60,9 @@ namespace TorroRia
             if (!Directory.Exists(url))
             {
                 // Walks up one folder at a time until an existing directory is found. For example,
-                // "C:\A\B\C" where only "C:\A" exists returns "C:\A".
-                return PathChange(url.Substring(0, url.LastIndexOf('\\')));
+                // "C:\A\B\C" where only "C:\A" exists returns "C:\A"; with no existing folder left,
+                // "" lets the picker open at its default.
+                return url.LastIndexOf('\\') < 0 ? "" : PathChange(url.Substring(0, url.LastIndexOf('\\')));
             }
             else
             {
@@ -269,8 +270,8 @@ namespace TorroRia
         {
             try
             {
-                // Every entry in sub rewrites isSelect on every parameter, so the values left are
-                // the ones set while processing the last entry of sub.
+                // A parameter is selected when any entry in sub names its component.
+                ComponentParameterstotal.ForEach(item1 => item1.isSelect = false);
                 foreach (var item2 in sub)
                 {                    
                     foreach (var item1 in ComponentParameterstotal)
@@ -278,10 +279,6 @@ namespace TorroRia
                         if (item2.Contains(item1.ComponentName))
                         {
                             item1.isSelect = true;
-                        }
-                        else
-                        {
-                            item1.isSelect = false;
                         }
                     }
                 }

@@ -426,7 +426,7 @@ namespace TorroRia
 
                 if ("1".Equals(ProductVersionIndex(tmepVersion, tempname)))
                 {
-                    if ("SnapDevelop".Equals(tempname)) IndividualComponentShow("DwExport", tmepVersion, IndividualComponents, 2, false);
+                    if ("SnapDevelop".Equals(tempname)) IndividualComponentShow("DwConverter", tmepVersion, IndividualComponents, 2, false);
                 }
             }
 

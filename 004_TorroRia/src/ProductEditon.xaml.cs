@@ -158,11 +158,10 @@ namespace TorroRia
             ComponentUpdate.selectVersionName = tags[1];
             componentinstall_update.selectInnerVersion = tags[2];
             componentinstall_update.IncludeConfig = tags[3];
-            // The counts passed on are the totals from every product checked, because the fields
-            // are only ever incremented and never reset to zero.
-            componentinstall_update.PowerScriptComponentNumber = PowerScriptComponentNumber;
-            componentinstall_update.WEBComponentNumber = WEBComponentNumber;
-            componentinstall_update.CsharpComponentNumber = CsharpComponentNumber;
+            // The counts passed on are this product's, carried in the button's Tag.
+            componentinstall_update.PowerScriptComponentNumber = Convert.ToInt32(tags[4]);
+            componentinstall_update.WEBComponentNumber = Convert.ToInt32(tags[5]);
+            componentinstall_update.CsharpComponentNumber = Convert.ToInt32(tags[6]);
             componentinstall_update.Show();
             this.isCloseProcess = false;
             this.Close();
@@ -321,8 +320,8 @@ namespace TorroRia
             allComponentConfigs = productVersionconfigFacade.AcquireAllComponents();
             ProductConfig productconfig = facade.AcquireProduct(product_index);
             lsComponents = productconfig.IncludeComponents;
-            // When the product lists no components, installedList keeps the result from the
-            // previous product, so the counts below run on stale data.
+            // When the product lists no components, nothing counts as installed.
+            installedList = new List<Install_Component_Information>();
             if (lsComponents.Count > 0)
             {
                 showcomponents = GetShowComponent();
@@ -340,9 +339,12 @@ namespace TorroRia
                 }
            }
             
-            // number counts updatable components for this product only and is shown on its Update
-            // button.
+            // number and the type counts count updatable components for this product only and
+            // are shown on, or carried by, its Update button.
             number = 0;
+            PowerScriptComponentNumber = 0;
+            WEBComponentNumber = 0;
+            CsharpComponentNumber = 0;
             if (installedList.Count > 0)
             {
                 // All shown components are found installed. RapidSharp and PowerBuilder must also
@@ -612,9 +614,8 @@ namespace TorroRia
                                 
                                 ComponentConfig dwexport_update= ProductVersionConfigFacade.GetInstance(facade.AcquireProduct("0").IncludeConfig).AcquireAllComponents().Where(
                                   P => P.ComponentName.Equals("DwExport") && P.Type.Equals("1")).FirstOrDefault();
-                                // string.Compare compares text, not numbers, so "9.0" ranks above
-                                // "10.0".
-                                if (PBInstalled != null && dwexport_update != null && string.Compare(PBInstalled.Version, dwexport_update.Version,true)>= 0)
+                                // The versions are compared part by part as numbers.
+                                if (PBInstalled != null && dwexport_update != null && new Version(PBInstalled.Version).CompareTo(new Version(dwexport_update.Version)) >= 0)
                                 {
                                     IndividualInstalled = false;
                                     break;
@@ -719,7 +720,7 @@ namespace TorroRia
                 // Product values go straight into XAML attributes; a quote, '|' or '<' in a name
                 // or config breaks the parse or the Tag split.
                 sb_stack.Append(@"<Button Style='{StaticResource ResourceKey=MyWpfButton}' Name='btn_install' Tag='" + productconfigs[i].Index + "|" + product_name + "|" + product_innerversion + "|" + product_includeconfigs + "' Content='{StaticResource ResourceKey=page_label_product_edition_btn_installer}' HorizontalAlignment='Left' Margin='0,155,10,10'  VerticalAlignment='Top'  />");
-                sb_stack.Append(@"<Button Style='{StaticResource ResourceKey=MyWpfButton}' Name='btn_update'  Tag='" + productconfigs[i].Index + "|" + product_name + "|" + product_innerversion + "|" + product_includeconfigs + "' Content='{StaticResource ResourceKey=page_label_product_edition_btn_Update}' HorizontalAlignment='Left' Margin='0,155,10,10' VerticalAlignment='Top'  Visibility='" + Visibilitys + "'  />");
+                sb_stack.Append(@"<Button Style='{StaticResource ResourceKey=MyWpfButton}' Name='btn_update'  Tag='" + productconfigs[i].Index + "|" + product_name + "|" + product_innerversion + "|" + product_includeconfigs + "|" + PowerScriptComponentNumber + "|" + WEBComponentNumber + "|" + CsharpComponentNumber + "' Content='{StaticResource ResourceKey=page_label_product_edition_btn_Update}' HorizontalAlignment='Left' Margin='0,155,10,10' VerticalAlignment='Top'  Visibility='" + Visibilitys + "'  />");
                 //edition 下载
                 sb_stack.Append(@"<Button Style='{StaticResource ResourceKey=MyWpfButton}' Name='btn_down' Tag='" + productconfigs[i].Index + "|" + product_name + "|" + product_innerversion + "|" + product_includeconfigs + "' Content='{StaticResource ResourceKey=page_label_product_edition_btn_Download}' HorizontalAlignment='Left' Margin='0,155,10,10' VerticalAlignment='Top' Width='180'  />");
                 sb_stack.Append(@"</StackPanel>");

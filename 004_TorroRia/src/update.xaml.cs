@@ -187,7 +187,7 @@ namespace TorroRia
 			{
 				Logger.PrintStackTrace(ex);
 				Logger.LogError(typeof(Update), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
-				if (updateProcess != null && !updateProcess.HasExited)
+				if (InstallUtil.IsRunning(updateProcess))
 				{
 					updateProcess.Kill();
 				}

@@ -4,6 +4,7 @@
 // Lines, tab-separated: "site<TAB>id<TAB>name<TAB>protocol<TAB>bindingInformation",
 // "app<TAB>path<TAB>physicalPath" (belongs to the last site), "vdir<TAB>path<TAB>physicalPath"
 // (belongs to the last app). No file means no IIS: GetApplicationHostConfiguration throws.
+// After Dispose, a site's bindings can no longer be read, as with the real manager's objects.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,14 +65,26 @@ namespace Microsoft.Web.Administration
             return result;
         }
 
-        public void Dispose() { }
+        public void Dispose()
+        {
+            if (sites != null) sites.ForEach(s => s.Disposed = true);
+        }
     }
 
     public class Site
     {
         public long Id { get; set; }
         public string Name { get; set; }
-        public BindingCollection Bindings { get; } = new BindingCollection();
+        internal bool Disposed;
+        private readonly BindingCollection bindings = new BindingCollection();
+        public BindingCollection Bindings
+        {
+            get
+            {
+                if (Disposed) throw new ObjectDisposedException("ServerManager");
+                return bindings;
+            }
+        }
         public ApplicationCollection Applications { get; } = new ApplicationCollection();
     }
 

@@ -214,7 +214,7 @@ namespace TorroRia.Model.Config
         /// </summary>
         private HelpInfoConfig helpInfo = new HelpInfoConfig();
         [XmlElement(ElementName = "help-info")]
-        internal HelpInfoConfig HelpInfo
+        public HelpInfoConfig HelpInfo
         {
             get { return helpInfo; }
             set { helpInfo = value; }

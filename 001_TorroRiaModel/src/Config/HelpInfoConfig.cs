@@ -1,7 +1,6 @@
 /*
- * Holds a name, description and target read from a help-info element's children. The class is
- * internal, so only this assembly can use it. ComponentConfig exposes it through an internal
- * HelpInfo property initialised to an empty instance.
+ * Holds a name, description and target read from a help-info element's children. ComponentConfig
+ * exposes it through its HelpInfo property, initialised to an empty instance.
  */
 using System;
 using System.Xml.Serialization;
@@ -10,7 +9,7 @@ namespace TorroRia.Model.Config
 {
     [Serializable]
     [XmlRoot(ElementName = "help-info")]
-    internal class HelpInfoConfig
+    public class HelpInfoConfig
     {
         private String name;
 

@@ -37,7 +37,7 @@ namespace TorroRia.Common.Log
         }
         public static bool IsLogInfoAble
         {
-            get { return logMode == 1; }
+            get { return logMode >= 1; }
         }
 
         private Logger(int logMode)
@@ -194,7 +194,7 @@ namespace TorroRia.Common.Log
                 }
                 if (msgid.Length > 0)
                 {
-                    strLogContent = strTagMessage;
+                    strLogContent = strTagMessage + msgid + " " + msg;
                 }
                 else if (msg.Length > 0)
                 {
@@ -417,13 +417,14 @@ namespace TorroRia.Common.Log
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static Logger GetInstance(int logMode)
         {
             if (loggerInstance == null)
             {
                 loggerInstance = new Logger(logMode);
                 ThreadStart loginfo = loggerInstance.Run;
-                loggerInstance.newThread = new Thread(loginfo);
+                loggerInstance.newThread = new Thread(loginfo) { IsBackground = true };
                 loggerInstance.newThread.Start();
             }
             return loggerInstance;
@@ -523,7 +524,7 @@ namespace TorroRia.Common.Log
                 }
                 if (msgid.Length > 0)
                 {
-                    strLogContent = strTagMessage;
+                    strLogContent = strTagMessage + msgid + " " + msg;
                 }
                 else if (msg.Length > 0)
                 {

@@ -67,7 +67,10 @@ namespace TorroRia.Common.Util {
                     }
                 }
             }
-            if (pos < src.Length) {
+            if (delimChar != (char)0) {
+                result.Add(src.Substring(pos, src.Length - 1 - pos));
+            }
+            else if (pos < src.Length) {
                 result.Add(src.Substring(pos));
             }
             object[] objs = result.ToArray();
@@ -134,11 +137,11 @@ namespace TorroRia.Common.Util {
                     sBefore = sAfter;
                     pos = sAfter.Length;
                 }
-                if (pos >= sAfter.Length - 1) {
+                if (pos + sDot.Length >= sAfter.Length) {
                     sAfter = "";
                 }
                 else {
-                    sAfter = sAfter.Substring(pos + 1);
+                    sAfter = sAfter.Substring(pos + sDot.Length);
                 }
                 return sBefore;
             }

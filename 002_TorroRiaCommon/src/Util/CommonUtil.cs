@@ -65,8 +65,9 @@ namespace TorroRia.Common.Util
             {
                 return formater.Deserialize(stream);
             }
-            catch
+            catch (Exception e)
             {
+                Logger.PrintStackTrace(e);
                 return null;
             }
             finally
@@ -483,7 +484,7 @@ namespace TorroRia.Common.Util
         public static bool GetDotNetVersion(string version)
         {
             string frameworkVersion = "0";
-            using (RegistryKey NDPkey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\"))
+            using (RegistryKey baseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ""), NDPkey = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\"))
             {
                 foreach (string versionKeyName in NDPkey.GetSubKeyNames())
                 {
@@ -501,12 +502,14 @@ namespace TorroRia.Common.Util
                             {
                                 RegistryKey subKey = versionKey.OpenSubKey(subKeyName);
                                 name = (string)subKey.GetValue("Version", "");
+                                subKey.Close();
                                 if (string.Compare(name, frameworkVersion) > 0)
                                 {
                                     frameworkVersion = name;
                                 }
                             }
                         }
+                        versionKey.Close();
                     }
                 }
             }
@@ -912,6 +915,7 @@ namespace TorroRia.Common.Util
                 try
                 {
                     bRet = (e.Response as HttpWebResponse).StatusCode == HttpStatusCode.NotFound ? false : true;
+                    e.Response.Close();
                 }
                 catch
                 {
@@ -983,7 +987,7 @@ namespace TorroRia.Common.Util
                 return;
             }
             File.Delete(ShortcutFile);
-            CreateShortcut(SourceFile, ShortcutFile, iconPath, "Custom Shortcut", "/param", "", System.Environment.CurrentDirectory);
+            CreateShortcut(SourceFile, ShortcutFile, iconPath, Description, commandLine, HotKey, WorkingDirectory);
         }
 
         /// <summary>

@@ -21,10 +21,12 @@ namespace TorroRia.Common.Util
         {
             try
             {
-                FileStream file = new FileStream(fileName, System.IO.FileMode.Open, FileAccess.Read);
-                MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-                byte[] retVal = md5.ComputeHash(file);
-                file.Close();
+                byte[] retVal;
+                using (FileStream file = new FileStream(fileName, System.IO.FileMode.Open, FileAccess.Read))
+                {
+                    MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+                    retVal = md5.ComputeHash(file);
+                }
 
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < retVal.Length; i++)
@@ -66,9 +68,11 @@ namespace TorroRia.Common.Util
                     return string.Empty;
                 }
 
-                FileStream fs = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                byte[] hashBytes = HashData(fs, algName);
-                fs.Close();
+                byte[] hashBytes;
+                using (FileStream fs = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                {
+                    hashBytes = HashData(fs, algName);
+                }
 
                 return ByteArrayToHexString(hashBytes);
             }

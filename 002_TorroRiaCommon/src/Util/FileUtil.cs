@@ -670,11 +670,11 @@ namespace TorroRia.Common.Util
                     if (!string.IsNullOrEmpty(content))
                     {
                         //复制
-                        using (FileStream fs = new FileStream(desFilePath, FileMode.Open, FileAccess.Write))
+                        using (FileStream fs = new FileStream(desFilePath, FileMode.Truncate, FileAccess.Write))
                         {
-                            // `FileMode.Open` on the destination stream requires that the
+                            // `FileMode.Truncate` on the destination stream requires that the
                             // destination already exists; otherwise the open throws and false is
-                            // returned. The content is written from the start of the file,
+                            // returned. The old content is cleared and the new content written,
                             // followed by a line terminator.
                             using (StreamWriter sw = new StreamWriter(fs))
                             {

@@ -294,9 +294,9 @@ namespace TorroRia.Common.Util
         public static Boolean CompareVersion(string oldVersion, string curVersion, Boolean ispb)
         {
             Logger.LogInfo(typeof(VersionUtil), MethodBase.GetCurrentMethod().Name, "", "oldVersion:" + oldVersion + ",curVersion:" + curVersion + ",ispb:" + ispb);
-            float oldMajorVersion = float.Parse(VersionUtil.GetMajorVersion(oldVersion));
+            string oldMajorVersion = VersionUtil.GetMajorVersion(oldVersion);
             //如果大版本相同比较起build版本
-            if (float.Parse(VersionUtil.GetMajorVersion(curVersion)) == oldMajorVersion)
+            if (VersionUtil.GetMajorVersion(curVersion) == oldMajorVersion)
             {
                 int oldBuildVersion;
                 int curBuildVersion;

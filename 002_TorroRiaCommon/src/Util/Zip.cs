@@ -45,6 +45,7 @@ namespace TorroRia.Common.Util
                             continue;
                         }
 
+                        Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                         fs = File.Create(fileName);
                         int size = 2048;
                         byte[] data = new byte[2048];
@@ -192,6 +193,10 @@ namespace TorroRia.Common.Util
             {
                 try
                 {
+                    if (fs != null)
+                    {
+                        fs.Close();
+                    }
                     s.Close();
                 }
                 catch (Exception)

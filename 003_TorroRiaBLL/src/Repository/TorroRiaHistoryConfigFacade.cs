@@ -119,8 +119,9 @@ namespace TorroRia.BLL.Repository
             }
             // Only the entry counts are compared. Memory with 3 entries and a file with 3
             // different entries keeps memory; a file with 2 entries replaces it. Entries added in
-            // memory but not yet saved by Persist are lost whenever the counts differ.
-            if (config.DownloadInfos.DownloadInfos.Count != torroRiaHistoryConfig.DownloadInfos.DownloadInfos.Count)
+            // memory but not yet saved by Persist are lost whenever the counts differ. A file that
+            // cannot be read keeps memory.
+            if (torroRiaHistoryConfig != null && config.DownloadInfos.DownloadInfos.Count != torroRiaHistoryConfig.DownloadInfos.DownloadInfos.Count)
             {
                 Logger.LogInfo(typeof(TorroRiaHistoryConfigFacade), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "config is not consistent and synchronizing"));
                 config = torroRiaHistoryConfig;

@@ -1143,7 +1143,7 @@ namespace TorroRia.BLL.Services
                         str = array[1];
                     }
                 }
-                if (registryKey.GetValue(text) == null)
+                if (registryKey == null || registryKey.GetValue(text) == null)
                 {
                     result = str;
                     return result;
@@ -1967,6 +1967,7 @@ namespace TorroRia.BLL.Services
                                 }
                             }
                         }
+                        registryKey2.Close();
                     }
                 }
             }
@@ -2464,13 +2465,19 @@ namespace TorroRia.BLL.Services
             {
                 FileInfo fileInfo = new FileInfo(fileName);
                 // A read-only file cannot be opened for writing, so its attribute is cleared for
-                // the attempt and set back after a successful open.
+                // the attempt and set back after it, whether or not the open succeeds.
                 if (fileInfo.IsReadOnly)
                 {
                     fileInfo.IsReadOnly = false;
-                    fileStream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-                    result = false;
-                    fileInfo.IsReadOnly = true;
+                    try
+                    {
+                        fileStream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                        result = false;
+                    }
+                    finally
+                    {
+                        fileInfo.IsReadOnly = true;
+                    }
                 }
                 else
                 {

@@ -335,7 +335,7 @@ namespace TorroRia.Utils
                     }
                     else
                     {
-                        Logger.LogInfo(typeof(BaseUtil), MethodBase.GetCurrentMethod().Name, "", "current config file version:" + config.NewestVersion + ", this install dictionary will not be delete.");
+                        Logger.LogInfo(typeof(BaseUtil), MethodBase.GetCurrentMethod().Name, "", "current config file version:" + config?.NewestVersion + ", this install dictionary will not be delete.");
                     }
                 }
                 else

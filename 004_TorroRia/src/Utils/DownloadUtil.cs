@@ -186,11 +186,14 @@ namespace TorroRia.Utils {
                 //need unzip multiple times
                 else if ("7".Equals(dl.Type)) {
                     // The same archive is extracted once per entry, each time under that entry's
-                    // parent path. Only the last extraction decides the result. An empty list
-                    // extracts nothing and reports success.
+                    // parent path. The first failed extraction stops the loop and fails the
+                    // result. An empty list extracts nothing and reports success.
                     for (int i = 0; i < listSnapAndDWDownloadInfoConfig.Count; i++) {
                         unzipPath = InstallUtil.SetUnzipPath(saveDownloadRootPath, dl.ComponentName, dl.Type, SetParentPath(listSnapAndDWDownloadInfoConfig[i].ParentPath, dl.ParentPath));
                         result = Zip.ZipToFile(fileName, unzipPath, false, out msg);
+                        if (!result) {
+                            break;
+                        }
                     }
                 }
                 else {
@@ -222,10 +225,10 @@ namespace TorroRia.Utils {
         /// <returns>Parent path of style PB160/XXX PB170/XXX</returns>
         public static string SetParentPath(string strComponentParentPath, string strIndividualComponentParentPath) {
             // The individual path must contain '/'. Without one, IndexOf returns -1 and Substring
-            // throws. Replace swaps every occurrence of the first segment. For example, ("SP",
-            // "PB170/X") gives "SP/X".
+            // throws. Only the first segment is swapped. For example, ("SP", "PB170/X") gives
+            // "SP/X".
             string strFirstLevelPath = strIndividualComponentParentPath.Substring(0, strIndividualComponentParentPath.IndexOf('/'));
-            return strIndividualComponentParentPath.Replace(strFirstLevelPath, strComponentParentPath);
+            return strComponentParentPath + strIndividualComponentParentPath.Substring(strFirstLevelPath.Length);
         }
 
         #endregion

@@ -16,8 +16,7 @@ namespace TorroRia.Utils {
     public class InstallFileUtil {
 
         /// <summary>
-        /// Progress is shared by all calls and never reset, so a second run starts from the value
-        /// the previous one left.
+        /// Progress is shared by all calls; each run starts it again at 10.
         /// </summary>
         private static int progress = 0;
 
@@ -129,8 +128,8 @@ namespace TorroRia.Utils {
 
         private static string InitProgressFile(string componentName) {
             string progressFile = CommonUtil.Combine(CommonUtil.GetProgressFilePath(), componentName + "Progress.ini");
-            // Starting adds 10 to the shared progress and writes the current shared status.
-            progress += 10;
+            // Starting sets the shared progress to 10 and writes the current shared status.
+            progress = 10;
             WriteProgressAndStatus(progress, status, progressFile);
             return progressFile;
         }

@@ -108,7 +108,7 @@ namespace TorroRia.Utils
                 {
                     p = new Process();
                 }
-                else if (!p.HasExited)
+                else if (IsRunning(p))
                 {
                     p.Kill();
                 }
@@ -131,7 +131,7 @@ namespace TorroRia.Utils
                 // Recovery is tried only when the shared process is still running. In that case it
                 // is killed and started once more with the same arguments. If the first start
                 // failed before running, nothing is retried.
-                if (p != null && !p.HasExited)
+                if (IsRunning(p))
                 {
                     p.Kill();
                     setProcess(p, installpath, Globals.INSTALL_PARAMETER_ByTorroRia);
@@ -179,7 +179,7 @@ namespace TorroRia.Utils
                 {
                     p = new Process();
                 }
-                else if (!p.HasExited)
+                else if (IsRunning(p))
                 {
                     p.Kill();
                 }
@@ -198,7 +198,7 @@ namespace TorroRia.Utils
             {
                 Logger.PrintStackTrace(ex);
                 Logger.LogError(typeof(InstallUtil), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
-                if (p != null && !p.HasExited)
+                if (IsRunning(p))
                 {
                     p.Kill();
                     setProcess(p, installpath, Globals.INSTALL_PARAMETER_Individual);
@@ -208,6 +208,21 @@ namespace TorroRia.Utils
                         installProgresses.Add(new ProcessModel(p.Id, p.ProcessName, dl));
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// False also for a process that never started, whose HasExited throws.
+        /// </summary>
+        public static bool IsRunning(Process process)
+        {
+            try
+            {
+                return process != null && !process.HasExited;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
             }
         }
 
@@ -297,8 +312,10 @@ namespace TorroRia.Utils
             }
             catch (Exception ex)
             {
-                // Any exception, including the one rethrown by UpdateParameter, ends as null with
-                // nothing logged here.
+                // Any exception, including the one rethrown by UpdateParameter, is logged and ends
+                // as null.
+                Logger.PrintStackTrace(ex);
+                Logger.LogError(typeof(InstallUtil), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
                 return null;
             }
         }
@@ -546,7 +563,7 @@ namespace TorroRia.Utils
         {
             if (Logger.IsLogDebugAble)
             {
-                Logger.LogInfo(typeof(InstallUtil), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "downloadFailfulList Count :" + downloadFailfulList.Count + ",installFailList Count:" + installFailList.Count ));
+                Logger.LogInfo(typeof(InstallUtil), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "downloadFailfulList Count :" + downloadFailfulList.Count + ",installFailList Count:" + installFailList?.Count ));
             }
             // An empty list is replaced only inside this method by the saved history. The caller's
             // list is not filled.
@@ -573,7 +590,7 @@ namespace TorroRia.Utils
             }
             if (Logger.IsLogDebugAble)
             {
-                Logger.LogInfo(typeof(InstallUtil), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "downloadFailfulList Count :" + downloadFailfulList.Count + ",installFailList Count:" + installFailList.Count));
+                Logger.LogInfo(typeof(InstallUtil), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "downloadFailfulList Count :" + downloadFailfulList.Count + ",installFailList Count:" + installFailList?.Count));
             }
         }
         public static void AddDownloadFailList(List<DownloadInfoConfig> existDownloads, List<DownloadInfoConfig> downloadFailfulList)
@@ -821,6 +838,7 @@ namespace TorroRia.Utils
                     // Otherwise the unpack folder is removed right away.
                     installingProgresses.Add(cpmod);
                 }
+                p.Dispose();
             }
             if (Logger.IsLogDebugAble)
             {
@@ -912,6 +930,7 @@ namespace TorroRia.Utils
                             break;
                         }
                     }
+                    p.Dispose();
                 }
             }
             catch (ArgumentException ax)

@@ -80,6 +80,8 @@ namespace TorroRia.Utils
                 }
                 RegistryKey rk2 = rk1.CreateSubKey(installerRegPath, RegistryKeyPermissionCheck.ReadWriteSubTree);
                 installerRegPath_Final = rk2.CreateSubKey(productName, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                rk2.Close();
+                rk1.Close();
 
                 Logger.LogInfo(typeof(RegistUtil), MethodBase.GetCurrentMethod().Name, "", "Create installer reg success! path:"+ installerRegPath_Final.Name);
             }

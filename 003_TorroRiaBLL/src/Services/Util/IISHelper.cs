@@ -97,8 +97,10 @@ namespace TorroRia.BLL.Services.Util
 			bool isIIS7 = true;
 			try
 			{
-				Microsoft.Web.Administration.ServerManager sm = new Microsoft.Web.Administration.ServerManager();
-				sm.GetApplicationHostConfiguration();
+				using (Microsoft.Web.Administration.ServerManager sm = new Microsoft.Web.Administration.ServerManager())
+				{
+					sm.GetApplicationHostConfiguration();
+				}
 			}
 			catch(Exception)
 			{

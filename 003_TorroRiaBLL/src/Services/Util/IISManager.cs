@@ -323,10 +323,6 @@ namespace TorroRia.BLL.Services.Util
 					{
 
 					}
-					finally
-					{
-						sm.Dispose();
-					}
 				}
 			}
 			catch (Exception ex)
@@ -335,6 +331,10 @@ namespace TorroRia.BLL.Services.Util
 
 				throw ex;
 
+			}
+			finally
+			{
+				sm.Dispose();
 			}
 			return result;
 		}
