@@ -2605,7 +2605,7 @@ namespace TorroRia
                                         {
                                             if (all != null)
                                             {
-                                                if (string.Compare(DwExport_17.Version, all.Version, true) >= 0)
+                                                if (new Version(DwExport_17.Version).CompareTo(new Version(all.Version)) >= 0)
                                                 {
                                                     if (CommonUtilService.CheckDwExportInstalled(TorroRiaConfig.PbMajorVersion))
                                                     {

@@ -342,11 +342,10 @@ namespace TorroRia
                             var comconfig = allComponentConfigs.Where(P => P.ComponentName.Equals("DwExport") && P.Type.Equals("1")).FirstOrDefault();
                             if (producinfor != null && comconfig != null)
                             {
-                                // string.Compare with ignoreCase is a text comparison, not a
-                                // numeric one, so "10.0" sorts before "9.0". If either the
+                                // The versions are compared part by part as numbers. If either the
                                 // installed PowerBuilder entry or the DwExport config of Type "1"
                                 // is missing, the box stays as it is.
-                                if (string.Compare(producinfor.Version, comconfig.Version, true) < 0)
+                                if (new Version(producinfor.Version).CompareTo(new Version(comconfig.Version)) < 0)
                                 {
                                     checkBox.IsEnabled = false;
                                     checkBox.IsChecked = false;
