@@ -19,7 +19,7 @@ using Xunit;
 
 namespace TorroRia.Tests
 {
-    /// <summary>The 004 app's code that runs without WPF: downloading, hash checks, its resources.</summary>
+    /// <summary>The app's code that runs without WPF: downloading, hash checks, its resources.</summary>
     public class AppTests
     {
         static readonly string Root = Path.GetFullPath(Path.Combine(TestEnv.Base, "..", "..", "..", ".."));
@@ -121,7 +121,7 @@ namespace TorroRia.Tests
         [Fact]
         public void EveryImageAndPageResolvesAgainstThePageThatNamesItToABuiltResource()
         {
-            string src = Path.Combine(Root, "004_TorroRia", "src");
+            string src = Path.Combine(Root, "TorroRia");
             var built = new List<string>();
             using (var reader = new ResourceReader(typeof(BaseUtil).Assembly.GetManifestResourceStream("TorroRia.g.resources")))
             {
@@ -138,7 +138,7 @@ namespace TorroRia.Tests
                     .Select(m => new { Page = builtPage(@"Custom\CustomMessageBoxWindow.xaml"), Path = m.Groups[1].Value }))
                 .Concat(Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories).SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Source='(Resource/image/\w+\.PNG)'|new Uri\(""(\w+\.xaml)""").Cast<Match>())
                     .Select(m => new { Page = "", Path = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value }))
-                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "002_TorroRiaCommon", "src", "Util", "CommonUtil.cs")), @"icon_name = ""(\w+\.png)""").Cast<Match>()
+                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "TorroRia.Common", "Util", "CommonUtil.cs")), @"icon_name = ""(\w+\.png)""").Cast<Match>()
                     .Select(m => new { Page = "", Path = "Resource/image/" + m.Groups[1].Value }))
                 .Select(n => new Uri(new Uri("http://app/" + n.Page), n.Path.Replace('\\', '/')).AbsolutePath.TrimStart('/').ToLowerInvariant().Replace(".xaml", ".baml"))
                 .Distinct().ToList();
@@ -151,12 +151,12 @@ namespace TorroRia.Tests
         [Fact]
         public void EveryResourceKeyTheCodeReadsIsDefinedAndMergedInApp()
         {
-            string src = Path.Combine(Root, "004_TorroRia", "src");
+            string src = Path.Combine(Root, "TorroRia");
             string code = string.Concat(Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories)
                 .Concat(Directory.GetFiles(src, "*.xaml", SearchOption.AllDirectories)).Select(File.ReadAllText));
             var used = Regex.Matches(code, @"(?:getResource|FindResource)\(\s*""([^""]+)""|\{StaticResource (?:ResourceKey=)?(\w+)")
                 .Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value)
-                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "003_TorroRiaBLL", "src", "Services", "CommonUtilService.cs")), @"MessageCode = ""(\d+)""")
+                .Concat(Regex.Matches(File.ReadAllText(Path.Combine(Root, "TorroRia.BLL", "Services", "CommonUtilService.cs")), @"MessageCode = ""(\d+)""")
                     .Cast<Match>().Select(m => m.Groups[1].Value))
                 .Distinct().ToList();
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";

@@ -62,7 +62,7 @@ namespace TorroRia.Tests
             TorroRiaConfig updated = TorroRiaConfigFacade.loadConfig(Path.Combine(folder, Globals.TORRORIA_CONFIG));
             Assert.NotEqual(config.NewestConfigVersion, updated.NewestConfigVersion);
             Assert.Equal(config.NewestVersion, updated.NewestVersion);
-            foreach (string file in Directory.GetFiles(Path.Combine(Root, "004_TorroRia", "src", "config")))
+            foreach (string file in Directory.GetFiles(Path.Combine(Root, "TorroRia", "config")))
             {
                 if (Path.GetFileName(file) != Globals.TORRORIA_CONFIG)
                 {
@@ -74,7 +74,7 @@ namespace TorroRia.Tests
         [Fact]
         public void UpdaterWaitsForTheInstallerUnpacksTheUpdateAndWritesItsResult()
         {
-            string updater = Path.Combine(Root, "004_TorroRia", "bin", "Debug", "net48", "update", config.UpdateConfig.UpdateProgramName);
+            string updater = Path.Combine(Root, "TorroRia", "bin", "Debug", "net48", "update", config.UpdateConfig.UpdateProgramName);
             string folder = TestEnv.TempDir();
             Process installer = Process.Start("sleep", "2");
 
