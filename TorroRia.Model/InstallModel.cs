@@ -81,15 +81,15 @@ namespace TorroRia.Model
         }
 
         /// <summary>
-        /// Note the capital P in DisPlayName. It receives DownloadInfoConfig.DisplayName unchanged,
-        /// unlike DownloadObjectModel, which builds its display name through CommonUtil.
+        /// It receives DownloadInfoConfig.DisplayName unchanged, unlike DownloadObjectModel, which
+        /// builds its display name through CommonUtil.
         /// </summary>
-        private String disPlayName;
+        private String displayName;
 
-        public String DisPlayName
+        public String DisplayName
         {
-            get { return disPlayName; }
-            set { disPlayName = value; }
+            get { return displayName; }
+            set { displayName = value; }
         }
 
 
@@ -166,7 +166,7 @@ namespace TorroRia.Model
         {
             this.DownloadUrl = dic.DownloadUrl;
             this.ComponentName = dic.ComponentName;
-            this.DisPlayName = dic.DisplayName;
+            this.DisplayName = dic.DisplayName;
             this.Type = dic.Type;
             this.Priority = dic.Priority;
             this.Version = dic.Version;

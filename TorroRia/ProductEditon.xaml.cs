@@ -193,7 +193,7 @@ namespace TorroRia
             PrepareInitProduct(products.ActualWidth);
             first_windows = true;
             SetLink(webconfig.DocumentationUrl, documents);
-            SetLink(webconfig.AppeonuUrl, appeonu);
+            SetLink(webconfig.PribemexUUrl, pribemexU);
             SetLink(webconfig.PribemexCommunityUrl, community);
             SetLink(webconfig.KnowledgebaseUrl, knowledgebase);
             SetLink(webconfig.PribemexSupportUrl, support);

@@ -266,18 +266,14 @@ namespace TorroRia.Model.Config
         }
 
 
-        /// <summary>
-        /// The field and property keep the appeonu spelling while the tag is pribemex-u-url. Only
-        /// the XmlElement name decides what the file contains.
-        /// </summary>
-        private string appeonuUrl;
+        private string pribemexUUrl;
 
         [XmlElement(ElementName = "pribemex-u-url")]
         [DisplayName("Pribemex-u URL")]
-        public string AppeonuUrl
+        public string PribemexUUrl
         {
-            get { return appeonuUrl; }
-            set { appeonuUrl = value; }
+            get { return pribemexUUrl; }
+            set { pribemexUUrl = value; }
         }
 
         private string pribemexCommunityUrl;

@@ -444,7 +444,7 @@ namespace TorroRia.Utils
                     // downloaded file.
                     itm.ZipRelievePath = GetUnzipPath(d);
                     itm.ComponentName = d.ComponentName;
-                    itm.DisPlayName = d.DisplayName;
+                    itm.DisplayName = d.DisplayName;
                     itm.Type = d.Type;
                     itm.Version = d.Version;
                     itm.Priority = d.Priority;
