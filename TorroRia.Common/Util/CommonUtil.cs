@@ -758,10 +758,10 @@ namespace TorroRia.Common.Util
         /// </summary>
         /// <param name="param">参数</param>
         /// <returns></returns>
-        public static string GetAllFields(object param1)
+        public static string GetAllFields(object obj)
         {
             StringBuilder sb = new StringBuilder();
-            Type t = param1.GetType();
+            Type t = obj.GetType();
             sb.Append(t.Name);
             sb.AppendLine("[");
             FieldInfo[] fields = t.GetFields();
@@ -774,7 +774,7 @@ namespace TorroRia.Common.Util
                     sb.Append("\t");
                     sb.Append(fields[i].Name);
                     sb.Append("=");
-                    sb.Append(GetString(fields[i].GetValue(param1)));
+                    sb.Append(GetString(fields[i].GetValue(obj)));
                     if (props.Length != 0 || i != fields.Length - 1)
                     {
                         sb.AppendLine(",");
@@ -786,7 +786,7 @@ namespace TorroRia.Common.Util
                     sb.Append("\t");
                     sb.Append(props[i].Name);
                     sb.Append("=");
-                    sb.Append(GetString(props[i].GetValue(param1, null)));
+                    sb.Append(GetString(props[i].GetValue(obj, null)));
                     if (i != (props.Length - 1))
                     {
                         sb.Append(",");
@@ -981,7 +981,6 @@ namespace TorroRia.Common.Util
             string HotKey, string WorkingDirectory)
         {
             IWshShortcut shortcut = (IWshShortcut)new WshShellClass().CreateShortcut(ShortcutFile);
-            string currentDirectory = shortcut.TargetPath;
             if (SourceFile.Equals(shortcut.TargetPath))
             {
                 return;
