@@ -378,32 +378,32 @@ namespace TorroRia.BLL.Services
                 // against.
                 foreach (KeyValuePair<string, string> keyValuePair in szSubKeys)
                 {
-                    string[] array = keyValuePair.Key.Split(new char[]
+                    string[] nameAndVersion = keyValuePair.Key.Split(new char[]
                     {
                         '|'
                     });
-                    string text = array[0];
-                    string currentVersion = array[1];
-                    string value = keyValuePair.Value;
-                    if (value.Contains("|"))
+                    string componentName = nameAndVersion[0];
+                    string currentVersion = nameAndVersion[1];
+                    string keyPaths = keyValuePair.Value;
+                    if (keyPaths.Contains("|"))
                     {
-                        string[] array2 = value.Split(new char[]
+                        string[] paths = keyPaths.Split(new char[]
                         {
                             '|'
                         });
-                        for (int i = 0; i < array2.Length; i++)
+                        for (int i = 0; i < paths.Length; i++)
                         {
-                            string text2 = array2[i];
+                            string keyPath = paths[i];
                             // A substring test on the whole path: any path with DNS anywhere in it
                             // goes to the DNS reader, which needs no BuildFlag and applies no
                             // version filter; all others take the update-mode check.
-                            if (text2.Contains("DNS"))
+                            if (keyPath.Contains("DNS"))
                             {
-                                CommonUtilService.AddInstalledComponentForDNS(text2, text, list);
+                                CommonUtilService.AddInstalledComponentForDNS(keyPath, componentName, list);
                             }
                             else
                             {
-                                CommonUtilService.AddInstalledComponent(text2, text, list, currentVersion, true);
+                                CommonUtilService.AddInstalledComponent(keyPath, componentName, list, currentVersion, true);
                             }
                         }
                     }
@@ -411,7 +411,7 @@ namespace TorroRia.BLL.Services
                     {
                         // A single path takes the same update-mode check as each piece of a split
                         // value.
-                        CommonUtilService.AddInstalledComponent(value, text, list, currentVersion, true);
+                        CommonUtilService.AddInstalledComponent(keyPaths, componentName, list, currentVersion, true);
                     }
                 }
                 // Written at info level without the debug-flag guard, so the installed count is
@@ -496,29 +496,29 @@ namespace TorroRia.BLL.Services
                 {
                     // All four values must be present; a key lacking Language or Platform counts
                     // as not installed and leaves result null.
-                    object value = registryKey.GetValue("Location");
-                    object value2 = registryKey.GetValue("Platform");
-                    object value3 = registryKey.GetValue("Version");
-                    object value4 = registryKey.GetValue("Language");
-                    if (value != null && value2 != null && value3 != null && value4 != null)
+                    object locationValue = registryKey.GetValue("Location");
+                    object platformValue = registryKey.GetValue("Platform");
+                    object versionValue = registryKey.GetValue("Version");
+                    object languageValue = registryKey.GetValue("Language");
+                    if (locationValue != null && platformValue != null && versionValue != null && languageValue != null)
                     {
                         result = new Install_Component_Information();
-                        string text = value.ToString();
-                        string text2 = value3.ToString();
-                        string text3 = value2.ToString();
-                        string language = value4.ToString();
-                        if (Directory.Exists(text) && !"".Equals(text3))
+                        string location = locationValue.ToString();
+                        string version = versionValue.ToString();
+                        string platform = platformValue.ToString();
+                        string language = languageValue.ToString();
+                        if (Directory.Exists(location) && !"".Equals(platform))
                         {
                             result.ComponetName = "PowerServerMobile";
-                            result.Version = text2;
-                            result.InstallPath = text;
+                            result.Version = version;
+                            result.InstallPath = location;
                             // int.Parse throws for non-numeric Platform text, and the catch then
                             // replaces the half-filled record with null.
-                            result.PlatForm = int.Parse(text3);
+                            result.PlatForm = int.Parse(platform);
                             result.Language = language;
                             if (Logger.IsLogDebugAble)
                             {
-                                Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "plarform: " + text3));
+                                Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "plarform: " + platform));
                             }
                         }
                     }
@@ -608,41 +608,41 @@ namespace TorroRia.BLL.Services
             }
             if (regKey != null)
             {
-                object value = regKey.GetValue("Location");
-                object value2 = regKey.GetValue("BuildFlag");
-                object obj;
+                object locationValue = regKey.GetValue("Location");
+                object buildFlagValue = regKey.GetValue("BuildFlag");
+                object versionValue;
                 if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker" || curComponentName == "SnapDevelop" || curComponentName == "RapidSnapDevelop" || curComponentName == "RsDwConverter" || curComponentName == "RsScriptMigrator")
                 {
-                    obj = regKey.GetValue("Build");
-                    // "".Equals(obj) is true only for a Build value that is an empty string; a
+                    versionValue = regKey.GetValue("Build");
+                    // "".Equals(versionValue) is true only for a Build value that is an empty string; a
                     // missing Build stays null and fails the presence test below.
-                    if ("".Equals(obj))
+                    if ("".Equals(versionValue))
                     {
-                        obj = "1.0.0.0";
+                        versionValue = "1.0.0.0";
                     }
                 }
                 else
                 {
-                    obj = regKey.GetValue("Version");
+                    versionValue = regKey.GetValue("Version");
                 }
-                object obj2;
+                object languageValue;
                 // Toolkit keys are read through multi_language and all others through Language;
                 // whichever value is read must exist for a record to be built.
                 if (curComponentName == "Toolkit")
                 {
-                    obj2 = regKey.GetValue("multi_language");
+                    languageValue = regKey.GetValue("multi_language");
                 }
                 else
                 {
-                    obj2 = regKey.GetValue("Language");
+                    languageValue = regKey.GetValue("Language");
                 }
-                if (value != null && value2 != null && obj != null && obj2 != null)
+                if (locationValue != null && buildFlagValue != null && versionValue != null && languageValue != null)
                 {
                     Install_Component_Information install_Component_Information = new Install_Component_Information();
-                    string text = value2.ToString();
-                    string text2 = value.ToString();
-                    string language = obj2.ToString();
-                    string text3 = obj.ToString();
+                    string buildFlag = buildFlagValue.ToString();
+                    string location = locationValue.ToString();
+                    string language = languageValue.ToString();
+                    string installedVersion = versionValue.ToString();
                     // isUpdate selects between a comparison delegated to
                     // VersionUtil.CompareVersion(currentVersion, installedVersion) and exact
                     // string equality below.
@@ -650,7 +650,7 @@ namespace TorroRia.BLL.Services
                     {
                         // The install folder must still exist, so a registry entry whose folder
                         // has been deleted is not reported as installed.
-                        if (VersionUtil.CompareVersion(currentVersion, text3) && Directory.Exists(text2))
+                        if (VersionUtil.CompareVersion(currentVersion, installedVersion) && Directory.Exists(location))
                         {
                             if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker")
                             {
@@ -661,27 +661,27 @@ namespace TorroRia.BLL.Services
                             install_Component_Information.ComponetName = curComponentName;
                             // Version stores the registry text rather than currentVersion, so in
                             // update mode the record shows what is actually installed.
-                            install_Component_Information.Version = obj.ToString();
-                            install_Component_Information.InstallPath = text2;
+                            install_Component_Information.Version = versionValue.ToString();
+                            install_Component_Information.InstallPath = location;
                             install_Component_Information.Language = language;
-                            install_Component_Information.BuildFlag = text;
+                            install_Component_Information.BuildFlag = buildFlag;
                             installed.Add(install_Component_Information);
                             return;
                         }
                     }
                     else
                     {
-                        if (currentVersion.Equals(text3) && Directory.Exists(text2))
+                        if (currentVersion.Equals(installedVersion) && Directory.Exists(location))
                         {
                             if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker")
                             {
                                 install_Component_Information.InstallSharePath = CommonUtilService.getSharedPath(szSubKey);
                             }
                             install_Component_Information.ComponetName = curComponentName;
-                            install_Component_Information.Version = obj.ToString();
-                            install_Component_Information.InstallPath = text2;
+                            install_Component_Information.Version = versionValue.ToString();
+                            install_Component_Information.InstallPath = location;
                             install_Component_Information.Language = language;
-                            install_Component_Information.BuildFlag = text;
+                            install_Component_Information.BuildFlag = buildFlag;
                             installed.Add(install_Component_Information);
                         }
                     }
@@ -701,44 +701,44 @@ namespace TorroRia.BLL.Services
             Install_Component_Information result = null;
             if (regKey != null)
             {
-                object value = regKey.GetValue("Location");
-                object value2 = regKey.GetValue("BuildFlag");
-                object obj;
+                object locationValue = regKey.GetValue("Location");
+                object buildFlagValue = regKey.GetValue("BuildFlag");
+                object versionValue;
                 if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker" || curComponentName == "SnapDevelop" || curComponentName == "RapidSnapDevelop")
                 {
-                    obj = regKey.GetValue("Build");
+                    versionValue = regKey.GetValue("Build");
                 }
                 else
                 {
-                    obj = regKey.GetValue("Version");
+                    versionValue = regKey.GetValue("Version");
                 }
-                object obj2;
+                object languageValue;
                 if (curComponentName == "Toolkit")
                 {
-                    obj2 = regKey.GetValue("multi_language");
+                    languageValue = regKey.GetValue("multi_language");
                 }
                 else
                 {
-                    obj2 = regKey.GetValue("Language");
+                    languageValue = regKey.GetValue("Language");
                 }
-                if (value != null && value2 != null && obj != null && obj2 != null)
+                if (locationValue != null && buildFlagValue != null && versionValue != null && languageValue != null)
                 {
                     result = new Install_Component_Information();
-                    string text = value2.ToString();
-                    string text2 = value.ToString();
-                    string language = obj2.ToString();
-                    string text3 = obj.ToString();
-                    if (Directory.Exists(text2))
+                    string buildFlag = buildFlagValue.ToString();
+                    string location = locationValue.ToString();
+                    string language = languageValue.ToString();
+                    string installedVersion = versionValue.ToString();
+                    if (Directory.Exists(location))
                     {
                         if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker")
                         {
                             result.InstallSharePath = CommonUtilService.getSharedPath(szSubKey);
                         }
                         result.ComponetName = curComponentName;
-                        result.Version = text3;
-                        result.InstallPath = text2;
+                        result.Version = installedVersion;
+                        result.InstallPath = location;
                         result.Language = language;
-                        result.BuildFlag = text;
+                        result.BuildFlag = buildFlag;
                     }
                 }
             }
@@ -760,22 +760,22 @@ namespace TorroRia.BLL.Services
                 {
                     Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "strRegKey:" + strRegKey));
                 }
-                string empty = string.Empty;
+                string sharedPath = string.Empty;
                 strRegKey += "\\Shared";
                 RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(strRegKey);
                 if (registryKey != null)
                 {
-                    object value = registryKey.GetValue("Location");
-                    if (value != null)
+                    object location = registryKey.GetValue("Location");
+                    if (location != null)
                     {
-                        empty = value.ToString();
+                        sharedPath = location.ToString();
                     }
                 }
                 if (Logger.IsLogDebugDetailAble)
                 {
-                    Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "sharedPath:" + empty));
+                    Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "sharedPath:" + sharedPath));
                 }
-                result = empty;
+                result = sharedPath;
             }
             catch (Exception ex)
             {
@@ -799,28 +799,28 @@ namespace TorroRia.BLL.Services
                 RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(szSubKey);
                 if (registryKey != null)
                 {
-                    object value = registryKey.GetValue("Location");
-                    object value2 = registryKey.GetValue("Version");
-                    object obj;
+                    object locationValue = registryKey.GetValue("Location");
+                    object versionValue = registryKey.GetValue("Version");
+                    object languageValue;
                     if (curComponentName == "Toolkit")
                     {
-                        obj = registryKey.GetValue("multi_language");
+                        languageValue = registryKey.GetValue("multi_language");
                     }
                     else
                     {
-                        obj = registryKey.GetValue("Language");
+                        languageValue = registryKey.GetValue("Language");
                     }
-                    if (value != null && value2 != null && obj != null)
+                    if (locationValue != null && versionValue != null && languageValue != null)
                     {
                         Install_Component_Information install_Component_Information = new Install_Component_Information();
-                        string text = value.ToString();
-                        string language = obj.ToString();
-                        string text2 = value2.ToString();
-                        if (Directory.Exists(text))
+                        string location = locationValue.ToString();
+                        string language = languageValue.ToString();
+                        string version = versionValue.ToString();
+                        if (Directory.Exists(location))
                         {
                             install_Component_Information.ComponetName = curComponentName;
-                            install_Component_Information.Version = text2;
-                            install_Component_Information.InstallPath = text;
+                            install_Component_Information.Version = version;
+                            install_Component_Information.InstallPath = location;
                             install_Component_Information.Language = language;
                             installed.Add(install_Component_Information);
                         }
@@ -920,49 +920,49 @@ namespace TorroRia.BLL.Services
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name));
             }
             string name = "SOFTWARE\\Microsoft\\InetStp";
-            string name2 = "VersionString";
+            string versionValueName = "VersionString";
             RegistryKey registryKey = null;
-            string text = null;
+            string majorVersion = null;
             ResultMsg resultMsg = new ResultMsg();
             registryKey = Registry.LocalMachine.OpenSubKey(name);
             if (registryKey != null)
             {
-                object value = registryKey.GetValue(name2);
-                if (value != null)
+                object versionString = registryKey.GetValue(versionValueName);
+                if (versionString != null)
                 {
                     try
                     {
                         // Takes three characters from index 8 and cuts them at the first dot:
                         // "Version 7.5" gives "7.5" and major "7", "Version 8.5" gives "8", and
                         // "Version 10.0" gives "10." which splits into "10" and "".
-                        string text2 = value.ToString().Substring(8, 3);
-                        string[] array = text2.Split(new char[]
+                        string version = versionString.ToString().Substring(8, 3);
+                        string[] parts = version.Split(new char[]
                         {
                             '.'
                         });
-                        if (array.Length > 1)
+                        if (parts.Length > 1)
                         {
-                            text = array[0];
+                            majorVersion = parts[0];
                         }
                         else
                         {
-                            text = text2;
+                            majorVersion = version;
                         }
                         if (Logger.IsLogDebugAble)
                         {
-                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "gs_IISVersion:" + text));
+                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "gs_IISVersion:" + majorVersion));
                         }
                         // int.Parse throws on a non-numeric slice, and the catch turns that into
                         // an Error result without a message code; a value shorter than 11
                         // characters makes Substring throw into the same catch.
-                        if (int.Parse(text) <= 6)
+                        if (int.Parse(majorVersion) <= 6)
                         {
                             resultMsg.StatusCode = StatusCodeEnum.Error;
                             resultMsg.Type = MessageTypeEnum.Error;
                             resultMsg.MessageCode = "100006";
                             return resultMsg;
                         }
-                        if (!"7".Equals(text) && !"8".Equals(text) && !"10".Equals(text))
+                        if (!"7".Equals(majorVersion) && !"8".Equals(majorVersion) && !"10".Equals(majorVersion))
                         {
                             resultMsg.StatusCode = StatusCodeEnum.Error;
                             resultMsg.Type = MessageTypeEnum.Error;
@@ -971,9 +971,9 @@ namespace TorroRia.BLL.Services
                         }
                         // CheckIISValid writes the failure details into resultMsg itself when a
                         // feature is missing, so only the success status is set here.
-                        if ("7".Equals(text) || "8".Equals(text) || "10".Equals(text))
+                        if ("7".Equals(majorVersion) || "8".Equals(majorVersion) || "10".Equals(majorVersion))
                         {
-                            if (CommonUtilService.CheckIISValid(text, resultMsg))
+                            if (CommonUtilService.CheckIISValid(majorVersion, resultMsg))
                             {
                                 resultMsg.StatusCode = StatusCodeEnum.OK;
                             }
@@ -1006,8 +1006,8 @@ namespace TorroRia.BLL.Services
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name));
             }
             string szKey = null;
-            List<string> list = new List<string>();
-            string text = "";
+            List<string> features = new List<string>();
+            string missingFeature = "";
             try
             {
                 // Version "6" reads the OC Manager subcomponent values under Setup instead of the
@@ -1015,74 +1015,74 @@ namespace TorroRia.BLL.Services
                 if ("6".Equals(szIISVersion))
                 {
                     szKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Setup\\OC Manager\\Subcomponents";
-                    list.Add("iis_common:  . IIS common files");
-                    list.Add("iis_inetmgr:  . Internet Information Services Manager");
-                    list.Add("iis_asp:  . World Wide Web service > Active Server Pages");
-                    list.Add("iis_webdav:  . World Wide Web service > WebDAV publishing");
-                    list.Add("iis_www:  . World Wide Web service > World Wide Web service");
+                    features.Add("iis_common:  . IIS common files");
+                    features.Add("iis_inetmgr:  . Internet Information Services Manager");
+                    features.Add("iis_asp:  . World Wide Web service > Active Server Pages");
+                    features.Add("iis_webdav:  . World Wide Web service > WebDAV publishing");
+                    features.Add("iis_www:  . World Wide Web service > World Wide Web service");
                 }
                 else if ("7".Equals(szIISVersion) || "8".Equals(szIISVersion) || "10".Equals(szIISVersion))
                 {
                     // Version 7 uses the plain NetFxExtensibility and ASPNET value names, while 8
                     // and 10 use the 45-suffixed names; the labels for 8 and 10 differ only in
                     // text.
-                    string text2 = "";
+                    string sectionLabel = "";
                     szKey = "SOFTWARE\\Microsoft\\InetStp\\Components";
                     if ("7".Equals(szIISVersion))
                     {
-                        text2 = "Application Development Features";
-                        list.Add("NetFxExtensibility:  . " + text2 + " > .NET Extensibility");
-                        list.Add("ASPNET:  . " + text2 + " > ASP.NET");
+                        sectionLabel = "Application Development Features";
+                        features.Add("NetFxExtensibility:  . " + sectionLabel + " > .NET Extensibility");
+                        features.Add("ASPNET:  . " + sectionLabel + " > ASP.NET");
                     }
                     else if ("8".Equals(szIISVersion))
                     {
-                        text2 = "Application Development";
-                        list.Add("NetFxExtensibility45:  . " + text2 + " > .NET Extensibility 4.5");
-                        list.Add("ASPNET45:  . " + text2 + " > ASP.NET 4.5");
+                        sectionLabel = "Application Development";
+                        features.Add("NetFxExtensibility45:  . " + sectionLabel + " > .NET Extensibility 4.5");
+                        features.Add("ASPNET45:  . " + sectionLabel + " > ASP.NET 4.5");
                     }
                     else if ("10".Equals(szIISVersion))
                     {
-                        text2 = "Application Development Features";
-                        list.Add("NetFxExtensibility45:  . " + text2 + " > .NET Extensibility 4.6");
-                        list.Add("ASPNET45:  . " + text2 + " > ASP.NET 4.6");
+                        sectionLabel = "Application Development Features";
+                        features.Add("NetFxExtensibility45:  . " + sectionLabel + " > .NET Extensibility 4.6");
+                        features.Add("ASPNET45:  . " + sectionLabel + " > ASP.NET 4.6");
                     }
                     // The ISAPI entries reuse the section label chosen above, so their display
                     // text follows the version, e.g. "Application Development > ISAPI Extensions"
                     // for version 8.
-                    list.Add("ISAPIExtensions:  . " + text2 + " > ISAPI Extensions");
-                    list.Add("ISAPIFilter:  . " + text2 + " > ISAPI Filters");
-                    list.Add("DefaultDocument:  . Common HTTP Features > Default Document");
-                    list.Add("StaticContent:  . Common HTTP Features > Static Content");
+                    features.Add("ISAPIExtensions:  . " + sectionLabel + " > ISAPI Extensions");
+                    features.Add("ISAPIFilter:  . " + sectionLabel + " > ISAPI Filters");
+                    features.Add("DefaultDocument:  . Common HTTP Features > Default Document");
+                    features.Add("StaticContent:  . Common HTTP Features > Static Content");
                 }
                 if (Logger.IsLogDebugAble)
                 {
-                    Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "listData" + list.ToString()));
+                    Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "listData" + features.ToString()));
                 }
-                // flag turns false at the first missing feature but the loop keeps going, so every
+                // allPresent turns false at the first missing feature but the loop keeps going, so every
                 // missing feature ends up in the sub-list rather than only the first.
-                bool flag = true;
-                List<ResultMsg> list2 = new List<ResultMsg>();
-                for (int i = 0; i < list.Count; i++)
+                bool allPresent = true;
+                List<ResultMsg> missing = new List<ResultMsg>();
+                for (int i = 0; i < features.Count; i++)
                 {
-                    string szName = list[i];
+                    string szName = features[i];
                     // A non-empty return is the label of a missing feature; an empty string means
                     // the value exists or the lookup failed inside CheckIISComponent.
-                    text = CommonUtilService.CheckIISComponent(szIISVersion, "VAL", szKey, szName);
-                    if (!"".Equals(text))
+                    missingFeature = CommonUtilService.CheckIISComponent(szIISVersion, "VAL", szKey, szName);
+                    if (!"".Equals(missingFeature))
                     {
                         ResultMsg resultMsg = new ResultMsg();
                         resultMsg.Type = MessageTypeEnum.Error;
-                        resultMsg.Message = text;
-                        list2.Add(resultMsg);
-                        flag = false;
+                        resultMsg.Message = missingFeature;
+                        missing.Add(resultMsg);
+                        allPresent = false;
                     }
                 }
-                if (!flag)
+                if (!allPresent)
                 {
                     rm.StatusCode = StatusCodeEnum.Error;
                     rm.Type = MessageTypeEnum.Error;
                     rm.MessageCode = "100008";
-                    rm.SubList = list2;
+                    rm.SubList = missing;
                     return false;
                 }
             }
@@ -1094,7 +1094,7 @@ namespace TorroRia.BLL.Services
                 // which is an empty string unless the last feature checked was missing.
                 rm.StatusCode = StatusCodeEnum.Error;
                 rm.Type = MessageTypeEnum.Error;
-                rm.Message = text;
+                rm.Message = missingFeature;
                 return false;
             }
             return true;
@@ -1114,8 +1114,8 @@ namespace TorroRia.BLL.Services
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "szIISVersion: " + szIISVersion + ", CheckKeyOrVal" + CheckKeyOrVal + ", szKey: " + szKey + ", szName: " + szName));
             }
             string result = "";
-            string text = "";
-            string str = "";
+            string valueName = "";
+            string label = "";
             // Opened before the try block, so a registry exception from OpenSubKey goes to the
             // caller's catch instead of this method's.
             RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(szKey);
@@ -1135,17 +1135,17 @@ namespace TorroRia.BLL.Services
                     // colon would be cut at that colon.
                     if (szName.IndexOf(":") != -1)
                     {
-                        string[] array = szName.Split(new char[]
+                        string[] parts = szName.Split(new char[]
                         {
                             ':'
                         });
-                        text = array[0];
-                        str = array[1];
+                        valueName = parts[0];
+                        label = parts[1];
                     }
                 }
-                if (registryKey == null || registryKey.GetValue(text) == null)
+                if (registryKey == null || registryKey.GetValue(valueName) == null)
                 {
-                    result = str;
+                    result = label;
                     return result;
                 }
             }
@@ -1160,7 +1160,7 @@ namespace TorroRia.BLL.Services
 
         /// <summary>
         /// Collects ASA engine folders from the version subkeys under two vendor roots, first the
-        /// root in text2, then the root in text. For each version subkey, CheckAsaLocationByVer1
+        /// root in sapKey, then the root in sybaseKey. For each version subkey, CheckAsaLocationByVer1
         /// reads Location and adds folders holding both an engine executable and an ODBC driver
         /// DLL, with the WOW6432Node root as fallback. ASA17fix runs only inside the first root's
         /// loop, so entries found under the second root are never marked. The list is sorted by
@@ -1175,11 +1175,11 @@ namespace TorroRia.BLL.Services
                 // copies; each version subkey name is appended to both forms so the helper can
                 // fall back from one to the other.
                 bool is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
-                string text = "SOFTWARE\\Sybase\\SQL Anywhere\\";
-                string text2 = "SOFTWARE\\SAP\\SQL Anywhere\\";
-                string text3 = "SOFTWARE\\Wow6432Node\\Sybase\\SQL Anywhere\\";
-                string text4 = "SOFTWARE\\Wow6432Node\\SAP\\SQL Anywhere\\";
-                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(text2);
+                string sybaseKey = "SOFTWARE\\Sybase\\SQL Anywhere\\";
+                string sapKey = "SOFTWARE\\SAP\\SQL Anywhere\\";
+                string sybaseWowKey = "SOFTWARE\\Wow6432Node\\Sybase\\SQL Anywhere\\";
+                string sapWowKey = "SOFTWARE\\Wow6432Node\\SAP\\SQL Anywhere\\";
+                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(sapKey);
                 if (registryKey != null)
                 {
                     string[] subKeyNames = registryKey.GetSubKeyNames();
@@ -1187,8 +1187,8 @@ namespace TorroRia.BLL.Services
                     {
                         for (int i = 0; i < subKeyNames.Count<string>(); i++)
                         {
-                            string text5 = subKeyNames[i];
-                            CommonUtilService.CheckAsaLocationByVer1(list, text2 + text5, is64BitOperatingSystem, text4 + text5, text5);
+                            string version = subKeyNames[i];
+                            CommonUtilService.CheckAsaLocationByVer1(list, sapKey + version, is64BitOperatingSystem, sapWowKey + version, version);
                             // The fix-up passes over the whole list after each version subkey, so
                             // earlier entries are processed again; it sets only Type and
                             // DetailVersion from the file on disk, so repeating it gives the same
@@ -1205,7 +1205,7 @@ namespace TorroRia.BLL.Services
                 }
                 // The second root is scanned after the first, and AddAsaList drops any folder
                 // already found, so a folder listed under both roots keeps its first entry.
-                RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(text);
+                RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(sybaseKey);
                 if (registryKey2 != null)
                 {
                     string[] subKeyNames2 = registryKey2.GetSubKeyNames();
@@ -1213,8 +1213,8 @@ namespace TorroRia.BLL.Services
                     {
                         for (int k = 0; k < subKeyNames2.Count<string>(); k++)
                         {
-                            string text6 = subKeyNames2[k];
-                            CommonUtilService.CheckAsaLocationByVer1(list, text + text6, is64BitOperatingSystem, text3 + text6, text6);
+                            string version = subKeyNames2[k];
+                            CommonUtilService.CheckAsaLocationByVer1(list, sybaseKey + version, is64BitOperatingSystem, sybaseWowKey + version, version);
                         }
                     }
                 }
@@ -1242,11 +1242,11 @@ namespace TorroRia.BLL.Services
             try
             {
                 bool is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
-                string text = "SOFTWARE\\Sybase\\SQL Anywhere\\";
-                string text2 = "SOFTWARE\\SAP\\SQL Anywhere\\";
-                string text3 = "SOFTWARE\\Wow6432Node\\Sybase\\SQL Anywhere\\";
-                string text4 = "SOFTWARE\\Wow6432Node\\SAP\\SQL Anywhere\\";
-                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(text2);
+                string sybaseKey = "SOFTWARE\\Sybase\\SQL Anywhere\\";
+                string sapKey = "SOFTWARE\\SAP\\SQL Anywhere\\";
+                string sybaseWowKey = "SOFTWARE\\Wow6432Node\\Sybase\\SQL Anywhere\\";
+                string sapWowKey = "SOFTWARE\\Wow6432Node\\SAP\\SQL Anywhere\\";
+                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(sapKey);
                 if (registryKey != null)
                 {
                     string[] subKeyNames = registryKey.GetSubKeyNames();
@@ -1254,8 +1254,8 @@ namespace TorroRia.BLL.Services
                     {
                         for (int i = 0; i < subKeyNames.Count<string>(); i++)
                         {
-                            string text5 = subKeyNames[i];
-                            CommonUtilService.CheckAsaLocationForExe(list, text2 + text5, is64BitOperatingSystem, text4 + text5, text5);
+                            string version = subKeyNames[i];
+                            CommonUtilService.CheckAsaLocationForExe(list, sapKey + version, is64BitOperatingSystem, sapWowKey + version, version);
                             if (list.Count > 0)
                             {
                                 for (int j = 0; j < list.Count; j++)
@@ -1266,7 +1266,7 @@ namespace TorroRia.BLL.Services
                         }
                     }
                 }
-                RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(text);
+                RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(sybaseKey);
                 if (registryKey2 != null)
                 {
                     string[] subKeyNames2 = registryKey2.GetSubKeyNames();
@@ -1274,8 +1274,8 @@ namespace TorroRia.BLL.Services
                     {
                         for (int k = 0; k < subKeyNames2.Count<string>(); k++)
                         {
-                            string text6 = subKeyNames2[k];
-                            CommonUtilService.CheckAsaLocationForExe(list, text + text6, is64BitOperatingSystem, text3 + text6, text6);
+                            string version = subKeyNames2[k];
+                            CommonUtilService.CheckAsaLocationForExe(list, sybaseKey + version, is64BitOperatingSystem, sybaseWowKey + version, version);
                         }
                     }
                 }
@@ -1298,39 +1298,39 @@ namespace TorroRia.BLL.Services
         /// </summary>
         private static void CheckAsaLocationByVer1(List<ASAModel> list, string svKeyASA, bool bWin64, string svKey64ASA, string szVersion)
         {
-            // num, num2 and num3 hold FindFile results (0 found, -1 not); they start at -1, so a
-            // probe that never ran counts as not found.
-            int num = -1;
-            int num2 = -1;
-            int num3 = -1;
+            // engineFound, win32OdbcFound and bin32OdbcFound hold FindFile results (0 found, -1
+            // not); they start at -1, so a probe that never ran counts as not found.
+            int engineFound = -1;
+            int win32OdbcFound = -1;
+            int bin32OdbcFound = -1;
             string name = "Location";
-            string text = "";
+            string location = "";
             string path = "";
-            string path2 = "";
+            string foundFile = "";
             RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(svKeyASA);
             try
             {
                 if (registryKey != null)
                 {
-                    object value = registryKey.GetValue(name);
-                    if (value != null)
+                    object locationValue = registryKey.GetValue(name);
+                    if (locationValue != null)
                     {
-                        text = value.ToString();
-                        // path2 receives the first matching file name, but only the return codes
+                        location = locationValue.ToString();
+                        // foundFile receives the first matching file name, but only the return codes
                         // are used here.
-                        num = CommonUtilService.FindFile(text + "\\Win32", "dbeng*.exe", ref path2);
-                        num2 = CommonUtilService.FindFile(text + "\\Win32", "dbodbc*.dll", ref path2);
-                        if (num == 0 && num2 == 0)
+                        engineFound = CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile);
+                        win32OdbcFound = CommonUtilService.FindFile(location + "\\Win32", "dbodbc*.dll", ref foundFile);
+                        if (engineFound == 0 && win32OdbcFound == 0)
                         {
-                            path = text + "\\Win32";
+                            path = location + "\\Win32";
                         }
                         else
                         {
-                            num = CommonUtilService.FindFile(text + "\\Bin32", "dbeng*.exe", ref path2);
-                            num3 = CommonUtilService.FindFile(text + "\\Bin32", "dbodbc*.dll", ref path2);
-                            if (num == 0 && num3 == 0)
+                            engineFound = CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile);
+                            bin32OdbcFound = CommonUtilService.FindFile(location + "\\Bin32", "dbodbc*.dll", ref foundFile);
+                            if (engineFound == 0 && bin32OdbcFound == 0)
                             {
-                                path = text + "\\Bin32";
+                                path = location + "\\Bin32";
                             }
                         }
                         // An empty path means neither 32-bit folder qualified, and nothing is
@@ -1345,25 +1345,25 @@ namespace TorroRia.BLL.Services
                     // the Win32 DLL probe did.
                     if (bWin64)
                     {
-                        num = CommonUtilService.FindFile(text + "\\Bin64", "dbeng*.exe", ref path2);
-                        if (num == 0 && num3 == 0)
+                        engineFound = CommonUtilService.FindFile(location + "\\Bin64", "dbeng*.exe", ref foundFile);
+                        if (engineFound == 0 && bin32OdbcFound == 0)
                         {
-                            path = text + "\\Bin64";
+                            path = location + "\\Bin64";
                             CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
                         }
-                        else if (num == 0 && Logger.IsLogDebugAble)
+                        else if (engineFound == 0 && Logger.IsLogDebugAble)
                         {
-                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetExecutingMethodLog(MethodBase.GetCurrentMethod().Name, "32-bit ODBC Driver does not exist: " + text + "\\Bin32\\dbodbc*.dll."));
+                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetExecutingMethodLog(MethodBase.GetCurrentMethod().Name, "32-bit ODBC Driver does not exist: " + location + "\\Bin32\\dbodbc*.dll."));
                         }
-                        num = CommonUtilService.FindFile(text + "\\x64", "dbeng*.exe", ref path2);
-                        if (num == 0 && num2 == 0)
+                        engineFound = CommonUtilService.FindFile(location + "\\x64", "dbeng*.exe", ref foundFile);
+                        if (engineFound == 0 && win32OdbcFound == 0)
                         {
-                            path = text + "\\x64";
+                            path = location + "\\x64";
                             CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
                         }
-                        else if (num == 0 && Logger.IsLogDebugAble)
+                        else if (engineFound == 0 && Logger.IsLogDebugAble)
                         {
-                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetExecutingMethodLog(MethodBase.GetCurrentMethod().Name, "32-bit ODBC Driver does not exist: " + text + "\\Win32\\dbodbc*.dll."));
+                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetExecutingMethodLog(MethodBase.GetCurrentMethod().Name, "32-bit ODBC Driver does not exist: " + location + "\\Win32\\dbodbc*.dll."));
                         }
                     }
                 }
@@ -1374,23 +1374,23 @@ namespace TorroRia.BLL.Services
                         RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(svKey64ASA);
                         if (registryKey2 != null)
                         {
-                            object value2 = registryKey2.GetValue(name);
-                            if (value2 != null)
+                            object locationValue = registryKey2.GetValue(name);
+                            if (locationValue != null)
                             {
-                                text = value2.ToString();
-                                num = CommonUtilService.FindFile(text + "\\Win32", "dbeng*.exe", ref path2);
-                                num2 = CommonUtilService.FindFile(text + "\\Win32", "dbodbc*.dll", ref path2);
-                                if (num == 0 && num2 == 0)
+                                location = locationValue.ToString();
+                                engineFound = CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile);
+                                win32OdbcFound = CommonUtilService.FindFile(location + "\\Win32", "dbodbc*.dll", ref foundFile);
+                                if (engineFound == 0 && win32OdbcFound == 0)
                                 {
-                                    path = text + "\\Win32";
+                                    path = location + "\\Win32";
                                 }
                                 else
                                 {
-                                    num = CommonUtilService.FindFile(text + "\\Bin32", "dbeng*.exe", ref path2);
-                                    num3 = CommonUtilService.FindFile(text + "\\Bin32", "dbodbc*.dll", ref path2);
-                                    if (num == 0 && num3 == 0)
+                                    engineFound = CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile);
+                                    bin32OdbcFound = CommonUtilService.FindFile(location + "\\Bin32", "dbodbc*.dll", ref foundFile);
+                                    if (engineFound == 0 && bin32OdbcFound == 0)
                                     {
-                                        path = text + "\\Bin32";
+                                        path = location + "\\Bin32";
                                     }
                                 }
                                 // This fallback adds without testing path first; AddAsaList drops
@@ -1419,8 +1419,8 @@ namespace TorroRia.BLL.Services
         private static void CheckAsaLocationForExe(List<ASAModel> list, string svKeyASA, bool bWin64, string svKey64ASA, string szVersion)
         {
             string name = "Location";
-            string text = "";
-            string text2 = "";
+            string location = "";
+            string foundFile = "";
             // The WOW6432Node key is tried first here, the reverse of CheckAsaLocationByVer1; the
             // native key is read only when this one is missing.
             RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(svKey64ASA);
@@ -1429,32 +1429,32 @@ namespace TorroRia.BLL.Services
             {
                 if (registryKey != null)
                 {
-                    object value = registryKey.GetValue(name);
-                    if (value != null)
+                    object locationValue = registryKey.GetValue(name);
+                    if (locationValue != null)
                     {
-                        text = value.ToString();
+                        location = locationValue.ToString();
                         if (bWin64)
                         {
-                            if (CommonUtilService.FindFile(text + "\\Bin64", "dbeng*.exe", ref text2) == 0)
+                            if (CommonUtilService.FindFile(location + "\\Bin64", "dbeng*.exe", ref foundFile) == 0)
                             {
-                                path = text + "\\Bin64";
+                                path = location + "\\Bin64";
                             }
                             CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
-                            if (CommonUtilService.FindFile(text + "\\x64", "dbeng*.exe", ref text2) == 0)
+                            if (CommonUtilService.FindFile(location + "\\x64", "dbeng*.exe", ref foundFile) == 0)
                             {
-                                path = text + "\\x64";
+                                path = location + "\\x64";
                             }
                             CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
                         }
-                        if (CommonUtilService.FindFile(text + "\\Win32", "dbeng*.exe", ref text2) == 0)
+                        if (CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile) == 0)
                         {
-                            path = text + "\\Win32";
+                            path = location + "\\Win32";
                         }
                         else
                         {
-                            if (CommonUtilService.FindFile(text + "\\Bin32", "dbeng*.exe", ref text2) == 0)
+                            if (CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile) == 0)
                             {
-                                path = text + "\\Bin32";
+                                path = location + "\\Bin32";
                             }
                         }
                         CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion));
@@ -1467,19 +1467,19 @@ namespace TorroRia.BLL.Services
                     RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(svKeyASA);
                     if (registryKey2 != null)
                     {
-                        object value2 = registryKey2.GetValue(name);
-                        if (value2 != null)
+                        object locationValue = registryKey2.GetValue(name);
+                        if (locationValue != null)
                         {
-                            text = value2.ToString();
-                            if (CommonUtilService.FindFile(text + "\\Win32", "dbeng*.exe", ref text2) == 0)
+                            location = locationValue.ToString();
+                            if (CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile) == 0)
                             {
-                                path = text + "\\Win32";
+                                path = location + "\\Win32";
                             }
                             else
                             {
-                                if (CommonUtilService.FindFile(text + "\\Bin32", "dbeng*.exe", ref text2) == 0)
+                                if (CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile) == 0)
                                 {
-                                    path = text + "\\Bin32";
+                                    path = location + "\\Bin32";
                                 }
                             }
                             CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion));
@@ -1529,7 +1529,7 @@ namespace TorroRia.BLL.Services
         /// </summary>
         private static void ASA17fix(ASAModel am)
         {
-            string text = "";
+            string fileVersion = "";
             try
             {
                 am.Type = MessageTypeEnum.INFO;
@@ -1538,33 +1538,33 @@ namespace TorroRia.BLL.Services
                 string fileName = Path.Combine(am.Path, "dbeng17.exe");
                 if (File.Exists(fileName))
                 {
-                    text = FileVersionInfo.GetVersionInfo(fileName).FileVersion;
-                    am.DetailVersion = text;
+                    fileVersion = FileVersionInfo.GetVersionInfo(fileName).FileVersion;
+                    am.DetailVersion = fileVersion;
                     if (Logger.IsLogDebugAble)
                     {
-                        Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "asa 17 version info:" + text));
+                        Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "asa 17 version info:" + fileVersion));
                     }
-                    if (text != null && !"".Equals(text))
+                    if (fileVersion != null && !"".Equals(fileVersion))
                     {
-                        string[] array = text.Split(new char[]
+                        string[] parts = fileVersion.Split(new char[]
                         {
                             '.'
                         });
                         // A version string with other than four dot parts leaves the entry INFO.
-                        if (array.Length == 4)
+                        if (parts.Length == 4)
                         {
-                            string text2 = array[0];
-                            string text3 = array[1];
-                            string text4 = array[2];
-                            string text5 = array[3];
+                            string major = parts[0];
+                            string minor = parts[1];
+                            string patch = parts[2];
+                            string build = parts[3];
                             // Logged at info level without the debug guard, with the four parts
                             // run together, e.g. 17.0.4.2053 is printed as 17042053.
-                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "vers:" + text2 + text3 + text4 + text5));
-                            if ("17".Equals(text2) && "0".Equals(text3) && "4".Equals(text4) && !"".Equals(text5))
+                            Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "vers:" + major + minor + patch + build));
+                            if ("17".Equals(major) && "0".Equals(minor) && "4".Equals(patch) && !"".Equals(build))
                             {
-                                text5 = text5.Substring(0, 4);
-                                int num = int.Parse(text5);
-                                if (num >= 2000 && num < 2088)
+                                build = build.Substring(0, 4);
+                                int buildNumber = int.Parse(build);
+                                if (buildNumber >= 2000 && buildNumber < 2088)
                                 {
                                     am.Type = MessageTypeEnum.WARN;
                                 }
@@ -1649,27 +1649,27 @@ namespace TorroRia.BLL.Services
             ResultMsg result;
             try
             {
-                // text to text8 are the ASN keys for 9.0 to 12.0 in both views; the 9.0, 10.0 and
+                // The eight ASN keys are those for 9.0 to 12.0 in both views; the 9.0, 10.0 and
                 // 11.0 ones are named again in the test below to pick the WARN branch.
-                string text = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "9.0");
-                string text2 = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "10.0");
-                string text3 = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "11.0");
-                string text4 = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "12.0");
-                string text5 = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "9.0");
-                string text6 = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "10.0");
-                string text7 = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "11.0");
-                string text8 = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "12.0");
+                string asn90Key = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "9.0");
+                string asn100Key = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "10.0");
+                string asn110Key = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "11.0");
+                string asn120Key = string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\ASN", "12.0");
+                string wowAsn90Key = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "9.0");
+                string wowAsn100Key = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "10.0");
+                string wowAsn110Key = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "11.0");
+                string wowAsn120Key = string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "12.0");
                 // Dictionary.Add throws on a repeated key, so a row added twice would send the
                 // method into its catch and make it return null.
                 Dictionary<string, string> dictionary = new Dictionary<string, string>();
-                dictionary.Add(text, string.Format("PowerServer (PB Edition) {0} for .Net", "2017"));
-                dictionary.Add(text2, string.Format("PowerServer (PB Edition) {0} for .Net", "2018"));
-                dictionary.Add(text3, string.Format("PowerServer (PB Edition) {0} for .Net", "2019"));
-                dictionary.Add(text4, string.Format("PowerServer (PB Edition) {0} for .Net", "2020"));
-                dictionary.Add(text5, string.Format("PowerServer (PB Edition) {0} for .Net", "2017"));
-                dictionary.Add(text6, string.Format("PowerServer (PB Edition) {0} for .Net", "2018"));
-                dictionary.Add(text7, string.Format("PowerServer (PB Edition) {0} for .Net", "2019"));
-                dictionary.Add(text8, string.Format("PowerServer (PB Edition) {0} for .Net", "2020"));
+                dictionary.Add(asn90Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2017"));
+                dictionary.Add(asn100Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2018"));
+                dictionary.Add(asn110Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2019"));
+                dictionary.Add(asn120Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2020"));
+                dictionary.Add(wowAsn90Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2017"));
+                dictionary.Add(wowAsn100Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2018"));
+                dictionary.Add(wowAsn110Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2019"));
+                dictionary.Add(wowAsn120Key, string.Format("PowerServer (PB Edition) {0} for .Net", "2020"));
                 // DNS keys for the same four versions carry a different display name, and all DNS
                 // hits take the Error branch.
                 dictionary.Add(string.Format("SOFTWARE\\Pribemex\\APB\\{0}\\DNS", "9.0"), string.Format("Pribemex PowerServer {0} for .Net", "2017"));
@@ -1701,7 +1701,7 @@ namespace TorroRia.BLL.Services
                 dictionary.Add(string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "6.1"), string.Format("Pribemex Server {0} for .Net", "6.1"));
                 dictionary.Add(string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "6.0"), string.Format("Pribemex Server {0} for .Net", "6.0"));
                 dictionary.Add(string.Format("SOFTWARE\\WOW6432Node\\Pribemex\\APB\\{0}\\ASN", "5.0 .NET"), string.Format("Pribemex Server {0} for .Net", "5.0"));
-                bool flag2 = true;
+                bool noneFound = true;
                 ResultMsg resultMsg = new ResultMsg();
                 // When several products are present, only the first key met during enumeration is
                 // reported, because the loop breaks on the first hit.
@@ -1710,10 +1710,10 @@ namespace TorroRia.BLL.Services
                     string key = current.Key;
                     if (CommonUtilService.IsNetServerInstalled(key))
                     {
-                        string value = current.Value;
-                        // The 12.0 ASN keys (text4 and text8) are left out of this test, so a hit
+                        string displayName = current.Value;
+                        // The 12.0 ASN keys (asn120Key and wowAsn120Key) are left out of this test, so a hit
                         // on them takes the Error branch.
-                        if (text.Equals(key) || text2.Equals(key) || text3.Equals(key) || text5.Equals(key) || text6.Equals(key) || text7.Equals(key))
+                        if (asn90Key.Equals(key) || asn100Key.Equals(key) || asn110Key.Equals(key) || wowAsn90Key.Equals(key) || wowAsn100Key.Equals(key) || wowAsn110Key.Equals(key))
                         {
                             resultMsg.RegKey = key;
                             Install_Component_Information install_Component_Information = CommonUtilService.CheckPowerServerInstalled(key);
@@ -1725,7 +1725,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.MessageCode = "100001";
                             resultMsg.MessagePara = new string[]
                             {
-                                value
+                                displayName
                             };
                         }
                         else
@@ -1734,16 +1734,16 @@ namespace TorroRia.BLL.Services
                             resultMsg.MessageCode = "100002";
                             resultMsg.MessagePara = new string[]
                             {
-                                value
+                                displayName
                             };
                         }
                         resultMsg.StatusCode = StatusCodeEnum.Error;
-                        flag2 = false;
+                        noneFound = false;
                         break;
                     }
                 }
-                // flag2 stays true only when no key in the table opened.
-                if (flag2)
+                // noneFound stays true only when no key in the table opened.
+                if (noneFound)
                 {
                     resultMsg.StatusCode = StatusCodeEnum.OK;
                 }
@@ -1774,24 +1774,24 @@ namespace TorroRia.BLL.Services
             bool result;
             try
             {
-                string text;
-                string name;
-                string text2;
+                string sdkKey;
+                string toolsKey;
+                string targetingPackKey;
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    text = "SOFTWARE\\WOW6432Node\\Microsoft\\Microsoft SDKs\\NETFXSDK\\" + szVersion;
-                    name = text + "\\WinSDK-NetFx40Tools-x64";
-                    text2 = "SOFTWARE\\WOW6432Node\\Microsoft\\.NET Framework Platform\\Setup\\Multi-Targeting Pack\\v" + szVersion;
+                    sdkKey = "SOFTWARE\\WOW6432Node\\Microsoft\\Microsoft SDKs\\NETFXSDK\\" + szVersion;
+                    toolsKey = sdkKey + "\\WinSDK-NetFx40Tools-x64";
+                    targetingPackKey = "SOFTWARE\\WOW6432Node\\Microsoft\\.NET Framework Platform\\Setup\\Multi-Targeting Pack\\v" + szVersion;
                 }
                 else
                 {
-                    text = "SOFTWARE\\Microsoft\\Microsoft SDKs\\NETFXSDK\\" + szVersion;
-                    name = text + "\\WinSDK-NetFx40Tools-x86";
-                    text2 = "SOFTWARE\\Microsoft\\.NET Framework Platform\\Setup\\Multi-Targeting Pack\\v" + szVersion;
+                    sdkKey = "SOFTWARE\\Microsoft\\Microsoft SDKs\\NETFXSDK\\" + szVersion;
+                    toolsKey = sdkKey + "\\WinSDK-NetFx40Tools-x86";
+                    targetingPackKey = "SOFTWARE\\Microsoft\\.NET Framework Platform\\Setup\\Multi-Targeting Pack\\v" + szVersion;
                 }
-                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(text);
-                RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(name);
-                RegistryKey registryKey3 = Registry.LocalMachine.OpenSubKey(text2);
+                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(sdkKey);
+                RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(toolsKey);
+                RegistryKey registryKey3 = Registry.LocalMachine.OpenSubKey(targetingPackKey);
                 result = (registryKey != null && registryKey2 != null && registryKey3 != null);
             }
             catch (Exception ex)
@@ -1824,12 +1824,12 @@ namespace TorroRia.BLL.Services
                     name = "SOFTWARE\\dotnet\\Setup\\InstalledVersions\\x86\\sdk";
                 }
                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(name);
-                string text = "";
+                string foundFile = "";
                 // The folder is a fixed path, not one read from the registry or environment, so an
                 // install on another drive or folder is not found.
-                string text2 = "C:\\Program Files\\dotnet";
-                int num = CommonUtilService.FindFile(text2, "dotnet.exe", ref text);
-                if (regKey != null && CommonUtilService.CheckDotNetCoreSDKVesion(szVersion, regKey) && num == 0)
+                string dotnetFolder = "C:\\Program Files\\dotnet";
+                int dotnetFound = CommonUtilService.FindFile(dotnetFolder, "dotnet.exe", ref foundFile);
+                if (regKey != null && CommonUtilService.CheckDotNetCoreSDKVesion(szVersion, regKey) && dotnetFound == 0)
                 {
                     result = true;
                 }
@@ -1860,19 +1860,18 @@ namespace TorroRia.BLL.Services
             try
             {
                 string[] valueNames = regKey.GetValueNames();
-                string[] array = szVersion.Split(new char[]
+                string[] wanted = szVersion.Split(new char[]
                 {
                     '.'
                 });
-                string[] array2 = valueNames;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < valueNames.Length; i++)
                 {
-                    string[] array3 = array2[i].Split(new char[]
+                    string[] installed = valueNames[i].Split(new char[]
                     {
                         '.'
                     });
                     // Text equality per part, so "3.1" does not match a value name "03.1.100".
-                    if (array[0].Equals(array3[0]) && array[1].Equals(array3[1]))
+                    if (wanted[0].Equals(installed[0]) && wanted[1].Equals(installed[1]))
                     {
                         result = true;
                         return result;
@@ -1901,10 +1900,10 @@ namespace TorroRia.BLL.Services
             {
                 string name = "SOFTWARE\\WOW6432Node\\dotnet\\Setup\\InstalledVersions\\x86\\sdk";
                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(name);
-                string text = "";
-                string text2 = "C:\\Program Files (x86)\\dotnet";
-                int num = CommonUtilService.FindFile(text2, "dotnet.exe", ref text);
-                if (regKey != null && CommonUtilService.CheckDotNetCoreSDKVesion(szVersion, regKey) && num == 0)
+                string foundFile = "";
+                string dotnetFolder = "C:\\Program Files (x86)\\dotnet";
+                int dotnetFound = CommonUtilService.FindFile(dotnetFolder, "dotnet.exe", ref foundFile);
+                if (regKey != null && CommonUtilService.CheckDotNetCoreSDKVesion(szVersion, regKey) && dotnetFound == 0)
                 {
                     result = true;
                 }
@@ -1936,7 +1935,7 @@ namespace TorroRia.BLL.Services
             bool result = false;
             try
             {
-                string a = "TypeScript SDK " + szVersion;
+                string sdkName = "TypeScript SDK " + szVersion;
                 if (Environment.Is64BitOperatingSystem)
                 {
                     name = "SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall";
@@ -1952,16 +1951,16 @@ namespace TorroRia.BLL.Services
                     for (int i = 0; i < subKeyNames.Length; i++)
                     {
                         RegistryKey registryKey2 = Registry.LocalMachine.OpenSubKey(name + "\\" + subKeyNames[i]);
-                        object value = registryKey2.GetValue("DisplayName");
-                        if (value != null)
+                        object displayName = registryKey2.GetValue("DisplayName");
+                        if (displayName != null)
                         {
-                            if (value.ToString().Contains(a))
+                            if (displayName.ToString().Contains(sdkName))
                             {
-                                object value2 = registryKey2.GetValue("DisplayVersion");
-                                object value3 = registryKey2.GetValue("Installed");
+                                object displayVersion = registryKey2.GetValue("DisplayVersion");
+                                object installed = registryKey2.GetValue("Installed");
                                 // Contains is a substring test, so szVersion "1.0" is also found
                                 // inside a DisplayVersion such as "1.0.3".
-                                if (value2 != null && value3 != null && value2.ToString().Contains(szVersion))
+                                if (displayVersion != null && installed != null && displayVersion.ToString().Contains(szVersion))
                                 {
                                     result = true;
                                 }
@@ -1987,25 +1986,25 @@ namespace TorroRia.BLL.Services
         /// </summary>
         public static bool CheckDwExportInstalled(string pbmajorversion)
         {
-            string str;
+            string keyName;
             if (Environment.Is64BitOperatingSystem)
             {
-                str = "SOFTWARE\\Wow6432Node\\Sybase\\PowerBuilder\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Wow6432Node\\Sybase\\PowerBuilder\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
             else
             {
-                str = "SOFTWARE\\Sybase\\PowerBuilder\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Sybase\\PowerBuilder\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
-            string empty = string.Empty;
+            string foundFile = string.Empty;
             RegistryKey registryKey = null;
             bool result = false;
             try
             {
-                registryKey = Registry.LocalMachine.OpenSubKey(str);
+                registryKey = Registry.LocalMachine.OpenSubKey(keyName);
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    if (CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref empty) == 0 && !string.IsNullOrEmpty(path))
+                    if (CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile) == 0 && !string.IsNullOrEmpty(path))
                     {
                         result = true;
                     }
@@ -2025,25 +2024,25 @@ namespace TorroRia.BLL.Services
         /// </summary>
         public static bool CheckDwConverterInstalled(string pbmajorversion)
         {
-            string str;
+            string keyName;
             if (Environment.Is64BitOperatingSystem)
             {
-                str = "SOFTWARE\\Wow6432Node\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Wow6432Node\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
             else
             {
-                str = "SOFTWARE\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
-            string empty = string.Empty;
+            string foundFile = string.Empty;
             RegistryKey registryKey = null;
             bool result = false;
             try
             {
-                registryKey = Registry.LocalMachine.OpenSubKey(str);
+                registryKey = Registry.LocalMachine.OpenSubKey(keyName);
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref empty);
+                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
                     if (!string.IsNullOrEmpty(path))
                     {
                         result = true;
@@ -2063,25 +2062,25 @@ namespace TorroRia.BLL.Services
         /// </summary>
         public static bool CheckDwConverterInstalledForRS(string pbmajorversion)
         {
-            string str;
+            string keyName;
             if (Environment.Is64BitOperatingSystem)
             {
-                str = "SOFTWARE\\Wow6432Node\\Pribemex\\RapidSharp\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Wow6432Node\\Pribemex\\RapidSharp\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
             else
             {
-                str = "SOFTWARE\\Pribemex\\RapidSharp\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Pribemex\\RapidSharp\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
-            string empty = string.Empty;
+            string foundFile = string.Empty;
             RegistryKey registryKey = null;
             bool result = false;
             try
             {
-                registryKey = Registry.LocalMachine.OpenSubKey(str);
+                registryKey = Registry.LocalMachine.OpenSubKey(keyName);
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref empty);
+                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
                     if (!string.IsNullOrEmpty(path))
                     {
                         result = true;
@@ -2105,37 +2104,37 @@ namespace TorroRia.BLL.Services
         public static void CheckDwConverterInformation(string pbmajorversion, List<Install_Component_Information> installedList)
         {
             Install_Component_Information install_Component_Information = new Install_Component_Information();
-            string str;
+            string keyName;
             if (Environment.Is64BitOperatingSystem)
             {
-                str = "SOFTWARE\\Wow6432Node\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Wow6432Node\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
             else
             {
-                str = "SOFTWARE\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
+                keyName = "SOFTWARE\\Pribemex\\SnapDevelop\\" + pbmajorversion + "\\Plugin\\DwExport";
             }
-            string empty = string.Empty;
+            string foundFile = string.Empty;
             RegistryKey registryKey = null;
             try
             {
-                registryKey = Registry.LocalMachine.OpenSubKey(str);
+                registryKey = Registry.LocalMachine.OpenSubKey(keyName);
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref empty);
+                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
                     if (!string.IsNullOrEmpty(path))
                     {
-                        object value = registryKey.GetValue("Location");
-                        object value2 = registryKey.GetValue("BuildFlag");
-                        object value3 = registryKey.GetValue("Build");
-                        object value4 = registryKey.GetValue("Language");
-                        if (value != null && value2 != null && value3 != null && value4 != null)
+                        object location = registryKey.GetValue("Location");
+                        object buildFlag = registryKey.GetValue("BuildFlag");
+                        object build = registryKey.GetValue("Build");
+                        object language = registryKey.GetValue("Language");
+                        if (location != null && buildFlag != null && build != null && language != null)
                         {
                             install_Component_Information.ComponetName = "DwConverter";
-                            install_Component_Information.Version = value3.ToString();
-                            install_Component_Information.InstallPath = value.ToString();
-                            install_Component_Information.Language = value4.ToString();
-                            install_Component_Information.BuildFlag = value2.ToString();
+                            install_Component_Information.Version = build.ToString();
+                            install_Component_Information.InstallPath = location.ToString();
+                            install_Component_Information.Language = language.ToString();
+                            install_Component_Information.BuildFlag = buildFlag.ToString();
                             installedList.Add(install_Component_Information);
                         }
                     }
@@ -2236,17 +2235,17 @@ namespace TorroRia.BLL.Services
                 registryKey = Registry.LocalMachine.OpenSubKey(name);
                 if (registryKey != null && !string.IsNullOrEmpty(Convert.ToString(registryKey.GetValue("Location"))))
                 {
-                    object value = registryKey.GetValue("Location");
-                    object value2 = registryKey.GetValue("BuildFlag");
-                    object value3 = registryKey.GetValue("Build");
-                    object value4 = registryKey.GetValue("Language");
-                    if (value != null && value2 != null && value3 != null && value4 != null)
+                    object location = registryKey.GetValue("Location");
+                    object buildFlag = registryKey.GetValue("BuildFlag");
+                    object build = registryKey.GetValue("Build");
+                    object language = registryKey.GetValue("Language");
+                    if (location != null && buildFlag != null && build != null && language != null)
                     {
                         install_Component_Information.ComponetName = "ScriptMigrator";
-                        install_Component_Information.Version = value3.ToString();
-                        install_Component_Information.InstallPath = value.ToString();
-                        install_Component_Information.Language = value4.ToString();
-                        install_Component_Information.BuildFlag = value2.ToString();
+                        install_Component_Information.Version = build.ToString();
+                        install_Component_Information.InstallPath = location.ToString();
+                        install_Component_Information.Language = language.ToString();
+                        install_Component_Information.BuildFlag = buildFlag.ToString();
                         installedList.Add(install_Component_Information);
                     }
                 }
@@ -2274,12 +2273,12 @@ namespace TorroRia.BLL.Services
                 {
                     '.'
                 })[2];
-                string text = CommonUtilService.Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)));
-                string text2 = CommonUtilService.Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)));
-                Logger.LogDebug(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "ioskey:" + text + "Androidkey:" + text2));
+                string installedIosKey = CommonUtilService.Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)));
+                string installedAndroidKey = CommonUtilService.Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)));
+                Logger.LogDebug(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "ioskey:" + installedIosKey + "Androidkey:" + installedAndroidKey));
                 // Equals on a null iosKey or androidKey throws, and the catch turns that into
                 // false.
-                if (iosKey.Equals(text) && androidKey.Equals(text2))
+                if (iosKey.Equals(installedIosKey) && androidKey.Equals(installedAndroidKey))
                 {
                     return true;
                 }
@@ -2330,10 +2329,10 @@ namespace TorroRia.BLL.Services
                 {
                     '.'
                 })[2];
-                bool flag = CommonUtilService.IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)), ToolkitInstalledVersion);
-                bool flag2 = CommonUtilService.IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)), ToolkitInstalledVersion);
-                Logger.LogDebug(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "version:" + flag.ToString() + flag2.ToString()));
-                if (flag || flag2)
+                bool iosInstalled = CommonUtilService.IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)), ToolkitInstalledVersion);
+                bool androidInstalled = CommonUtilService.IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)), ToolkitInstalledVersion);
+                Logger.LogDebug(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "version:" + iosInstalled.ToString() + androidInstalled.ToString()));
+                if (iosInstalled || androidInstalled)
                 {
                     return true;
                 }
@@ -2364,19 +2363,19 @@ namespace TorroRia.BLL.Services
                 // Attributes[name] returns null for an absent attribute, so .Value throws and the
                 // catch returns true; both attributes must exist, even empty, for the range test
                 // to run.
-                string value = xmlElement.Attributes["minver"].Value;
-                string value2 = xmlElement.Attributes["maxver"].Value;
-                if (!string.IsNullOrEmpty(value) && string.IsNullOrEmpty(value2))
+                string minVersion = xmlElement.Attributes["minver"].Value;
+                string maxVersion = xmlElement.Attributes["maxver"].Value;
+                if (!string.IsNullOrEmpty(minVersion) && string.IsNullOrEmpty(maxVersion))
                 {
-                    if (string.Compare(ToolkitInstalledCersion, value) >= 0)
+                    if (string.Compare(ToolkitInstalledCersion, minVersion) >= 0)
                     {
                         return true;
                     }
                     return false;
                 }
-                else if (string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(value2))
+                else if (string.IsNullOrEmpty(minVersion) && !string.IsNullOrEmpty(maxVersion))
                 {
-                    if (string.Compare(ToolkitInstalledCersion, value2) <= 0)
+                    if (string.Compare(ToolkitInstalledCersion, maxVersion) <= 0)
                     {
                         return true;
                     }
@@ -2384,9 +2383,9 @@ namespace TorroRia.BLL.Services
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(value2))
+                    if (!string.IsNullOrEmpty(minVersion) && !string.IsNullOrEmpty(maxVersion))
                     {
-                        if (string.Compare(ToolkitInstalledCersion, value) >= 0 && string.Compare(ToolkitInstalledCersion, value2) <= 0)
+                        if (string.Compare(ToolkitInstalledCersion, minVersion) >= 0 && string.Compare(ToolkitInstalledCersion, maxVersion) <= 0)
                         {
                             return true;
                         }
@@ -2418,13 +2417,13 @@ namespace TorroRia.BLL.Services
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "fileSharePath:" + fileSharePath + ",pb_InnerVersion:" + pb_InnerVersion));
             }
             pb_InnerVersion = pb_InnerVersion.Replace(".", "");
-            string text = fileSharePath + string.Format("\\PBSHR{0}.dll", pb_InnerVersion);
-            string text2 = fileSharePath + string.Format("\\PBSYS{0}.dll", pb_InnerVersion);
-            string text3 = fileSharePath + string.Format("\\PBVM{0}.dll", pb_InnerVersion);
+            string pbshrFile = fileSharePath + string.Format("\\PBSHR{0}.dll", pb_InnerVersion);
+            string pbsysFile = fileSharePath + string.Format("\\PBSYS{0}.dll", pb_InnerVersion);
+            string pbvmFile = fileSharePath + string.Format("\\PBVM{0}.dll", pb_InnerVersion);
             ResultMsg result = new ResultMsg();
             try
             {
-                if (CommonUtilService.IsFileInUse(text) || CommonUtilService.IsFileInUse(text2) || CommonUtilService.IsFileInUse(text3))
+                if (CommonUtilService.IsFileInUse(pbshrFile) || CommonUtilService.IsFileInUse(pbsysFile) || CommonUtilService.IsFileInUse(pbvmFile))
                 {
                     result.StatusCode = StatusCodeEnum.Error;
                     result.Type = MessageTypeEnum.Error;
@@ -2518,9 +2517,9 @@ namespace TorroRia.BLL.Services
                 {
                     // Both checks always run, and the update check launches a batch process, so
                     // this branch costs a process start even when the runtime is found.
-                    bool flag = CommonUtilService.CheckVCRuntimeInstalled("14.0");
-                    bool flag2 = CommonUtilService.CheckWindowsUpdateInstalled("KB2999226");
-                    if (!flag && !flag2)
+                    bool vcRuntimeInstalled = CommonUtilService.CheckVCRuntimeInstalled("14.0");
+                    bool updateInstalled = CommonUtilService.CheckWindowsUpdateInstalled("KB2999226");
+                    if (!vcRuntimeInstalled && !updateInstalled)
                     {
                         result = false;
                     }
@@ -2582,31 +2581,31 @@ namespace TorroRia.BLL.Services
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "szKBID:" + szKBID));
             }
             bool result = false;
-            string text = "";
+            string errMsg = "";
             try
             {
-                string text2 = CommonUtilService.WriteTemBat(szKBID);
-                string text3;
-                if (text2 != null)
+                string batPath = CommonUtilService.WriteTemBat(szKBID);
+                string output;
+                if (batPath != null)
                 {
-                    text3 = CommonUtilService.ExecBat(text2, ref text);
+                    output = CommonUtilService.ExecBat(batPath, ref errMsg);
                     // The batch file is deleted as soon as the run ends, before its output is
                     // examined.
-                    CommonUtilService.DelTemBat(text2);
-                    text3 = text3.Replace("\n", "").Replace("\r", "");
+                    CommonUtilService.DelTemBat(batPath);
+                    output = output.Replace("\n", "").Replace("\r", "");
                 }
                 else
                 {
                     return result;
                 }
-                Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "nResult:" + text3));
-                if (!"".Equals(text3) && text3.Contains(szKBID))
+                Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "nResult:" + output));
+                if (!"".Equals(output) && output.Contains(szKBID))
                 {
-                    text3 = text3.Replace(szKBID, "").Trim();
+                    output = output.Replace(szKBID, "").Trim();
                 }
                 // A remainder of "1" (no match) or anything else, such as text from an error,
                 // leaves result false.
-                if ("0".Equals(text3))
+                if ("0".Equals(output))
                 {
                     result = true;
                 }
@@ -2627,42 +2626,42 @@ namespace TorroRia.BLL.Services
         /// name is deleted first; that delete runs outside the try, so a locked old file throws to
         /// the caller, whose catch yields false.
         /// </summary>
-        private static string WriteTemBat(string result)
+        private static string WriteTemBat(string kbId)
         {
-            if (string.IsNullOrEmpty(result) || !result.All(char.IsLetterOrDigit))
+            if (string.IsNullOrEmpty(kbId) || !kbId.All(char.IsLetterOrDigit))
             {
                 return null;
             }
-            string text = Path.Combine(CommonUtil.GetTempPath(), "hotfix.bat");
-            if (File.Exists(text))
+            string batPath = Path.Combine(CommonUtil.GetTempPath(), "hotfix.bat");
+            if (File.Exists(batPath))
             {
-                File.Delete(text);
+                File.Delete(batPath);
             }
-            string result2;
+            string result;
             try
             {
-                using (StreamWriter streamWriter = new StreamWriter(text))
+                using (StreamWriter streamWriter = new StreamWriter(batPath))
                 {
                     streamWriter.WriteLine("@echo off");
                     // findstr sets errorlevel 0 when any line matched; the next line turns that
                     // into the single digit read back by CheckWindowsUpdateInstalled.
-                    streamWriter.WriteLine("wmic qfe GET hotfixid | findstr /C:\"" + result + "\"");
+                    streamWriter.WriteLine("wmic qfe GET hotfixid | findstr /C:\"" + kbId + "\"");
                     streamWriter.WriteLine("if %errorlevel% equ 0 (echo 0) else  (echo 1)");
                 }
-                if (File.Exists(text))
+                if (File.Exists(batPath))
                 {
-                    result2 = text;
+                    result = batPath;
                 }
                 else
                 {
-                    result2 = null;
+                    result = null;
                 }
             }
             catch (Exception)
             {
-                result2 = null;
+                result = null;
             }
-            return result2;
+            return result;
         }
 
         /// <summary>
@@ -2737,7 +2736,7 @@ namespace TorroRia.BLL.Services
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "szVersion:" + szVersion));
             }
             bool result = false;
-            int num = 0;
+            int minor = 0;
             string name;
             try
             {
@@ -2752,21 +2751,18 @@ namespace TorroRia.BLL.Services
                 RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(name);
                 if (registryKey != null)
                 {
-                    string name2 = "Installed";
-                    object value = registryKey.GetValue(name2);
-                    string name3 = "Major";
-                    object value2 = registryKey.GetValue(name3);
-                    string name4 = "Minor";
-                    string text = "";
-                    object value3 = registryKey.GetValue(name4);
-                    if (value != null && value2 != null && value3 != null)
+                    object installedValue = registryKey.GetValue("Installed");
+                    object majorValue = registryKey.GetValue("Major");
+                    string installed = "";
+                    object minorValue = registryKey.GetValue("Minor");
+                    if (installedValue != null && majorValue != null && minorValue != null)
                     {
-                        text = value.ToString();
-                        if ("1".Equals(text))
+                        installed = installedValue.ToString();
+                        if ("1".Equals(installed))
                         {
-                            int num2 = int.Parse(value2.ToString());
-                            num = int.Parse(value3.ToString());
-                            if (num2 >= 14 && num >= 11)
+                            int major = int.Parse(majorValue.ToString());
+                            minor = int.Parse(minorValue.ToString());
+                            if (major >= 14 && minor >= 11)
                             {
                                 result = true;
                             }
@@ -2799,23 +2795,23 @@ namespace TorroRia.BLL.Services
             {
                 ResultMsg resultMsg = null;
                 bool is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
-                string text;
+                string platform;
                 if (is64BitOperatingSystem)
                 {
-                    text = "x64";
+                    platform = "x64";
                 }
                 else
                 {
-                    text = "x86";
+                    platform = "x86";
                 }
                 // version feeds the too-old test and CheckUniversalCRT, while the branch choice
-                // itself uses the name string version2.
+                // itself uses the name string osName.
                 Version version = Environment.OSVersion.Version;
                 string servicePack = Environment.OSVersion.ServicePack;
-                string version2 = TorroRia.BLL.Services.Util.WindowsVersionDetector.GetVersion();
+                string osName = TorroRia.BLL.Services.Util.WindowsVersionDetector.GetVersion();
                 if (Logger.IsLogDebugAble)
                 {
-                    Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "OSVersion:" + version + ",servicePack:" + servicePack + ",osType:" + version2));
+                    Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "OSVersion:" + version + ",servicePack:" + servicePack + ",osType:" + osName));
                 }
                 // This version test runs before the name tests; when it matches, only the too-old
                 // message is added and no update is checked.
@@ -2826,13 +2822,13 @@ namespace TorroRia.BLL.Services
                     resultMsg.IsLink = false;
                     results.Add(resultMsg);
                 }
-                else if ("Windows 10".Equals(version2) || "Windows Server 2016 Technical Preview".Equals(version2))
+                else if ("Windows 10".Equals(osName) || "Windows Server 2016 Technical Preview".Equals(osName))
                 {
                     // The Windows 10 and Server 2016 preview names need no updates, so nothing is
                     // added.
                     return;
                 }
-                else if ("Windows 8.1".Equals(version2) || "Windows Server 2012 R2".Equals(version2))
+                else if ("Windows 8.1".Equals(osName) || "Windows Server 2012 R2".Equals(osName))
                 {
                     // On 64-bit, the 8.1 and Server 2012 R2 names check the same three updates and
                     // differ only in link targets; 32-bit uses a third set of links. A missing
@@ -2840,12 +2836,12 @@ namespace TorroRia.BLL.Services
                     // package, sharing one link.
                     if (is64BitOperatingSystem)
                     {
-                        if ("Windows 8.1".Equals(version2))
+                        if ("Windows 8.1".Equals(osName))
                         {
                             if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919442"))
                             {
                                 resultMsg = new ResultMsg();
-                                resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", text);
+                                resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", platform);
                                 resultMsg.IsLink = true;
                                 resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42162";
                                 results.Add(resultMsg);
@@ -2858,7 +2854,7 @@ namespace TorroRia.BLL.Services
                                 resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42335";
                                 results.Add(resultMsg);
                                 resultMsg = new ResultMsg();
-                                resultMsg.Message = string.Format("Windows8.1-KB2919355-{0}.msu", text);
+                                resultMsg.Message = string.Format("Windows8.1-KB2919355-{0}.msu", platform);
                                 resultMsg.IsLink = true;
                                 resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42335";
                                 results.Add(resultMsg);
@@ -2866,7 +2862,7 @@ namespace TorroRia.BLL.Services
                             if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
                             {
                                 resultMsg = new ResultMsg();
-                                resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", text);
+                                resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", platform);
                                 resultMsg.IsLink = true;
                                 resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=48234";
                                 results.Add(resultMsg);
@@ -2878,7 +2874,7 @@ namespace TorroRia.BLL.Services
                         if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919442"))
                         {
                             resultMsg = new ResultMsg();
-                            resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", text);
+                            resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", platform);
                             resultMsg.IsLink = true;
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42153";
                             results.Add(resultMsg);
@@ -2891,7 +2887,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42334";
                             results.Add(resultMsg);
                             resultMsg = new ResultMsg();
-                            resultMsg.Message = string.Format("Windows8.1-KB2919355-{0}.msu", text);
+                            resultMsg.Message = string.Format("Windows8.1-KB2919355-{0}.msu", platform);
                             resultMsg.IsLink = true;
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42334";
                             results.Add(resultMsg);
@@ -2899,7 +2895,7 @@ namespace TorroRia.BLL.Services
                         if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
                         {
                             resultMsg = new ResultMsg();
-                            resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", text);
+                            resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", platform);
                             resultMsg.IsLink = true;
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=48234";
                             results.Add(resultMsg);
@@ -2910,7 +2906,7 @@ namespace TorroRia.BLL.Services
                         if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919442"))
                         {
                             resultMsg = new ResultMsg();
-                            resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", text);
+                            resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", platform);
                             resultMsg.IsLink = true;
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42135";
                             results.Add(resultMsg);
@@ -2923,7 +2919,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42327";
                             results.Add(resultMsg);
                             resultMsg = new ResultMsg();
-                            resultMsg.Message = string.Format("Windows8.1-KB2919355-{0}.msu", text);
+                            resultMsg.Message = string.Format("Windows8.1-KB2919355-{0}.msu", platform);
                             resultMsg.IsLink = true;
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42327";
                             results.Add(resultMsg);
@@ -2931,48 +2927,48 @@ namespace TorroRia.BLL.Services
                         if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
                         {
                             resultMsg = new ResultMsg();
-                            resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", text);
+                            resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", platform);
                             resultMsg.IsLink = true;
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=48234";
                             results.Add(resultMsg);
                         }
                     }
                 }
-                else if ("Windows 8".Equals(version2))
+                else if ("Windows 8".Equals(osName))
                 {
                     if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
                     {
                         resultMsg = new ResultMsg();
-                        resultMsg.Message = string.Format("Windows8-RT-KB2999226-{0}.msu", text);
+                        resultMsg.Message = string.Format("Windows8-RT-KB2999226-{0}.msu", platform);
                         resultMsg.IsLink = true;
                         resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=48234";
                         results.Add(resultMsg);
                     }
                 }
-                else if ("Windows 7".Equals(version2) || "Windows Server 2008 R2".Equals(version2))
+                else if ("Windows 7".Equals(osName) || "Windows Server 2008 R2".Equals(osName))
                 {
-                    string str3;
-                    if ("Windows 7".Equals(version2))
+                    string osLabel;
+                    if ("Windows 7".Equals(osName))
                     {
-                        str3 = "Windows 7 ";
+                        osLabel = "Windows 7 ";
                     }
                     else
                     {
-                        str3 = "Windows Server 2008 R2 ";
+                        osLabel = "Windows Server 2008 R2 ";
                     }
                     // An empty ServicePack string counts as no service pack. Otherwise the text
                     // after "Service Pack" is parsed, so "Service Pack 1" gives 1, and a value
                     // below 1 also counts as missing. Text that does not parse is logged and
                     // treated as present.
-                    bool flag = "".Equals(servicePack);
-                    if (!flag)
+                    bool servicePackMissing = "".Equals(servicePack);
+                    if (!servicePackMissing)
                     {
                         try
                         {
                             servicePack = servicePack.Replace("Service Pack", "").Trim();
                             if (int.Parse(servicePack) < 1)
                             {
-                                flag = true;
+                                servicePackMissing = true;
                             }
                         }
                         catch (Exception ex)
@@ -2980,10 +2976,10 @@ namespace TorroRia.BLL.Services
                             Logger.PrintStackTrace(ex);
                         }
                     }
-                    if (flag)
+                    if (servicePackMissing)
                     {
                         resultMsg = new ResultMsg();
-                        resultMsg.Message = str3 + "Service Pack 1 (KB976932)";
+                        resultMsg.Message = osLabel + "Service Pack 1 (KB976932)";
                         resultMsg.IsLink = true;
                         resultMsg.LinkUrl = "https://www.microsoft.com/en-hk/download/details.aspx?id=5842";
                         results.Add(resultMsg);
@@ -2991,10 +2987,10 @@ namespace TorroRia.BLL.Services
                     // A false result means this is one of the two names CheckKB2533623ForWin7
                     // tests and the update was not found, so the package entry is added with the
                     // link chosen by bitness.
-                    if (!CommonUtilService.CheckKB2533623ForWin7(version2))
+                    if (!CommonUtilService.CheckKB2533623ForWin7(osName))
                     {
                         resultMsg = new ResultMsg();
-                        resultMsg.Message = string.Format("Windows6.1-KB2533623-{0}.msu", text);
+                        resultMsg.Message = string.Format("Windows6.1-KB2533623-{0}.msu", platform);
                         resultMsg.IsLink = true;
                         if (is64BitOperatingSystem)
                         {
@@ -3009,56 +3005,56 @@ namespace TorroRia.BLL.Services
                     // CheckUniversalCRT receives the real OS version; with a major below 10 it
                     // accepts either the VC runtime or the update, so only both missing adds this
                     // entry.
-                    if (!CommonUtilService.CheckUniversalCRT(version, version2))
+                    if (!CommonUtilService.CheckUniversalCRT(version, osName))
                     {
                         resultMsg = new ResultMsg();
-                        resultMsg.Message = string.Format("Windows6.1-KB2999226-{0}.msu", text);
+                        resultMsg.Message = string.Format("Windows6.1-KB2999226-{0}.msu", platform);
                         resultMsg.IsLink = true;
                         resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=48234";
                         results.Add(resultMsg);
                     }
                 }
-                else if ("Windows Vista".Equals(version2) || "Windows Server 2008".Equals(version2))
+                else if ("Windows Vista".Equals(osName) || "Windows Server 2008".Equals(osName))
                 {
-                    string str5;
-                    if ("Windows Vista".Equals(version2))
+                    string osLabel;
+                    if ("Windows Vista".Equals(osName))
                     {
-                        str5 = "Windows Vista ";
+                        osLabel = "Windows Vista ";
                     }
                     else
                     {
-                        str5 = "Windows Server 2008 ";
+                        osLabel = "Windows Server 2008 ";
                     }
                     // Same service-pack logic as above with 2 as the minimum, and the x64 and x86
                     // messages differ in text and link.
-                    bool flag2 = "".Equals(servicePack);
-                    if (!flag2)
+                    bool servicePackMissing = "".Equals(servicePack);
+                    if (!servicePackMissing)
                     {
                         try
                         {
                             servicePack = servicePack.Replace("Service Pack", "").Trim();
                             if (int.Parse(servicePack) < 2)
                             {
-                                flag2 = true;
+                                servicePackMissing = true;
                             }
                         }
-                        catch (Exception ex2)
+                        catch (Exception ex)
                         {
-                            Logger.PrintStackTrace(ex2);
+                            Logger.PrintStackTrace(ex);
                         }
                     }
-                    if (flag2)
+                    if (servicePackMissing)
                     {
                         resultMsg = new ResultMsg();
                         resultMsg.IsLink = true;
                         if (is64BitOperatingSystem)
                         {
-                            resultMsg.Message = str5 + "Service Pack 2 for x64-based systems (KB948465)";
+                            resultMsg.Message = osLabel + "Service Pack 2 for x64-based systems (KB948465)";
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-hk/download/details.aspx?id=17669";
                         }
                         else
                         {
-                            resultMsg.Message = str5 + "Service Pack 2 (KB948465)";
+                            resultMsg.Message = osLabel + "Service Pack 2 (KB948465)";
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=16468";
                         }
                         results.Add(resultMsg);
@@ -3066,17 +3062,17 @@ namespace TorroRia.BLL.Services
                     if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
                     {
                         resultMsg = new ResultMsg();
-                        resultMsg.Message = string.Format("Windows6.0-KB2999226-{0}.msu", text);
+                        resultMsg.Message = string.Format("Windows6.0-KB2999226-{0}.msu", platform);
                         resultMsg.IsLink = true;
                         resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=48234";
                         results.Add(resultMsg);
                     }
                 }
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                Logger.LogError(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex3));
-                Logger.PrintStackTrace(ex3);
+                Logger.LogError(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
+                Logger.PrintStackTrace(ex);
             }
         }
 
@@ -3107,35 +3103,35 @@ namespace TorroRia.BLL.Services
                 {
                     case "PowerServerMobile":
                         {
-                            List<string> list5 = new List<string>();
-                            list5.Add("w3wp");
-                            list5.Add("dbeng7");
-                            list5.Add("dbeng8");
-                            list5.Add("dbeng9");
-                            list5.Add("dbeng10");
-                            list5.Add("dbeng11");
-                            list5.Add("dbeng12");
-                            list5.Add("dbeng16");
-                            list5.Add("dbeng17");
+                            List<string> processes = new List<string>();
+                            processes.Add("w3wp");
+                            processes.Add("dbeng7");
+                            processes.Add("dbeng8");
+                            processes.Add("dbeng9");
+                            processes.Add("dbeng10");
+                            processes.Add("dbeng11");
+                            processes.Add("dbeng12");
+                            processes.Add("dbeng16");
+                            processes.Add("dbeng17");
                             // Process names are given without .exe, as Process.GetProcessesByName
                             // expects.
-                            result = CommonUtilService.ExistProcess(list5);
+                            result = CommonUtilService.ExistProcess(processes);
                             break;
                         }
                     case "Toolkit":
                         {
-                            List<string> list4 = new List<string>();
-                            list4.Add("EonADT60");
-                            result = CommonUtilService.ExistProcess(list4);
+                            List<string> processes = new List<string>();
+                            processes.Add("EonADT60");
+                            result = CommonUtilService.ExistProcess(processes);
                             break;
                         }
                     case "Help":
                         {
-                            List<string> list3 = new List<string>();
+                            List<string> files = new List<string>();
                             // Only the help file under installedPath is tested; a missing file
                             // counts as free.
-                            list3.Add(Path.Combine(installedPath, "apb.chm"));
-                            result = CommonUtilService.CheckFileInUse(list3);
+                            files.Add(Path.Combine(installedPath, "apb.chm"));
+                            result = CommonUtilService.CheckFileInUse(files);
                             break;
                         }
                     case "PowerBuilder":
@@ -3153,24 +3149,24 @@ namespace TorroRia.BLL.Services
                         break;
                     case "SnapDevelop":
                         {
-                            List<string> list2 = new List<string>();
-                            list2.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_NAME));
-                            list2.Add(Path.Combine(installedPath, "Pribemex.PowerStudio.Core.dll"));
-                            list2.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_X86_NAME));
+                            List<string> files = new List<string>();
+                            files.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_NAME));
+                            files.Add(Path.Combine(installedPath, "Pribemex.PowerStudio.Core.dll"));
+                            files.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_X86_NAME));
                             if (iciComponent != null)
                             {
                                 // The PB folder is iciComponent.InstallPath plus a fixed folder
                                 // prefix and pbmajorversion; versionID fills pb{0}.exe, e.g. "190"
                                 // gives pb190.exe.
-                                string path = iciComponent.InstallPath + "\\PowerBuilder " + pbmajorversion;
-                                string path5 = Path.Combine(path, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
-                                string path6 = Path.Combine(path, string.Format("pb{0}.exe", versionID));
-                                string path7 = Path.Combine(path, "PowerBuilder.Interop.dll");
-                                list2.Add(path5);
-                                list2.Add(path6);
-                                list2.Add(path7);
+                                string pbFolder = iciComponent.InstallPath + "\\PowerBuilder " + pbmajorversion;
+                                string exporterFile = Path.Combine(pbFolder, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+                                string pbFile = Path.Combine(pbFolder, string.Format("pb{0}.exe", versionID));
+                                string interopFile = Path.Combine(pbFolder, "PowerBuilder.Interop.dll");
+                                files.Add(exporterFile);
+                                files.Add(pbFile);
+                                files.Add(interopFile);
                             }
-                            result = CommonUtilService.CheckFileInUse(list2);
+                            result = CommonUtilService.CheckFileInUse(files);
                             break;
                         }
                     case "RsDwConverter":
@@ -3182,21 +3178,21 @@ namespace TorroRia.BLL.Services
                         break;
                     case "RapidSnapDevelop":
                         {
-                            List<string> list = new List<string>();
-                            list.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_NAME));
-                            list.Add(Path.Combine(installedPath, "Pribemex.PowerStudio.Core.dll"));
-                            list.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_X86_NAME));
+                            List<string> files = new List<string>();
+                            files.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_NAME));
+                            files.Add(Path.Combine(installedPath, "Pribemex.PowerStudio.Core.dll"));
+                            files.Add(Path.Combine(installedPath, Globals.FILE_SNAPDEVELOP_X86_NAME));
                             if (iciComponent != null)
                             {
-                                string path = iciComponent.InstallPath + "\\PowerBuilder " + pbmajorversion;
-                                string path2 = Path.Combine(path, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
-                                string path3 = Path.Combine(path, string.Format("pb{0}.exe", versionID));
-                                string path4 = Path.Combine(path, "PowerBuilder.Interop.dll");
-                                list.Add(path2);
-                                list.Add(path3);
-                                list.Add(path4);
+                                string pbFolder = iciComponent.InstallPath + "\\PowerBuilder " + pbmajorversion;
+                                string exporterFile = Path.Combine(pbFolder, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+                                string pbFile = Path.Combine(pbFolder, string.Format("pb{0}.exe", versionID));
+                                string interopFile = Path.Combine(pbFolder, "PowerBuilder.Interop.dll");
+                                files.Add(exporterFile);
+                                files.Add(pbFile);
+                                files.Add(interopFile);
                             }
-                            result = CommonUtilService.CheckFileInUse(list);
+                            result = CommonUtilService.CheckFileInUse(files);
                             break;
                         }
                     default:
@@ -3227,13 +3223,13 @@ namespace TorroRia.BLL.Services
             {
                 if (PB_installed != null)
                 {
-                    string path = PB_installed.InstallPath + "\\PowerBuilder " + pbmajorversion;
-                    string path2 = Path.Combine(path, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
-                    string path3 = Path.Combine(path, string.Format("pb{0}.exe", versionID));
-                    string path4 = Path.Combine(path, "PowerBuilder.Interop.dll");
-                    list.Add(path2);
-                    list.Add(path3);
-                    list.Add(path4);
+                    string pbFolder = PB_installed.InstallPath + "\\PowerBuilder " + pbmajorversion;
+                    string exporterFile = Path.Combine(pbFolder, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+                    string pbFile = Path.Combine(pbFolder, string.Format("pb{0}.exe", versionID));
+                    string interopFile = Path.Combine(pbFolder, "PowerBuilder.Interop.dll");
+                    list.Add(exporterFile);
+                    list.Add(pbFile);
+                    list.Add(interopFile);
                 }
                 result = CommonUtilService.CheckFileInUse(list);
                 return result;
@@ -3258,21 +3254,21 @@ namespace TorroRia.BLL.Services
             ResultMsg result = new ResultMsg();
             try
             {
-                string empty = string.Empty;
-                string path = Path.Combine(snap_installed_path, snapExeFileName);
+                string dllFile = string.Empty;
+                string exeFile = Path.Combine(snap_installed_path, snapExeFileName);
                 if (curComponent.Equals("DwConverter"))
                 {
-                    empty = Path.Combine(snap_installed_path, dwcDllFileName);
+                    dllFile = Path.Combine(snap_installed_path, dwcDllFileName);
                 }
                 else
                 {
                     if (curComponent.Equals("ScriptMigrator"))
                     {
-                        empty = Path.Combine(snap_installed_path, psmDllFileName);
+                        dllFile = Path.Combine(snap_installed_path, psmDllFileName);
                     }
                 }
-                list.Add(empty);
-                list.Add(path);
+                list.Add(dllFile);
+                list.Add(exeFile);
                 result = CommonUtilService.CheckFileInUse(list);
                 return result;
             }
@@ -3291,9 +3287,8 @@ namespace TorroRia.BLL.Services
         /// </summary>
         private static ResultMsg ExistProcess(List<string> process)
         {
-            List<ResultMsg> list = new List<ResultMsg>();
+            List<ResultMsg> running = new List<ResultMsg>();
             ResultMsg result = new ResultMsg();
-            ResultMsg result2;
             try
             {
                 result.StatusCode = StatusCodeEnum.OK;
@@ -3307,19 +3302,17 @@ namespace TorroRia.BLL.Services
                         ResultMsg resultMsg = new ResultMsg();
                         resultMsg.Type = MessageTypeEnum.WARN;
                         resultMsg.Message = current + ".exe";
-                        list.Add(resultMsg);
+                        running.Add(resultMsg);
                     }
                 }
-                result.SubList = list;
-                result2 = result;
+                result.SubList = running;
             }
             catch (Exception ex)
             {
                 Logger.LogError(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
                 Logger.PrintStackTrace(ex);
-                result2 = result;
             }
-            return result2;
+            return result;
         }
 
         /// <summary>
@@ -3339,9 +3332,8 @@ namespace TorroRia.BLL.Services
         /// </summary>
         private static ResultMsg CheckFileInUse(List<string> fileList)
         {
-            List<ResultMsg> list = new List<ResultMsg>();
+            List<ResultMsg> inUse = new List<ResultMsg>();
             ResultMsg result = new ResultMsg();
-            ResultMsg result2;
             try
             {
                 result.StatusCode = StatusCodeEnum.OK;
@@ -3355,19 +3347,17 @@ namespace TorroRia.BLL.Services
                         ResultMsg resultMsg = new ResultMsg();
                         resultMsg.Type = MessageTypeEnum.WARN;
                         resultMsg.Message = current;
-                        list.Add(resultMsg);
+                        inUse.Add(resultMsg);
                     }
                 }
-                result.SubList = list;
-                result2 = result;
+                result.SubList = inUse;
             }
             catch (Exception ex)
             {
                 Logger.LogError(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
                 Logger.PrintStackTrace(ex);
-                result2 = result;
             }
-            return result2;
+            return result;
         }
 
         /// <summary>
@@ -3382,37 +3372,37 @@ namespace TorroRia.BLL.Services
         {
             installedPath = installedPath + "\\PowerBuilder " + majorversion;
             installedSharedPath += "\\PowerBuilder";
-            string path = Path.Combine(installedSharedPath, string.Format("PBSHR{0}.dll", versionID));
-            string path2 = Path.Combine(installedSharedPath, string.Format("PBSYS{0}.dll", versionID));
-            string path3 = Path.Combine(installedSharedPath, string.Format("PBVM{0}.dll", versionID));
-            string path4 = Path.Combine(installedSharedPath, string.Format("pbpack{0}.exe", versionID));
-            string path5 = Path.Combine(installedSharedPath, string.Format("pbresmon{0}.exe", versionID));
-            string path6 = Path.Combine(installedPath, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
-            string path7 = Path.Combine(installedPath, string.Format("pb{0}.exe", versionID));
-            string path8 = Path.Combine(installedPath, string.Format("TransTlk\\SA32\\pttsa{0}.exe", versionID));
-            string path9 = Path.Combine(installedPath, string.Format("TransTlk\\ptt{0}.exe", versionID));
+            string pbshrFile = Path.Combine(installedSharedPath, string.Format("PBSHR{0}.dll", versionID));
+            string pbsysFile = Path.Combine(installedSharedPath, string.Format("PBSYS{0}.dll", versionID));
+            string pbvmFile = Path.Combine(installedSharedPath, string.Format("PBVM{0}.dll", versionID));
+            string pbpackFile = Path.Combine(installedSharedPath, string.Format("pbpack{0}.exe", versionID));
+            string pbresmonFile = Path.Combine(installedSharedPath, string.Format("pbresmon{0}.exe", versionID));
+            string exporterFile = Path.Combine(installedPath, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+            string pbFile = Path.Combine(installedPath, string.Format("pb{0}.exe", versionID));
+            string pttsaFile = Path.Combine(installedPath, string.Format("TransTlk\\SA32\\pttsa{0}.exe", versionID));
+            string pttFile = Path.Combine(installedPath, string.Format("TransTlk\\ptt{0}.exe", versionID));
             // CommonDocuments is the all-users public documents folder; the demo databases sit in
             // a versioned folder under it.
             string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            string path10 = Path.Combine(folderPath, string.Format("Pribemex\\PowerBuilder {0}", majorversion), string.Format("pbdemo{0}.db", maxversion));
-            string path11 = Path.Combine(folderPath, string.Format("Pribemex\\PowerBuilder {0}", majorversion), string.Format("pbdemo{0}u.db", maxversion));
-            string path12 = Path.Combine(installedPath, "pbcefclient.exe");
-            string path13 = Path.Combine(installedPath, "pbtoolssrv.exe");
+            string demoDb = Path.Combine(folderPath, string.Format("Pribemex\\PowerBuilder {0}", majorversion), string.Format("pbdemo{0}.db", maxversion));
+            string demoUnicodeDb = Path.Combine(folderPath, string.Format("Pribemex\\PowerBuilder {0}", majorversion), string.Format("pbdemo{0}u.db", maxversion));
+            string cefClientFile = Path.Combine(installedPath, "pbcefclient.exe");
+            string toolsServerFile = Path.Combine(installedPath, "pbtoolssrv.exe");
             CommonUtilService.fileList.AddRange(new List<string>
 			{
-				path,
-				path2,
-				path3,
-				path4,
-				path5,
-				path7,
-				path6,
-				path8,
-				path9,
-				path10,
-				path11,
-				path12,
-				path13
+				pbshrFile,
+				pbsysFile,
+				pbvmFile,
+				pbpackFile,
+				pbresmonFile,
+				pbFile,
+				exporterFile,
+				pttsaFile,
+				pttFile,
+				demoDb,
+				demoUnicodeDb,
+				cefClientFile,
+				toolsServerFile
 			});
             return CommonUtilService.CheckFileInUse(CommonUtilService.fileList);
         }
@@ -3427,25 +3417,25 @@ namespace TorroRia.BLL.Services
         {
             installedPath = installedPath + "\\InfoMaker " + majorversion;
             installedSharedPath += "\\PowerBuilder";
-            string path = Path.Combine(installedSharedPath, string.Format("PBSHR{0}.dll", versionID));
-            string path2 = Path.Combine(installedSharedPath, string.Format("PBSYS{0}.dll", versionID));
-            string path3 = Path.Combine(installedSharedPath, string.Format("PBVM{0}.dll", versionID));
-            string path4 = Path.Combine(installedSharedPath, string.Format("pbpack{0}.exe", versionID));
-            string path5 = Path.Combine(installedPath, string.Format("im{0}.exe", versionID));
+            string pbshrFile = Path.Combine(installedSharedPath, string.Format("PBSHR{0}.dll", versionID));
+            string pbsysFile = Path.Combine(installedSharedPath, string.Format("PBSYS{0}.dll", versionID));
+            string pbvmFile = Path.Combine(installedSharedPath, string.Format("PBVM{0}.dll", versionID));
+            string pbpackFile = Path.Combine(installedSharedPath, string.Format("pbpack{0}.exe", versionID));
+            string imFile = Path.Combine(installedPath, string.Format("im{0}.exe", versionID));
             string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            string path6 = Path.Combine(folderPath, string.Format("Pribemex\\InfoMaker {0}", majorversion), string.Format("Tutorial\\pbdemo{0}.db", maxversion));
-            string path7 = Path.Combine(folderPath, string.Format("Pribemex\\InfoMaker {0}", majorversion), string.Format("Tutorial\\pbdemo{0}u.db", maxversion));
-            string path8 = Path.Combine(folderPath, string.Format("Pribemex\\InfoMaker {0}", majorversion), string.Format("Help\\imman{0}.chm", versionID));
+            string demoDb = Path.Combine(folderPath, string.Format("Pribemex\\InfoMaker {0}", majorversion), string.Format("Tutorial\\pbdemo{0}.db", maxversion));
+            string demoUnicodeDb = Path.Combine(folderPath, string.Format("Pribemex\\InfoMaker {0}", majorversion), string.Format("Tutorial\\pbdemo{0}u.db", maxversion));
+            string helpFile = Path.Combine(folderPath, string.Format("Pribemex\\InfoMaker {0}", majorversion), string.Format("Help\\imman{0}.chm", versionID));
             CommonUtilService.fileList.AddRange(new List<string>
 			{
-				path,
-				path2,
-				path3,
-				path4,
-				path5,
-				path6,
-				path7,
-				path8
+				pbshrFile,
+				pbsysFile,
+				pbvmFile,
+				pbpackFile,
+				imFile,
+				demoDb,
+				demoUnicodeDb,
+				helpFile
 			});
             return CommonUtilService.CheckFileInUse(CommonUtilService.fileList);
         }
@@ -3456,9 +3446,8 @@ namespace TorroRia.BLL.Services
         /// </summary>
         public static ResultMsg CheckSnapDevelopProcessIsRun(List<string> processes)
         {
-            List<ResultMsg> list = new List<ResultMsg>();
+            List<ResultMsg> running = new List<ResultMsg>();
             ResultMsg result = new ResultMsg();
-            ResultMsg result2;
             try
             {
                 result.StatusCode = StatusCodeEnum.OK;
@@ -3472,19 +3461,17 @@ namespace TorroRia.BLL.Services
                         ResultMsg resultMsg = new ResultMsg();
                         resultMsg.Type = MessageTypeEnum.WARN;
                         resultMsg.Message = current + ".exe";
-                        list.Add(resultMsg);
+                        running.Add(resultMsg);
                     }
                 }
-                result.SubList = list;
-                result2 = result;
+                result.SubList = running;
             }
             catch (Exception ex)
             {
                 Logger.LogError(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
                 Logger.PrintStackTrace(ex);
-                result2 = result;
             }
-            return result2;
+            return result;
         }
 
         /// <summary>
@@ -3528,7 +3515,7 @@ namespace TorroRia.BLL.Services
             // spaces and the lines are joined with newlines after two leading newlines, e.g. two
             // hits give "\n\n   A\n   B"; no hits give an empty string.
             string curProcessName = Assembly.GetCallingAssembly().GetName().Name;
-            string[] array = new string[]
+            string[] installerNames = new string[]
             {
                 "PowerBuilderInstaller",
                 "InfoMakerInstaller",
@@ -3536,15 +3523,15 @@ namespace TorroRia.BLL.Services
                 "TorroRia",
                 "SnapDevelopInstaller"
             };
-            array = (from x in array
+            installerNames = (from x in installerNames
             where !x.Equals(curProcessName)
             select x).ToArray<string>();
             List<string> list = new List<string>();
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < installerNames.Length; i++)
             {
-                if (CommonUtilService.SystemMethod(array[i]))
+                if (CommonUtilService.SystemMethod(installerNames[i]))
                 {
-                    list.Add("   " + array[i]);
+                    list.Add("   " + installerNames[i]);
                 }
             }
             string result;
