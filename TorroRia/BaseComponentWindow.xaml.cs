@@ -271,14 +271,14 @@ namespace TorroRia
             try
             {
                 // A parameter is selected when any entry in sub names its component.
-                ComponentParameterstotal.ForEach(item1 => item1.isSelect = false);
-                foreach (var item2 in sub)
+                ComponentParameterstotal.ForEach(parameter => parameter.isSelect = false);
+                foreach (var entry in sub)
                 {                    
-                    foreach (var item1 in ComponentParameterstotal)
+                    foreach (var parameter in ComponentParameterstotal)
                     {
-                        if (item2.Contains(item1.ComponentName))
+                        if (entry.Contains(parameter.ComponentName))
                         {
-                            item1.isSelect = true;
+                            parameter.isSelect = true;
                         }
                     }
                 }
