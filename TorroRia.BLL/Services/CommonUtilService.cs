@@ -213,9 +213,9 @@ namespace TorroRia.BLL.Services
                 {
                     // CheckAllInstalledForCurrentVersion splits this key on '|' and reads parts 0
                     // and 1, so the component name must come first and the config version second.
-                    dictionary.Add(componentConfigs[i].ComponentName + "|" + componentConfigs[i].Version, CommonUtilService.GetKeyVer(componentConfigs[i].ComponentName, pb_InnerVersion, ps_InnerVersion));
+                    dictionary.Add(componentConfigs[i].ComponentName + "|" + componentConfigs[i].Version, GetKeyVer(componentConfigs[i].ComponentName, pb_InnerVersion, ps_InnerVersion));
                 }
-                return CommonUtilService.CheckAllInstalledForCurrentVersion(dictionary);
+                return CheckAllInstalledForCurrentVersion(dictionary);
             }
             catch (Exception ex)
             {
@@ -378,19 +378,13 @@ namespace TorroRia.BLL.Services
                 // against.
                 foreach (KeyValuePair<string, string> keyValuePair in szSubKeys)
                 {
-                    string[] nameAndVersion = keyValuePair.Key.Split(new char[]
-                    {
-                        '|'
-                    });
+                    string[] nameAndVersion = keyValuePair.Key.Split('|');
                     string componentName = nameAndVersion[0];
                     string currentVersion = nameAndVersion[1];
                     string keyPaths = keyValuePair.Value;
                     if (keyPaths.Contains("|"))
                     {
-                        string[] paths = keyPaths.Split(new char[]
-                        {
-                            '|'
-                        });
+                        string[] paths = keyPaths.Split('|');
                         for (int i = 0; i < paths.Length; i++)
                         {
                             string keyPath = paths[i];
@@ -399,11 +393,11 @@ namespace TorroRia.BLL.Services
                             // version filter; all others take the update-mode check.
                             if (keyPath.Contains("DNS"))
                             {
-                                CommonUtilService.AddInstalledComponentForDNS(keyPath, componentName, list);
+                                AddInstalledComponentForDNS(keyPath, componentName, list);
                             }
                             else
                             {
-                                CommonUtilService.AddInstalledComponent(keyPath, componentName, list, currentVersion, true);
+                                AddInstalledComponent(keyPath, componentName, list, currentVersion, true);
                             }
                         }
                     }
@@ -411,7 +405,7 @@ namespace TorroRia.BLL.Services
                     {
                         // A single path takes the same update-mode check as each piece of a split
                         // value.
-                        CommonUtilService.AddInstalledComponent(keyPaths, componentName, list, currentVersion, true);
+                        AddInstalledComponent(keyPaths, componentName, list, currentVersion, true);
                     }
                 }
                 // Written at info level without the debug-flag guard, so the installed count is
@@ -434,7 +428,7 @@ namespace TorroRia.BLL.Services
                 List<Install_Component_Information> list = new List<Install_Component_Information>();
                 // Going through AddInstalledComponent means the fixed 12.0 fallback for server
                 // components applies here just as in the bulk check.
-                CommonUtilService.AddInstalledComponent(CommonUtilService.GetKeyVer(curComponentName, pb_InnerVersion, ps_innerVersion), curComponentName, list, currentVersion, isUpdate);
+                AddInstalledComponent(GetKeyVer(curComponentName, pb_InnerVersion, ps_innerVersion), curComponentName, list, currentVersion, isUpdate);
                 if (list.Count > 0)
                 {
                     result = list[0];
@@ -462,11 +456,11 @@ namespace TorroRia.BLL.Services
         public static Install_Component_Information GetSingalInstalledComponent(string curComponentName, string pb_InnerVersion, string ps_innerVersion)
         {
             Install_Component_Information result;
-            string keyVer = CommonUtilService.GetKeyVer(curComponentName, pb_InnerVersion, ps_innerVersion);
+            string keyVer = GetKeyVer(curComponentName, pb_InnerVersion, ps_innerVersion);
             RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(keyVer);
             if (registryKey != null)
             {
-                result = CommonUtilService.GetInstalledComponentInfo(keyVer, registryKey, curComponentName);
+                result = GetInstalledComponentInfo(keyVer, registryKey, curComponentName);
             }
             else
             {
@@ -547,13 +541,13 @@ namespace TorroRia.BLL.Services
                 RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(szSubKey);
                 if (registryKey != null)
                 {
-                    CommonUtilService.AddInstalledComponentVersion(szSubKey, registryKey, curComponentName, installed, currentVersion, isUpdate);
+                    AddInstalledComponentVersion(szSubKey, registryKey, curComponentName, installed, currentVersion, isUpdate);
                 }
                 else
                 {
                     // Resolved before the name test; for a name without a fallback it is an empty
                     // string and is never opened.
-                    string keyVerServer = CommonUtilService.GetKeyVerServer(curComponentName);
+                    string keyVerServer = GetKeyVerServer(curComponentName);
                     string componentName;
                     // A null component name skips the fallback entirely.
                     if ((componentName = curComponentName) != null)
@@ -569,26 +563,26 @@ namespace TorroRia.BLL.Services
                                         return;
                                     }
                                     RegistryKey regKey = Registry.LocalMachine.OpenSubKey(keyVerServer);
-                                    CommonUtilService.AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
+                                    AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
                                     return;
                                 }
                                 else
                                 {
                                     RegistryKey regKey = Registry.LocalMachine.OpenSubKey(keyVerServer);
-                                    CommonUtilService.AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
+                                    AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
                                     return;
                                 }
                             }
                             else
                             {
                                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(keyVerServer);
-                                CommonUtilService.AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
+                                AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
                             }
                         }
                         else
                         {
                             RegistryKey regKey = Registry.LocalMachine.OpenSubKey(keyVerServer);
-                            CommonUtilService.AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
+                            AddInstalledComponentVersion(keyVerServer, regKey, curComponentName, installed, currentVersion, isUpdate);
                         }
                     }
                 }
@@ -656,7 +650,7 @@ namespace TorroRia.BLL.Services
                             {
                                 // Only PB and IM get a shared-files path, read from the Shared
                                 // subkey under this same key by getSharedPath.
-                                install_Component_Information.InstallSharePath = CommonUtilService.getSharedPath(szSubKey);
+                                install_Component_Information.InstallSharePath = getSharedPath(szSubKey);
                             }
                             install_Component_Information.ComponetName = curComponentName;
                             // Version stores the registry text rather than currentVersion, so in
@@ -675,7 +669,7 @@ namespace TorroRia.BLL.Services
                         {
                             if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker")
                             {
-                                install_Component_Information.InstallSharePath = CommonUtilService.getSharedPath(szSubKey);
+                                install_Component_Information.InstallSharePath = getSharedPath(szSubKey);
                             }
                             install_Component_Information.ComponetName = curComponentName;
                             install_Component_Information.Version = versionValue.ToString();
@@ -732,7 +726,7 @@ namespace TorroRia.BLL.Services
                     {
                         if (curComponentName == "PowerBuilder" || curComponentName == "InfoMaker")
                         {
-                            result.InstallSharePath = CommonUtilService.getSharedPath(szSubKey);
+                            result.InstallSharePath = getSharedPath(szSubKey);
                         }
                         result.ComponetName = curComponentName;
                         result.Version = installedVersion;
@@ -845,10 +839,10 @@ namespace TorroRia.BLL.Services
             ResultMsg resultMsg = null;
             try
             {
-                resultMsg = CommonUtilService.CheckNetFrameWork();
+                resultMsg = CheckNetFrameWork();
                 if (resultMsg.StatusCode == StatusCodeEnum.OK)
                 {
-                    resultMsg = CommonUtilService.CheckIISEnv();
+                    resultMsg = CheckIISEnv();
                     if (resultMsg.StatusCode == StatusCodeEnum.OK)
                     {
                         resultMsg.StatusCode = StatusCodeEnum.OK;
@@ -936,10 +930,7 @@ namespace TorroRia.BLL.Services
                         // "Version 7.5" gives "7.5" and major "7", "Version 8.5" gives "8", and
                         // "Version 10.0" gives "10." which splits into "10" and "".
                         string version = versionString.ToString().Substring(8, 3);
-                        string[] parts = version.Split(new char[]
-                        {
-                            '.'
-                        });
+                        string[] parts = version.Split('.');
                         if (parts.Length > 1)
                         {
                             majorVersion = parts[0];
@@ -973,7 +964,7 @@ namespace TorroRia.BLL.Services
                         // feature is missing, so only the success status is set here.
                         if ("7".Equals(majorVersion) || "8".Equals(majorVersion) || "10".Equals(majorVersion))
                         {
-                            if (CommonUtilService.CheckIISValid(majorVersion, resultMsg))
+                            if (CheckIISValid(majorVersion, resultMsg))
                             {
                                 resultMsg.StatusCode = StatusCodeEnum.OK;
                             }
@@ -1067,7 +1058,7 @@ namespace TorroRia.BLL.Services
                     string szName = features[i];
                     // A non-empty return is the label of a missing feature; an empty string means
                     // the value exists or the lookup failed inside CheckIISComponent.
-                    missingFeature = CommonUtilService.CheckIISComponent(szIISVersion, "VAL", szKey, szName);
+                    missingFeature = CheckIISComponent(szIISVersion, "VAL", szKey, szName);
                     if (!"".Equals(missingFeature))
                     {
                         ResultMsg resultMsg = new ResultMsg();
@@ -1135,10 +1126,7 @@ namespace TorroRia.BLL.Services
                     // colon would be cut at that colon.
                     if (szName.IndexOf(":") != -1)
                     {
-                        string[] parts = szName.Split(new char[]
-                        {
-                            ':'
-                        });
+                        string[] parts = szName.Split(':');
                         valueName = parts[0];
                         label = parts[1];
                     }
@@ -1183,12 +1171,12 @@ namespace TorroRia.BLL.Services
                 if (registryKey != null)
                 {
                     string[] subKeyNames = registryKey.GetSubKeyNames();
-                    if (subKeyNames != null && subKeyNames.Count<string>() > 0)
+                    if (subKeyNames != null && subKeyNames.Count() > 0)
                     {
-                        for (int i = 0; i < subKeyNames.Count<string>(); i++)
+                        for (int i = 0; i < subKeyNames.Count(); i++)
                         {
                             string version = subKeyNames[i];
-                            CommonUtilService.CheckAsaLocationByVer1(list, sapKey + version, is64BitOperatingSystem, sapWowKey + version, version);
+                            CheckAsaLocationByVer1(list, sapKey + version, is64BitOperatingSystem, sapWowKey + version, version);
                             // The fix-up passes over the whole list after each version subkey, so
                             // earlier entries are processed again; it sets only Type and
                             // DetailVersion from the file on disk, so repeating it gives the same
@@ -1197,7 +1185,7 @@ namespace TorroRia.BLL.Services
                             {
                                 for (int j = 0; j < list.Count; j++)
                                 {
-                                    CommonUtilService.ASA17fix(list[j]);
+                                    ASA17fix(list[j]);
                                 }
                             }
                         }
@@ -1209,12 +1197,12 @@ namespace TorroRia.BLL.Services
                 if (registryKey2 != null)
                 {
                     string[] subKeyNames2 = registryKey2.GetSubKeyNames();
-                    if (subKeyNames2 != null && subKeyNames2.Count<string>() > 0)
+                    if (subKeyNames2 != null && subKeyNames2.Count() > 0)
                     {
-                        for (int k = 0; k < subKeyNames2.Count<string>(); k++)
+                        for (int k = 0; k < subKeyNames2.Count(); k++)
                         {
                             string version = subKeyNames2[k];
-                            CommonUtilService.CheckAsaLocationByVer1(list, sybaseKey + version, is64BitOperatingSystem, sybaseWowKey + version, version);
+                            CheckAsaLocationByVer1(list, sybaseKey + version, is64BitOperatingSystem, sybaseWowKey + version, version);
                         }
                     }
                 }
@@ -1227,7 +1215,7 @@ namespace TorroRia.BLL.Services
             // Sorting by Path in descending order puts, for one Location, ...\Bin64 before
             // ...\Bin32; the sort also runs after an exception, so a partial list is still
             // ordered.
-            list = list.OrderByDescending(x => x.Path).ToList<ASAModel>();
+            list = list.OrderByDescending(x => x.Path).ToList();
             return list;
         }
 
@@ -1250,17 +1238,17 @@ namespace TorroRia.BLL.Services
                 if (registryKey != null)
                 {
                     string[] subKeyNames = registryKey.GetSubKeyNames();
-                    if (subKeyNames != null && subKeyNames.Count<string>() > 0)
+                    if (subKeyNames != null && subKeyNames.Count() > 0)
                     {
-                        for (int i = 0; i < subKeyNames.Count<string>(); i++)
+                        for (int i = 0; i < subKeyNames.Count(); i++)
                         {
                             string version = subKeyNames[i];
-                            CommonUtilService.CheckAsaLocationForExe(list, sapKey + version, is64BitOperatingSystem, sapWowKey + version, version);
+                            CheckAsaLocationForExe(list, sapKey + version, is64BitOperatingSystem, sapWowKey + version, version);
                             if (list.Count > 0)
                             {
                                 for (int j = 0; j < list.Count; j++)
                                 {
-                                    CommonUtilService.ASA17fix(list[j]);
+                                    ASA17fix(list[j]);
                                 }
                             }
                         }
@@ -1270,12 +1258,12 @@ namespace TorroRia.BLL.Services
                 if (registryKey2 != null)
                 {
                     string[] subKeyNames2 = registryKey2.GetSubKeyNames();
-                    if (subKeyNames2 != null && subKeyNames2.Count<string>() > 0)
+                    if (subKeyNames2 != null && subKeyNames2.Count() > 0)
                     {
-                        for (int k = 0; k < subKeyNames2.Count<string>(); k++)
+                        for (int k = 0; k < subKeyNames2.Count(); k++)
                         {
                             string version = subKeyNames2[k];
-                            CommonUtilService.CheckAsaLocationForExe(list, sybaseKey + version, is64BitOperatingSystem, sybaseWowKey + version, version);
+                            CheckAsaLocationForExe(list, sybaseKey + version, is64BitOperatingSystem, sybaseWowKey + version, version);
                         }
                     }
                 }
@@ -1285,7 +1273,7 @@ namespace TorroRia.BLL.Services
                 Logger.PrintStackTrace(ex);
                 Logger.LogError(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetErrorMsg(MethodBase.GetCurrentMethod().Name, ex));
             }
-            list = list.OrderByDescending(x => x.Path).ToList<ASAModel>();
+            list = list.OrderByDescending(x => x.Path).ToList();
             return list;
         }
 
@@ -1318,16 +1306,16 @@ namespace TorroRia.BLL.Services
                         location = locationValue.ToString();
                         // foundFile receives the first matching file name, but only the return codes
                         // are used here.
-                        engineFound = CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile);
-                        win32OdbcFound = CommonUtilService.FindFile(location + "\\Win32", "dbodbc*.dll", ref foundFile);
+                        engineFound = FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile);
+                        win32OdbcFound = FindFile(location + "\\Win32", "dbodbc*.dll", ref foundFile);
                         if (engineFound == 0 && win32OdbcFound == 0)
                         {
                             path = location + "\\Win32";
                         }
                         else
                         {
-                            engineFound = CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile);
-                            bin32OdbcFound = CommonUtilService.FindFile(location + "\\Bin32", "dbodbc*.dll", ref foundFile);
+                            engineFound = FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile);
+                            bin32OdbcFound = FindFile(location + "\\Bin32", "dbodbc*.dll", ref foundFile);
                             if (engineFound == 0 && bin32OdbcFound == 0)
                             {
                                 path = location + "\\Bin32";
@@ -1337,7 +1325,7 @@ namespace TorroRia.BLL.Services
                         // added for the 32-bit side.
                         if (!"".Equals(path))
                         {
-                            CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion));
+                            AddAsaList(list, new ASAModel(path, szVersion));
                         }
                     }
                     // The 64-bit probes run only on a 64-bit OS and only in the native-key branch;
@@ -1345,21 +1333,21 @@ namespace TorroRia.BLL.Services
                     // the Win32 DLL probe did.
                     if (bWin64)
                     {
-                        engineFound = CommonUtilService.FindFile(location + "\\Bin64", "dbeng*.exe", ref foundFile);
+                        engineFound = FindFile(location + "\\Bin64", "dbeng*.exe", ref foundFile);
                         if (engineFound == 0 && bin32OdbcFound == 0)
                         {
                             path = location + "\\Bin64";
-                            CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
+                            AddAsaList(list, new ASAModel(path, szVersion, bWin64));
                         }
                         else if (engineFound == 0 && Logger.IsLogDebugAble)
                         {
                             Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetExecutingMethodLog(MethodBase.GetCurrentMethod().Name, "32-bit ODBC Driver does not exist: " + location + "\\Bin32\\dbodbc*.dll."));
                         }
-                        engineFound = CommonUtilService.FindFile(location + "\\x64", "dbeng*.exe", ref foundFile);
+                        engineFound = FindFile(location + "\\x64", "dbeng*.exe", ref foundFile);
                         if (engineFound == 0 && win32OdbcFound == 0)
                         {
                             path = location + "\\x64";
-                            CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
+                            AddAsaList(list, new ASAModel(path, szVersion, bWin64));
                         }
                         else if (engineFound == 0 && Logger.IsLogDebugAble)
                         {
@@ -1378,16 +1366,16 @@ namespace TorroRia.BLL.Services
                             if (locationValue != null)
                             {
                                 location = locationValue.ToString();
-                                engineFound = CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile);
-                                win32OdbcFound = CommonUtilService.FindFile(location + "\\Win32", "dbodbc*.dll", ref foundFile);
+                                engineFound = FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile);
+                                win32OdbcFound = FindFile(location + "\\Win32", "dbodbc*.dll", ref foundFile);
                                 if (engineFound == 0 && win32OdbcFound == 0)
                                 {
                                     path = location + "\\Win32";
                                 }
                                 else
                                 {
-                                    engineFound = CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile);
-                                    bin32OdbcFound = CommonUtilService.FindFile(location + "\\Bin32", "dbodbc*.dll", ref foundFile);
+                                    engineFound = FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile);
+                                    bin32OdbcFound = FindFile(location + "\\Bin32", "dbodbc*.dll", ref foundFile);
                                     if (engineFound == 0 && bin32OdbcFound == 0)
                                     {
                                         path = location + "\\Bin32";
@@ -1395,7 +1383,7 @@ namespace TorroRia.BLL.Services
                                 }
                                 // This fallback adds without testing path first; AddAsaList drops
                                 // the entry when neither folder qualified and path is still empty.
-                                CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion));
+                                AddAsaList(list, new ASAModel(path, szVersion));
                             }
                         }
                     }
@@ -1435,29 +1423,29 @@ namespace TorroRia.BLL.Services
                         location = locationValue.ToString();
                         if (bWin64)
                         {
-                            if (CommonUtilService.FindFile(location + "\\Bin64", "dbeng*.exe", ref foundFile) == 0)
+                            if (FindFile(location + "\\Bin64", "dbeng*.exe", ref foundFile) == 0)
                             {
                                 path = location + "\\Bin64";
                             }
-                            CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
-                            if (CommonUtilService.FindFile(location + "\\x64", "dbeng*.exe", ref foundFile) == 0)
+                            AddAsaList(list, new ASAModel(path, szVersion, bWin64));
+                            if (FindFile(location + "\\x64", "dbeng*.exe", ref foundFile) == 0)
                             {
                                 path = location + "\\x64";
                             }
-                            CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion, bWin64));
+                            AddAsaList(list, new ASAModel(path, szVersion, bWin64));
                         }
-                        if (CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile) == 0)
+                        if (FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile) == 0)
                         {
                             path = location + "\\Win32";
                         }
                         else
                         {
-                            if (CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile) == 0)
+                            if (FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile) == 0)
                             {
                                 path = location + "\\Bin32";
                             }
                         }
-                        CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion));
+                        AddAsaList(list, new ASAModel(path, szVersion));
                     }
                 }
                 else
@@ -1471,18 +1459,18 @@ namespace TorroRia.BLL.Services
                         if (locationValue != null)
                         {
                             location = locationValue.ToString();
-                            if (CommonUtilService.FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile) == 0)
+                            if (FindFile(location + "\\Win32", "dbeng*.exe", ref foundFile) == 0)
                             {
                                 path = location + "\\Win32";
                             }
                             else
                             {
-                                if (CommonUtilService.FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile) == 0)
+                                if (FindFile(location + "\\Bin32", "dbeng*.exe", ref foundFile) == 0)
                                 {
                                     path = location + "\\Bin32";
                                 }
                             }
-                            CommonUtilService.AddAsaList(list, new ASAModel(path, szVersion));
+                            AddAsaList(list, new ASAModel(path, szVersion));
                         }
                     }
                 }
@@ -1546,10 +1534,7 @@ namespace TorroRia.BLL.Services
                     }
                     if (fileVersion != null && !"".Equals(fileVersion))
                     {
-                        string[] parts = fileVersion.Split(new char[]
-                        {
-                            '.'
-                        });
+                        string[] parts = fileVersion.Split('.');
                         // A version string with other than four dot parts leaves the entry INFO.
                         if (parts.Length == 4)
                         {
@@ -1595,7 +1580,7 @@ namespace TorroRia.BLL.Services
                 if (Directory.Exists(path))
                 {
                     string[] files = Directory.GetFiles(path, filename);
-                    if (files != null && files.Count<string>() > 0)
+                    if (files != null && files.Count() > 0)
                     {
                         szReturnName = files[0];
                         result = 0;
@@ -1708,7 +1693,7 @@ namespace TorroRia.BLL.Services
                 foreach (KeyValuePair<string, string> current in dictionary)
                 {
                     string key = current.Key;
-                    if (CommonUtilService.IsNetServerInstalled(key))
+                    if (IsNetServerInstalled(key))
                     {
                         string displayName = current.Value;
                         // The 12.0 ASN keys (asn120Key and wowAsn120Key) are left out of this test, so a hit
@@ -1716,7 +1701,7 @@ namespace TorroRia.BLL.Services
                         if (asn90Key.Equals(key) || asn100Key.Equals(key) || asn110Key.Equals(key) || wowAsn90Key.Equals(key) || wowAsn100Key.Equals(key) || wowAsn110Key.Equals(key))
                         {
                             resultMsg.RegKey = key;
-                            Install_Component_Information install_Component_Information = CommonUtilService.CheckPowerServerInstalled(key);
+                            Install_Component_Information install_Component_Information = CheckPowerServerInstalled(key);
                             if (install_Component_Information != null)
                             {
                                 resultMsg.Platform = install_Component_Information.PlatForm;
@@ -1828,8 +1813,8 @@ namespace TorroRia.BLL.Services
                 // The folder is a fixed path, not one read from the registry or environment, so an
                 // install on another drive or folder is not found.
                 string dotnetFolder = "C:\\Program Files\\dotnet";
-                int dotnetFound = CommonUtilService.FindFile(dotnetFolder, "dotnet.exe", ref foundFile);
-                if (regKey != null && CommonUtilService.CheckDotNetCoreSDKVesion(szVersion, regKey) && dotnetFound == 0)
+                int dotnetFound = FindFile(dotnetFolder, "dotnet.exe", ref foundFile);
+                if (regKey != null && CheckDotNetCoreSDKVesion(szVersion, regKey) && dotnetFound == 0)
                 {
                     result = true;
                 }
@@ -1860,16 +1845,10 @@ namespace TorroRia.BLL.Services
             try
             {
                 string[] valueNames = regKey.GetValueNames();
-                string[] wanted = szVersion.Split(new char[]
-                {
-                    '.'
-                });
+                string[] wanted = szVersion.Split('.');
                 for (int i = 0; i < valueNames.Length; i++)
                 {
-                    string[] installed = valueNames[i].Split(new char[]
-                    {
-                        '.'
-                    });
+                    string[] installed = valueNames[i].Split('.');
                     // Text equality per part, so "3.1" does not match a value name "03.1.100".
                     if (wanted[0].Equals(installed[0]) && wanted[1].Equals(installed[1]))
                     {
@@ -1902,8 +1881,8 @@ namespace TorroRia.BLL.Services
                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(name);
                 string foundFile = "";
                 string dotnetFolder = "C:\\Program Files (x86)\\dotnet";
-                int dotnetFound = CommonUtilService.FindFile(dotnetFolder, "dotnet.exe", ref foundFile);
-                if (regKey != null && CommonUtilService.CheckDotNetCoreSDKVesion(szVersion, regKey) && dotnetFound == 0)
+                int dotnetFound = FindFile(dotnetFolder, "dotnet.exe", ref foundFile);
+                if (regKey != null && CheckDotNetCoreSDKVesion(szVersion, regKey) && dotnetFound == 0)
                 {
                     result = true;
                 }
@@ -2004,7 +1983,7 @@ namespace TorroRia.BLL.Services
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    if (CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile) == 0 && !string.IsNullOrEmpty(path))
+                    if (FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile) == 0 && !string.IsNullOrEmpty(path))
                     {
                         result = true;
                     }
@@ -2042,7 +2021,7 @@ namespace TorroRia.BLL.Services
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
+                    FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
                     if (!string.IsNullOrEmpty(path))
                     {
                         result = true;
@@ -2080,7 +2059,7 @@ namespace TorroRia.BLL.Services
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
+                    FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
                     if (!string.IsNullOrEmpty(path))
                     {
                         result = true;
@@ -2121,7 +2100,7 @@ namespace TorroRia.BLL.Services
                 if (registryKey != null)
                 {
                     string path = Convert.ToString(registryKey.GetValue("Location"));
-                    CommonUtilService.FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
+                    FindFile(path, "PowerBuilder.Exporter.exe", ref foundFile);
                     if (!string.IsNullOrEmpty(path))
                     {
                         object location = registryKey.GetValue("Location");
@@ -2269,12 +2248,9 @@ namespace TorroRia.BLL.Services
         {
             try
             {
-                string buildnum = toolkitLocation.Version.Split(new char[]
-                {
-                    '.'
-                })[2];
-                string installedIosKey = CommonUtilService.Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)));
-                string installedAndroidKey = CommonUtilService.Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)));
+                string buildnum = toolkitLocation.Version.Split('.')[2];
+                string installedIosKey = Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)));
+                string installedAndroidKey = Getkey(Path.Combine(toolkitLocation.InstallPath, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)));
                 Logger.LogDebug(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "ioskey:" + installedIosKey + "Androidkey:" + installedAndroidKey));
                 // Equals on a null iosKey or androidKey throws, and the catch turns that into
                 // false.
@@ -2325,12 +2301,9 @@ namespace TorroRia.BLL.Services
         {
             try
             {
-                string buildnum = toolkitLocation.Split(new char[]
-                {
-                    '.'
-                })[2];
-                bool iosInstalled = CommonUtilService.IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)), ToolkitInstalledVersion);
-                bool androidInstalled = CommonUtilService.IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)), ToolkitInstalledVersion);
+                string buildnum = toolkitLocation.Split('.')[2];
+                bool iosInstalled = IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "ios", "2020", buildnum)), ToolkitInstalledVersion);
+                bool androidInstalled = IsVersionInstall(Path.Combine(toolkitLocation, string.Format("Package\\AppData\\{0}\\PowerServer {1} Build {2}\\DownloadFiles.xml", "Android", "2020", buildnum)), ToolkitInstalledVersion);
                 Logger.LogDebug(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetBeginMethodLog(MethodBase.GetCurrentMethod().Name, "version:" + iosInstalled.ToString() + androidInstalled.ToString()));
                 if (iosInstalled || androidInstalled)
                 {
@@ -2423,7 +2396,7 @@ namespace TorroRia.BLL.Services
             ResultMsg result = new ResultMsg();
             try
             {
-                if (CommonUtilService.IsFileInUse(pbshrFile) || CommonUtilService.IsFileInUse(pbsysFile) || CommonUtilService.IsFileInUse(pbvmFile))
+                if (IsFileInUse(pbshrFile) || IsFileInUse(pbsysFile) || IsFileInUse(pbvmFile))
                 {
                     result.StatusCode = StatusCodeEnum.Error;
                     result.Type = MessageTypeEnum.Error;
@@ -2517,8 +2490,8 @@ namespace TorroRia.BLL.Services
                 {
                     // Both checks always run, and the update check launches a batch process, so
                     // this branch costs a process start even when the runtime is found.
-                    bool vcRuntimeInstalled = CommonUtilService.CheckVCRuntimeInstalled("14.0");
-                    bool updateInstalled = CommonUtilService.CheckWindowsUpdateInstalled("KB2999226");
+                    bool vcRuntimeInstalled = CheckVCRuntimeInstalled("14.0");
+                    bool updateInstalled = CheckWindowsUpdateInstalled("KB2999226");
                     if (!vcRuntimeInstalled && !updateInstalled)
                     {
                         result = false;
@@ -2547,7 +2520,7 @@ namespace TorroRia.BLL.Services
             List<ResultMsg> list = new List<ResultMsg>();
             try
             {
-                CommonUtilService.GenKBUrlByOS(list);
+                GenKBUrlByOS(list);
                 Logger.LogInfo(typeof(CommonUtilService), MethodBase.GetCurrentMethod().Name, "", CommonUtil.GetEndMethodLog(MethodBase.GetCurrentMethod().Name, "results:" + list.Count));
             }
             catch (Exception ex)
@@ -2564,7 +2537,7 @@ namespace TorroRia.BLL.Services
         /// </summary>
         private static bool CheckKB2533623ForWin7(string osType)
         {
-            return (!"Windows 7".Equals(osType) && !"Windows Server 2008 R2".Equals(osType)) || CommonUtilService.CheckWindowsUpdateInstalled("KB2533623");
+            return (!"Windows 7".Equals(osType) && !"Windows Server 2008 R2".Equals(osType)) || CheckWindowsUpdateInstalled("KB2533623");
         }
 
         /// <summary>
@@ -2584,14 +2557,14 @@ namespace TorroRia.BLL.Services
             string errMsg = "";
             try
             {
-                string batPath = CommonUtilService.WriteTemBat(szKBID);
+                string batPath = WriteTemBat(szKBID);
                 string output;
                 if (batPath != null)
                 {
-                    output = CommonUtilService.ExecBat(batPath, ref errMsg);
+                    output = ExecBat(batPath, ref errMsg);
                     // The batch file is deleted as soon as the run ends, before its output is
                     // examined.
-                    CommonUtilService.DelTemBat(batPath);
+                    DelTemBat(batPath);
                     output = output.Replace("\n", "").Replace("\r", "");
                 }
                 else
@@ -2838,7 +2811,7 @@ namespace TorroRia.BLL.Services
                     {
                         if ("Windows 8.1".Equals(osName))
                         {
-                            if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919442"))
+                            if (!CheckWindowsUpdateInstalled("KB2919442"))
                             {
                                 resultMsg = new ResultMsg();
                                 resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", platform);
@@ -2846,7 +2819,7 @@ namespace TorroRia.BLL.Services
                                 resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42162";
                                 results.Add(resultMsg);
                             }
-                            if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919355"))
+                            if (!CheckWindowsUpdateInstalled("KB2919355"))
                             {
                                 resultMsg = new ResultMsg();
                                 resultMsg.Message = "clearcompressionflag.exe";
@@ -2859,7 +2832,7 @@ namespace TorroRia.BLL.Services
                                 resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42335";
                                 results.Add(resultMsg);
                             }
-                            if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
+                            if (!CheckWindowsUpdateInstalled("KB2999226"))
                             {
                                 resultMsg = new ResultMsg();
                                 resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", platform);
@@ -2871,7 +2844,7 @@ namespace TorroRia.BLL.Services
                             // well for the 8.1 name.
                             return;
                         }
-                        if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919442"))
+                        if (!CheckWindowsUpdateInstalled("KB2919442"))
                         {
                             resultMsg = new ResultMsg();
                             resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", platform);
@@ -2879,7 +2852,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42153";
                             results.Add(resultMsg);
                         }
-                        if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919355"))
+                        if (!CheckWindowsUpdateInstalled("KB2919355"))
                         {
                             resultMsg = new ResultMsg();
                             resultMsg.Message = "clearcompressionflag.exe";
@@ -2892,7 +2865,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42334";
                             results.Add(resultMsg);
                         }
-                        if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
+                        if (!CheckWindowsUpdateInstalled("KB2999226"))
                         {
                             resultMsg = new ResultMsg();
                             resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", platform);
@@ -2903,7 +2876,7 @@ namespace TorroRia.BLL.Services
                     }
                     else
                     {
-                        if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919442"))
+                        if (!CheckWindowsUpdateInstalled("KB2919442"))
                         {
                             resultMsg = new ResultMsg();
                             resultMsg.Message = string.Format("Windows8.1-KB2919442-{0}.msu", platform);
@@ -2911,7 +2884,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42135";
                             results.Add(resultMsg);
                         }
-                        if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2919355"))
+                        if (!CheckWindowsUpdateInstalled("KB2919355"))
                         {
                             resultMsg = new ResultMsg();
                             resultMsg.Message = "clearcompressionflag.exe";
@@ -2924,7 +2897,7 @@ namespace TorroRia.BLL.Services
                             resultMsg.LinkUrl = "https://www.microsoft.com/en-us/download/details.aspx?id=42327";
                             results.Add(resultMsg);
                         }
-                        if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
+                        if (!CheckWindowsUpdateInstalled("KB2999226"))
                         {
                             resultMsg = new ResultMsg();
                             resultMsg.Message = string.Format("Windows8.1-KB2999226-{0}.msu", platform);
@@ -2936,7 +2909,7 @@ namespace TorroRia.BLL.Services
                 }
                 else if ("Windows 8".Equals(osName))
                 {
-                    if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
+                    if (!CheckWindowsUpdateInstalled("KB2999226"))
                     {
                         resultMsg = new ResultMsg();
                         resultMsg.Message = string.Format("Windows8-RT-KB2999226-{0}.msu", platform);
@@ -2987,7 +2960,7 @@ namespace TorroRia.BLL.Services
                     // A false result means this is one of the two names CheckKB2533623ForWin7
                     // tests and the update was not found, so the package entry is added with the
                     // link chosen by bitness.
-                    if (!CommonUtilService.CheckKB2533623ForWin7(osName))
+                    if (!CheckKB2533623ForWin7(osName))
                     {
                         resultMsg = new ResultMsg();
                         resultMsg.Message = string.Format("Windows6.1-KB2533623-{0}.msu", platform);
@@ -3005,7 +2978,7 @@ namespace TorroRia.BLL.Services
                     // CheckUniversalCRT receives the real OS version; with a major below 10 it
                     // accepts either the VC runtime or the update, so only both missing adds this
                     // entry.
-                    if (!CommonUtilService.CheckUniversalCRT(version, osName))
+                    if (!CheckUniversalCRT(version, osName))
                     {
                         resultMsg = new ResultMsg();
                         resultMsg.Message = string.Format("Windows6.1-KB2999226-{0}.msu", platform);
@@ -3059,7 +3032,7 @@ namespace TorroRia.BLL.Services
                         }
                         results.Add(resultMsg);
                     }
-                    if (!CommonUtilService.CheckWindowsUpdateInstalled("KB2999226"))
+                    if (!CheckWindowsUpdateInstalled("KB2999226"))
                     {
                         resultMsg = new ResultMsg();
                         resultMsg.Message = string.Format("Windows6.0-KB2999226-{0}.msu", platform);
@@ -3115,14 +3088,14 @@ namespace TorroRia.BLL.Services
                             processes.Add("dbeng17");
                             // Process names are given without .exe, as Process.GetProcessesByName
                             // expects.
-                            result = CommonUtilService.ExistProcess(processes);
+                            result = ExistProcess(processes);
                             break;
                         }
                     case "Toolkit":
                         {
                             List<string> processes = new List<string>();
                             processes.Add("EonADT60");
-                            result = CommonUtilService.ExistProcess(processes);
+                            result = ExistProcess(processes);
                             break;
                         }
                     case "Help":
@@ -3131,21 +3104,21 @@ namespace TorroRia.BLL.Services
                             // Only the help file under installedPath is tested; a missing file
                             // counts as free.
                             files.Add(Path.Combine(installedPath, "apb.chm"));
-                            result = CommonUtilService.CheckFileInUse(files);
+                            result = CheckFileInUse(files);
                             break;
                         }
                     case "PowerBuilder":
                         // installedSharedPath is the path stored from the Shared subkey;
                         // ExistPBFile adds a further fixed subfolder to it before building file
                         // names.
-                        result = CommonUtilService.ExistPBFile(installedPath, installedSharedPath, versionID, maxversion, pbmajorversion);
+                        result = ExistPBFile(installedPath, installedSharedPath, versionID, maxversion, pbmajorversion);
                         break;
                     case "InfoMaker":
-                        result = CommonUtilService.ExistIMFile(installedPath, installedSharedPath, versionID, maxversion, pbmajorversion);
+                        result = ExistIMFile(installedPath, installedSharedPath, versionID, maxversion, pbmajorversion);
                         break;
                     case "DwConverter":
                     case "ScriptMigrator":
-                        result = CommonUtilService.DWAndPsmCheckSnapFile(iciComponent.InstallPath, componentName, Globals.FILE_SNAPDEVELOP_NAME, "modules\\SnapDevelop.DwExport\\SnapDevelop.DwExport.dll", "modules\\PowerScript.Migrator\\PowerScript.Migrator.dll");
+                        result = DWAndPsmCheckSnapFile(iciComponent.InstallPath, componentName, Globals.FILE_SNAPDEVELOP_NAME, "modules\\SnapDevelop.DwExport\\SnapDevelop.DwExport.dll", "modules\\PowerScript.Migrator\\PowerScript.Migrator.dll");
                         break;
                     case "SnapDevelop":
                         {
@@ -3159,14 +3132,14 @@ namespace TorroRia.BLL.Services
                                 // prefix and pbmajorversion; versionID fills pb{0}.exe, e.g. "190"
                                 // gives pb190.exe.
                                 string pbFolder = iciComponent.InstallPath + "\\PowerBuilder " + pbmajorversion;
-                                string exporterFile = Path.Combine(pbFolder, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+                                string exporterFile = Path.Combine(pbFolder, "DwExport\\PowerBuilder.Exporter.exe");
                                 string pbFile = Path.Combine(pbFolder, string.Format("pb{0}.exe", versionID));
                                 string interopFile = Path.Combine(pbFolder, "PowerBuilder.Interop.dll");
                                 files.Add(exporterFile);
                                 files.Add(pbFile);
                                 files.Add(interopFile);
                             }
-                            result = CommonUtilService.CheckFileInUse(files);
+                            result = CheckFileInUse(files);
                             break;
                         }
                     case "RsDwConverter":
@@ -3174,7 +3147,7 @@ namespace TorroRia.BLL.Services
                         // DWAndPsmCheckSnapFile picks a module DLL only for the names DwConverter
                         // and ScriptMigrator; for these RS names the DLL entry is an empty string,
                         // which IsFileInUse reports as free, so only the IDE executable is tested.
-                        result = CommonUtilService.DWAndPsmCheckSnapFile(iciComponent.InstallPath, componentName, Globals.FILE_SNAPDEVELOP_NAME, "modules\\SnapDevelop.DwExport\\SnapDevelop.DwExport.dll", "modules\\PowerScript.Migrator\\PowerScript.Migrator.dll");
+                        result = DWAndPsmCheckSnapFile(iciComponent.InstallPath, componentName, Globals.FILE_SNAPDEVELOP_NAME, "modules\\SnapDevelop.DwExport\\SnapDevelop.DwExport.dll", "modules\\PowerScript.Migrator\\PowerScript.Migrator.dll");
                         break;
                     case "RapidSnapDevelop":
                         {
@@ -3185,14 +3158,14 @@ namespace TorroRia.BLL.Services
                             if (iciComponent != null)
                             {
                                 string pbFolder = iciComponent.InstallPath + "\\PowerBuilder " + pbmajorversion;
-                                string exporterFile = Path.Combine(pbFolder, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+                                string exporterFile = Path.Combine(pbFolder, "DwExport\\PowerBuilder.Exporter.exe");
                                 string pbFile = Path.Combine(pbFolder, string.Format("pb{0}.exe", versionID));
                                 string interopFile = Path.Combine(pbFolder, "PowerBuilder.Interop.dll");
                                 files.Add(exporterFile);
                                 files.Add(pbFile);
                                 files.Add(interopFile);
                             }
-                            result = CommonUtilService.CheckFileInUse(files);
+                            result = CheckFileInUse(files);
                             break;
                         }
                     default:
@@ -3224,14 +3197,14 @@ namespace TorroRia.BLL.Services
                 if (PB_installed != null)
                 {
                     string pbFolder = PB_installed.InstallPath + "\\PowerBuilder " + pbmajorversion;
-                    string exporterFile = Path.Combine(pbFolder, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+                    string exporterFile = Path.Combine(pbFolder, "DwExport\\PowerBuilder.Exporter.exe");
                     string pbFile = Path.Combine(pbFolder, string.Format("pb{0}.exe", versionID));
                     string interopFile = Path.Combine(pbFolder, "PowerBuilder.Interop.dll");
                     list.Add(exporterFile);
                     list.Add(pbFile);
                     list.Add(interopFile);
                 }
-                result = CommonUtilService.CheckFileInUse(list);
+                result = CheckFileInUse(list);
                 return result;
             }
             catch (Exception ex)
@@ -3269,7 +3242,7 @@ namespace TorroRia.BLL.Services
                 }
                 list.Add(dllFile);
                 list.Add(exeFile);
-                result = CommonUtilService.CheckFileInUse(list);
+                result = CheckFileInUse(list);
                 return result;
             }
             catch (Exception ex)
@@ -3295,7 +3268,7 @@ namespace TorroRia.BLL.Services
                 result.MessageCode = "100005";
                 foreach (string current in process)
                 {
-                    if (CommonUtilService.SystemMethod(current))
+                    if (SystemMethod(current))
                     {
                         result.StatusCode = StatusCodeEnum.Error;
                         result.Type = MessageTypeEnum.WARN;
@@ -3321,7 +3294,7 @@ namespace TorroRia.BLL.Services
         /// </summary>
         private static bool SystemMethod(string ProcessName)
         {
-            return Process.GetProcessesByName(ProcessName).ToList<Process>().Count > 0;
+            return Process.GetProcessesByName(ProcessName).ToList().Count > 0;
         }
 
         /// <summary>
@@ -3339,7 +3312,7 @@ namespace TorroRia.BLL.Services
                 result.StatusCode = StatusCodeEnum.OK;
                 foreach (string current in fileList)
                 {
-                    if (CommonUtilService.IsFileInUse(current))
+                    if (IsFileInUse(current))
                     {
                         result.StatusCode = StatusCodeEnum.Error;
                         result.Type = MessageTypeEnum.WARN;
@@ -3377,7 +3350,7 @@ namespace TorroRia.BLL.Services
             string pbvmFile = Path.Combine(installedSharedPath, string.Format("PBVM{0}.dll", versionID));
             string pbpackFile = Path.Combine(installedSharedPath, string.Format("pbpack{0}.exe", versionID));
             string pbresmonFile = Path.Combine(installedSharedPath, string.Format("pbresmon{0}.exe", versionID));
-            string exporterFile = Path.Combine(installedPath, string.Format("DwExport\\PowerBuilder.Exporter.exe", new object[0]));
+            string exporterFile = Path.Combine(installedPath, "DwExport\\PowerBuilder.Exporter.exe");
             string pbFile = Path.Combine(installedPath, string.Format("pb{0}.exe", versionID));
             string pttsaFile = Path.Combine(installedPath, string.Format("TransTlk\\SA32\\pttsa{0}.exe", versionID));
             string pttFile = Path.Combine(installedPath, string.Format("TransTlk\\ptt{0}.exe", versionID));
@@ -3404,7 +3377,7 @@ namespace TorroRia.BLL.Services
 				cefClientFile,
 				toolsServerFile
 			});
-            return CommonUtilService.CheckFileInUse(CommonUtilService.fileList);
+            return CheckFileInUse(CommonUtilService.fileList);
         }
 
         /// <summary>
@@ -3437,7 +3410,7 @@ namespace TorroRia.BLL.Services
 				demoUnicodeDb,
 				helpFile
 			});
-            return CommonUtilService.CheckFileInUse(CommonUtilService.fileList);
+            return CheckFileInUse(CommonUtilService.fileList);
         }
 
         /// <summary>
@@ -3454,7 +3427,7 @@ namespace TorroRia.BLL.Services
                 result.MessageCode = "100005";
                 foreach (string current in processes)
                 {
-                    if (CommonUtilService.SystemMethod(current))
+                    if (SystemMethod(current))
                     {
                         result.StatusCode = StatusCodeEnum.Error;
                         result.Type = MessageTypeEnum.WARN;
@@ -3484,13 +3457,13 @@ namespace TorroRia.BLL.Services
             string result;
             try
             {
-                if (CommonUtilService.SystemMethod("pb" + versionID))
+                if (SystemMethod("pb" + versionID))
                 {
                     result = "PowerBuilder";
                 }
                 else
                 {
-                    if (CommonUtilService.SystemMethod("im" + versionID))
+                    if (SystemMethod("im" + versionID))
                     {
                         result = "InfoMaker";
                     }
@@ -3525,11 +3498,11 @@ namespace TorroRia.BLL.Services
             };
             installerNames = (from x in installerNames
             where !x.Equals(curProcessName)
-            select x).ToArray<string>();
+            select x).ToArray();
             List<string> list = new List<string>();
             for (int i = 0; i < installerNames.Length; i++)
             {
-                if (CommonUtilService.SystemMethod(installerNames[i]))
+                if (SystemMethod(installerNames[i]))
                 {
                     list.Add("   " + installerNames[i]);
                 }
