@@ -129,7 +129,7 @@ namespace TorroRia
                 this.AddIndividualComponent(downloadInfos, d, this.sub_Individual, operateType);
                 downloadInfos = (from x in downloadInfos
                                  orderby x.Priority
-                                 select x).ToList<DownloadInfoConfig>();
+                                 select x).ToList();
                 // The sorted list replaces the stored download infos before the history is
                 // persisted. An exception anywhere above skips persisting entirely.
                 whf.UpdateDownloadInfos(downloadInfos, true);
@@ -303,7 +303,7 @@ namespace TorroRia
                 }
                 downloadInfos = (from x in downloadInfos
                                  orderby x.Priority
-                                 select x).ToList<DownloadInfoConfig>();
+                                 select x).ToList();
                 userControlInfoFacade.SaveUserControlInfo(dbi, downloadInfos, operateType);
             }
             catch (Exception ex)
@@ -396,13 +396,13 @@ namespace TorroRia
                 // x64, and any other non-zero value, not only 32, selects x86.
                 if (this.curPowerServerPlatform != 0)
                 {
-                    if (this.curPowerServerPlatform == 64)
+                    if (this.curPowerServerPlatform == Globals.Platform_64)
                     {
                         componentNamezip = componentNamezip.Replace("$os$", "x64");
                         displayName += " x64";
                         platform = "x64";
                     }
-                    else if (this.curPowerServerPlatform == 32)
+                    else if (this.curPowerServerPlatform == Globals.Platform_32)
                     {
                         componentNamezip = componentNamezip.Replace("$os$", "x86");
                         displayName += " x86";

@@ -120,7 +120,7 @@ namespace TorroRia
             // Same four-field Tag layout as the buttons, read from a menu item.
             string[] abc = ((MenuItem)sender).Tag.ToString().Split('|');
 
-            ComponentDownloadtest componentinstall_down = new ComponentDownloadtest();
+            ComponentDownload componentinstall_down = new ComponentDownload();
             BaseComponentWindow.ComponentParameterstotal = new List<ComponentParameters>();
             componentinstall_down.fromPage = 1;
             componentinstall_down.p_index = abc[0];
@@ -134,7 +134,7 @@ namespace TorroRia
         private void Only_Button_Click_down(object sender, RoutedEventArgs e)
         {
             string[] tags = ((Button)sender).Tag.ToString().Split('|');
-            ComponentDownloadtest componentinstall_down = new ComponentDownloadtest();
+            ComponentDownload componentinstall_down = new ComponentDownload();
             BaseComponentWindow.ComponentParameterstotal = new List<ComponentParameters>();
             componentinstall_down.fromPage = 1;
             componentinstall_down.p_index = tags[0];

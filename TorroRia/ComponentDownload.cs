@@ -4,9 +4,9 @@ namespace TorroRia
     /// The component window opened by ProductEditon's download buttons: the same choice of
     /// components as ComponentInstallerupdate, handed on to DownloadAndInstallTwo as a download only.
     /// </summary>
-    public class ComponentDownloadtest : ComponentInstallerupdate
+    public class ComponentDownload : ComponentInstallerupdate
     {
-        public ComponentDownloadtest()
+        public ComponentDownload()
         {
             operatePara = (int)ProcessPageEnum.DOWNLOAD;
         }
