@@ -65,7 +65,7 @@ namespace TorroRia
                     // When SelectMRType accepts the MR version, at most one version survives.
                     // Equal versions keep only GA, and a non-empty, different MR version clears
                     // GA.
-                    if (this.SelectMRType(mrVersion))
+                    if (SelectMRType(mrVersion))
                     {
                         if (gaVersion.Equals(mrVersion))
                         {
@@ -88,7 +88,7 @@ namespace TorroRia
                         }
                         else
                         {
-                            ComponentConfig mrComponent = (from x in this.allComponentConfigs
+                            ComponentConfig mrComponent = (from x in allComponentConfigs
                                                            where x.ComponentName.Equals(componentName) && x.Type.Equals("3") && x.Version.Equals(mrVersion)
                                                            select x).FirstOrDefault<ComponentConfig>();
                             if (mrComponent == null)
@@ -103,30 +103,30 @@ namespace TorroRia
                     {
                         isAddMrMain = true;
                         isAddGaMain = true;
-                        this.GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, d, operateType);
-                        this.GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, d, operateType);
+                        GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, d, operateType);
+                        GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, d, operateType);
                         CommonUtil.AddMrVersion(mrMainVersionList, mrVersion, componentName);
                     }
                     else if ("".Equals(gaVersion) && !"".Equals(mrVersion))
                     {
                         isAddMrMain = true;
-                        this.GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, d, operateType);
+                        GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, d, operateType);
                         CommonUtil.AddMrVersion(mrMainVersionList, mrVersion, componentName);
                     }
                     else if (!"".Equals(gaVersion) && "".Equals(mrVersion))
                     {
                         isAddGaMain = true;
-                        this.GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, d, operateType);
+                        GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, d, operateType);
                     }
                 }
                 // Main packages go to the front of the list and individual components to the end.
                 // The priority sort that follows is stable, so entries with equal Priority keep
                 // this insertion order.
-                if (this.TorroRiaConfig.IsDownloadMainPkg == 1)
+                if (TorroRiaConfig.IsDownloadMainPkg == 1)
                 {
-                    this.AddMainInstallPackage(isAddMrMain, isAddGaMain, gaVersion, mrMainVersionList, downloadInfos, whf, d, operateType);
+                    AddMainInstallPackage(isAddMrMain, isAddGaMain, gaVersion, mrMainVersionList, downloadInfos, whf, d, operateType);
                 }
-                this.AddIndividualComponent(downloadInfos, d, this.sub_Individual, operateType);
+                AddIndividualComponent(downloadInfos, d, sub_Individual, operateType);
                 downloadInfos = (from x in downloadInfos
                                  orderby x.Priority
                                  select x).ToList();
@@ -149,7 +149,7 @@ namespace TorroRia
             DownloadBaseInfoConfig dbi = null;
             // A new base info record is created only the first time for this product name. Later
             // calls reuse the stored record and keep its CreateTime, Name and MajorVersion.
-            if (!whf.IsExistDownloadBaseInfoForName(this.productconfig.ProductName))
+            if (!whf.IsExistDownloadBaseInfoForName(productconfig.ProductName))
             {
                 dbi = new DownloadBaseInfoConfig
                 {
@@ -164,11 +164,11 @@ namespace TorroRia
                 }
                 else
                 {
-                    dbi.SaveInstallPath = this.OsReplace(this.TorroRiaConfig.MainInstallLocation);
+                    dbi.SaveInstallPath = OsReplace(TorroRiaConfig.MainInstallLocation);
                 }
-                dbi.Name = this.productconfig.Name;
-                dbi.MajorVersion = this.TorroRiaConfig.DisplayMaxVersion;
-                dbi.ProductName = this.productconfig.ProductName;
+                dbi.Name = productconfig.Name;
+                dbi.MajorVersion = TorroRiaConfig.DisplayMaxVersion;
+                dbi.ProductName = productconfig.ProductName;
                 dbi.Index = "";
                 whf.SaveDownLoadBaseInfo(dbi);
             }
@@ -185,11 +185,11 @@ namespace TorroRia
                 {
                     if (dbi.SaveDownloadPath == save_download_url)
                     {
-                        this.update_url = false;
+                        update_url = false;
                     }
                     else
                     {
-                        this.update_url = true;
+                        update_url = true;
                         dbi.SaveDownloadPath = save_download_url;
                     }
                 }
@@ -197,7 +197,7 @@ namespace TorroRia
             // These fields are set on both the new and the existing record, after the branch.
             dbi.Edition = "";
             dbi.EditionName = "";
-            dbi.ProductSubName = this.productconfig.ProductSubName;
+            dbi.ProductSubName = productconfig.ProductSubName;
             dbi.SavedownloadSubPath = "cache";
             return dbi;
         }
@@ -212,7 +212,7 @@ namespace TorroRia
             {
                 DownloadBaseInfoConfig dbi = null;
                 userControlInfoFacade = UserControlInfoFacade.GetInstance();
-                if (!whf.IsExistDownloadBaseInfoForName(this.productconfig.ProductName))
+                if (!whf.IsExistDownloadBaseInfoForName(productconfig.ProductName))
                 {
                     dbi = new DownloadBaseInfoConfig
                     {
@@ -225,11 +225,11 @@ namespace TorroRia
                     }
                     else
                     {
-                        dbi.SaveInstallPath = this.OsReplace(this.TorroRiaConfig.MainInstallLocation);
+                        dbi.SaveInstallPath = OsReplace(TorroRiaConfig.MainInstallLocation);
                     }
-                    dbi.Name = this.productconfig.Name;
-                    dbi.MajorVersion = this.TorroRiaConfig.DisplayMaxVersion;
-                    dbi.ProductName = this.productconfig.ProductName;
+                    dbi.Name = productconfig.Name;
+                    dbi.MajorVersion = TorroRiaConfig.DisplayMaxVersion;
+                    dbi.ProductName = productconfig.ProductName;
                     dbi.Index = "";
                     whf.SaveDownLoadBaseInfo(dbi);
                 }
@@ -244,20 +244,20 @@ namespace TorroRia
                     {
                         if (dbi.SaveDownloadPath == save_download_url)
                         {
-                            this.update_url = false;
+                            update_url = false;
                         }
                         else
                         {
-                            this.update_url = true;
+                            update_url = true;
                             dbi.SaveDownloadPath = save_download_url;
                         }
                     }
                 }
                 dbi.Edition = "";
-                dbi.ProductSubName = this.productconfig.ProductSubName;
+                dbi.ProductSubName = productconfig.ProductSubName;
                 // Example: Name "X", MajorVersion "2", no ProductSubName and an empty Edition give
                 // "X 2 ", with a trailing space.
-                dbi.DownloadUnpackPath = this.getDownloadUnpackPath(dbi);
+                dbi.DownloadUnpackPath = getDownloadUnpackPath(dbi);
                 List<DownloadInfoConfig> downloadInfos = new List<DownloadInfoConfig>();
                 List<string> mrMainVersionList = new List<string>();
                 string gaVersion = "";
@@ -285,18 +285,18 @@ namespace TorroRia
                             }
                             if (!"".Equals(gaVersion) && !"".Equals(mrVersion))
                             {
-                                this.GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, dbi, operateType);
-                                this.GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, dbi, operateType);
+                                GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, dbi, operateType);
+                                GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, dbi, operateType);
                                 CommonUtil.AddMrVersion(mrMainVersionList, mrVersion, componentName);
                             }
                             else if ("".Equals(gaVersion) && !"".Equals(mrVersion))
                             {
-                                this.GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, dbi, operateType);
+                                GenDownloadInfoConfig(downloadInfos, whf, mrVersion, "3", componentNamezip, componentName, displayName, dbi, operateType);
                                 CommonUtil.AddMrVersion(mrMainVersionList, mrVersion, componentName);
                             }
                             else if (!"".Equals(gaVersion) && "".Equals(mrVersion))
                             {
-                                this.GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, dbi, operateType);
+                                GenDownloadInfoConfig(downloadInfos, whf, gaVersion, "1", componentNamezip, componentName, displayName, dbi, operateType);
                             }
                         }
                     }
@@ -317,7 +317,7 @@ namespace TorroRia
         {
             DownloadBaseInfoConfig dbi = null;
             userControlInfoFacade = UserControlInfoFacade.GetInstance();
-            if (!whf.IsExistDownloadBaseInfoForName(this.productconfig.ProductName))
+            if (!whf.IsExistDownloadBaseInfoForName(productconfig.ProductName))
             {
                 dbi = new DownloadBaseInfoConfig
                 {
@@ -330,11 +330,11 @@ namespace TorroRia
                 }
                 else
                 {
-                    dbi.SaveInstallPath = this.OsReplace(this.TorroRiaConfig.MainInstallLocation);
+                    dbi.SaveInstallPath = OsReplace(TorroRiaConfig.MainInstallLocation);
                 }
-                dbi.Name = this.productconfig.Name;
-                dbi.MajorVersion = this.TorroRiaConfig.DisplayMaxVersion;
-                dbi.ProductName = this.productconfig.ProductName;
+                dbi.Name = productconfig.Name;
+                dbi.MajorVersion = TorroRiaConfig.DisplayMaxVersion;
+                dbi.ProductName = productconfig.ProductName;
                 dbi.Index = "";
                 whf.SaveDownLoadBaseInfo(dbi);
             }
@@ -349,18 +349,18 @@ namespace TorroRia
                 {
                     if (dbi.SaveDownloadPath == save_download_url)
                     {
-                        this.update_url = false;
+                        update_url = false;
                     }
                     else
                     {
-                        this.update_url = true;
+                        update_url = true;
                         dbi.SaveDownloadPath = save_download_url;
                     }
                 }
             }
             dbi.Edition = "";
-            dbi.ProductSubName = this.productconfig.ProductSubName;
-            dbi.DownloadUnpackPath = this.getDownloadUnpackPath(dbi);
+            dbi.ProductSubName = productconfig.ProductSubName;
+            dbi.DownloadUnpackPath = getDownloadUnpackPath(dbi);
             userControlInfoFacade.SaveDownLoadBaseInfo(dbi);
         }
         private void GenDownloadInfoConfig(List<DownloadInfoConfig> downloadInfos, TorroRiaHistoryConfigFacade whf, string version, string type, string componentNamezip, string componentName, string displayName, DownloadBaseInfoConfig dbi, int operateType)
@@ -369,13 +369,13 @@ namespace TorroRia
 
             // The match accepts the requested type or type "4". If no component matches,
             // FirstOrDefault returns null and the next line throws NullReferenceException.
-            ComponentConfig componentConfig = (from x in this.productVersionconfigFacade.AcquireAllComponents()
+            ComponentConfig componentConfig = (from x in productVersionconfigFacade.AcquireAllComponents()
                                                where x.ComponentName.Equals(componentName) && (x.Type.Equals(type) || x.Type.Equals("4")) && x.Version.Equals(version)
                                                select x).FirstOrDefault<ComponentConfig>();
             // The zip name from the component config overrides the componentNamezip argument.
             componentNamezip = componentConfig.ZipName;
             string platform = "x86";
-            string parentPath = this.GetParentPath(componentConfig.Version, componentName, dbi, this.TorroRiaConfig.CurrentLanguage, componentConfig.TypeName, operateType);
+            string parentPath = GetParentPath(componentConfig.Version, componentName, dbi, TorroRiaConfig.CurrentLanguage, componentConfig.TypeName, operateType);
             // For this component the "$os$" placeholder in the zip name is replaced by the
             // platform. With operateType 1, two entries are produced, x64 first and then x86.
             if ("PowerServerMobile".Equals(componentName))
@@ -384,25 +384,25 @@ namespace TorroRia
                 {
                     string zipNameX64 = componentNamezip.Replace("$os$", "x64");
                     string displayNameX64 = displayName + " x64";
-                    item = this.GenDownloadInfo(type, zipNameX64, componentName, displayNameX64, componentConfig, dbi, "x64", parentPath);
+                    item = GenDownloadInfo(type, zipNameX64, componentName, displayNameX64, componentConfig, dbi, "x64", parentPath);
                     downloadInfos.Add(item);
                     componentNamezip = componentNamezip.Replace("$os$", "x86");
                     displayName += " x86";
-                    item = this.GenDownloadInfo(type, componentNamezip, componentName, displayName, componentConfig, dbi, "x86", parentPath);
+                    item = GenDownloadInfo(type, componentNamezip, componentName, displayName, componentConfig, dbi, "x86", parentPath);
                     downloadInfos.Add(item);
                     return;
                 }
                 // A curPowerServerPlatform of 0 follows the bitness of the running OS. 64 selects
                 // x64, and any other non-zero value, not only 32, selects x86.
-                if (this.curPowerServerPlatform != 0)
+                if (curPowerServerPlatform != 0)
                 {
-                    if (this.curPowerServerPlatform == Globals.Platform_64)
+                    if (curPowerServerPlatform == Globals.Platform_64)
                     {
                         componentNamezip = componentNamezip.Replace("$os$", "x64");
                         displayName += " x64";
                         platform = "x64";
                     }
-                    else if (this.curPowerServerPlatform == Globals.Platform_32)
+                    else if (curPowerServerPlatform == Globals.Platform_32)
                     {
                         componentNamezip = componentNamezip.Replace("$os$", "x86");
                         displayName += " x86";
@@ -427,11 +427,11 @@ namespace TorroRia
                     displayName += " x86";
                     platform = "x86";
                 }
-                item = this.GenDownloadInfo(type, componentNamezip, componentName, displayName, componentConfig, dbi, platform, parentPath);
+                item = GenDownloadInfo(type, componentNamezip, componentName, displayName, componentConfig, dbi, platform, parentPath);
                 downloadInfos.Add(item);
                 return;
             }
-            item = this.GenDownloadInfo(type, componentNamezip, componentName, displayName, componentConfig, dbi, "x86", parentPath);
+            item = GenDownloadInfo(type, componentNamezip, componentName, displayName, componentConfig, dbi, "x86", parentPath);
             downloadInfos.Add(item);
         }
 
@@ -453,7 +453,7 @@ namespace TorroRia
             downloadInfoConfig.InstallerLogName = cc.InstallerLogName;
             string prefix = "";
             string subPath = cc.SubPath;
-            prefix = this.productVersionconfigFacade.UrlPrefix(cc.Type, cc.Index, cc.ComponentName);
+            prefix = productVersionconfigFacade.UrlPrefix(cc.Type, cc.Index, cc.ComponentName);
             // The URL is built as prefix, then SubPath, then zip name plus COMPONENT_EXPAND_NAME.
             // For example, prefix "p", SubPath "s" and zip "z" give "p", "s" and "z" plus the
             // extension joined by CommonUtil.Combine.
@@ -467,7 +467,7 @@ namespace TorroRia
             // request still gets install parameters.
             if ("1".Equals(type) || "3".Equals(type))
             {
-                downloadInfoConfig.InstallParas = this.SetInstallPara(componentName);
+                downloadInfoConfig.InstallParas = SetInstallPara(componentName);
             }
             return downloadInfoConfig;
         }
@@ -478,12 +478,12 @@ namespace TorroRia
             // Any operateType other than 1 roots the path under "_temp\<ProductName>".
             if (operateType != 1)
             {
-                parentPath = this.getDownloadUnpackPath(dbi, version, language, typeName, componentName);
+                parentPath = getDownloadUnpackPath(dbi, version, language, typeName, componentName);
                 parentPath = Path.Combine("_temp", dbi.ProductName, parentPath);
             }
             else
             {
-                parentPath = this.getDownloadUnpackPath(dbi, version, language, typeName, componentName);
+                parentPath = getDownloadUnpackPath(dbi, version, language, typeName, componentName);
             }
             // A leading separator is stripped because a rooted path would make a later
             // Path.Combine discard the earlier segments.
@@ -521,11 +521,11 @@ namespace TorroRia
             string buildVersion = VersionUtil.GetBuildVersion(version, componentName);
             // Contains is used rather than Equals, so any configured version containing this
             // string counts. When nothing matches, the result stays empty.
-            if ((from x in this.productVersionconfigFacade.AcquireAllComponents()
+            if ((from x in productVersionconfigFacade.AcquireAllComponents()
                  where x.ComponentName.Equals(componentName) && x.Version.Contains(version)
                  select x).FirstOrDefault<ComponentConfig>() != null)
             {
-                productVersion = this.productVersionconfigFacade.Config.Version.Trim();
+                productVersion = productVersionconfigFacade.Config.Version.Trim();
                 // Example: ProductName "P", config version "1.0", build "123", language "en" and
                 // typeName "T" give "P-1.0-123-en-T".
                 result = dbi.ProductName + "-" + productVersion + "-" + buildVersion + "-" + language + "-" + typeName;
@@ -538,26 +538,26 @@ namespace TorroRia
             List<DownloadInfoConfig> list = new List<DownloadInfoConfig>();
             // The GA main package is added only if GA entries were generated and its name is
             // listed in lsMainPackages.
-            if (isAddGaMain && this.mainInstallPackage != null && (from x in this.lsMainPackages
-                                                                    where x.MainPackageName.Equals(this.mainInstallPackage.ComponentName)
+            if (isAddGaMain && mainInstallPackage != null && (from x in lsMainPackages
+                                                                    where x.MainPackageName.Equals(mainInstallPackage.ComponentName)
                                                                     select x).FirstOrDefault<IncludeMainPackageConfig>() != null)
             {
-                string prefix = this.productVersionconfigFacade.UrlPrefix(this.mainInstallPackage.Type, this.mainInstallPackage.Index, this.mainInstallPackage.ComponentName);
-                DownloadInfoConfig downloadInfoConfig = whf.GetDownloadInfoConfig(this.mainInstallPackage, prefix);
-                downloadInfoConfig.ParentPath = this.GetParentPath(downloadInfoConfig.Version, downloadInfoConfig.ComponentName, dbi, this.TorroRiaConfig.CurrentLanguage, this.mainInstallPackage.TypeName, operateType);
+                string prefix = productVersionconfigFacade.UrlPrefix(mainInstallPackage.Type, mainInstallPackage.Index, mainInstallPackage.ComponentName);
+                DownloadInfoConfig downloadInfoConfig = whf.GetDownloadInfoConfig(mainInstallPackage, prefix);
+                downloadInfoConfig.ParentPath = GetParentPath(downloadInfoConfig.Version, downloadInfoConfig.ComponentName, dbi, TorroRiaConfig.CurrentLanguage, mainInstallPackage.TypeName, operateType);
                 list.Add(downloadInfoConfig);
             }
             // Only the name of the first MR main package is checked against lsMainPackages, and
             // the check gates all MR main packages.
-            if (isAddMrMain && this.mrMainInstallPackages.Count > 0 && (from x in this.lsMainPackages
-                                                                        where x.MainPackageName.Equals(this.mrMainInstallPackages[0].ComponentName)
+            if (isAddMrMain && mrMainInstallPackages.Count > 0 && (from x in lsMainPackages
+                                                                        where x.MainPackageName.Equals(mrMainInstallPackages[0].ComponentName)
                                                                         select x).FirstOrDefault<IncludeMainPackageConfig>() != null)
             {
                 for (int i = 0; i < mrMainVersionList.Count; i++)
                 {
                     string mrVersionItem = mrMainVersionList[i];
                     ComponentConfig item = null;
-                    List<ComponentConfig> source = (from x in this.mrMainInstallPackages
+                    List<ComponentConfig> source = (from x in mrMainInstallPackages
                                                     where x.Version.Contains(mrVersionItem)
                                                     select x).ToList();
                     // Version.Contains can match several packages. When it does, only the one
@@ -575,9 +575,9 @@ namespace TorroRia
                     }
                     if (item != null)
                     {
-                        string prefix2 = this.productVersionconfigFacade.UrlPrefix(item.Type, item.Index, item.ComponentName);
+                        string prefix2 = productVersionconfigFacade.UrlPrefix(item.Type, item.Index, item.ComponentName);
                         DownloadInfoConfig downloadInfoConfig = whf.GetDownloadInfoConfig(item, mrVersionItem, prefix2);
-                        downloadInfoConfig.ParentPath = this.GetParentPath(downloadInfoConfig.Version, downloadInfoConfig.ComponentName, dbi, this.TorroRiaConfig.CurrentLanguage, item.TypeName, operateType);
+                        downloadInfoConfig.ParentPath = GetParentPath(downloadInfoConfig.Version, downloadInfoConfig.ComponentName, dbi, TorroRiaConfig.CurrentLanguage, item.TypeName, operateType);
                         // The same component name and version is never added twice, even if
                         // mrMainVersionList repeats a version.
                         if ((from x in list
@@ -607,7 +607,7 @@ namespace TorroRia
                     string type = tagFields[4];
                     // Only type "7" individual configs are considered. Tags with no matching
                     // config are skipped without any message.
-                    IndividualComponentConfig individualComponentConfig = (from x in this.allIndividualComponentConfigs
+                    IndividualComponentConfig individualComponentConfig = (from x in allIndividualComponentConfigs
                                                                            where x.Type.Equals("7") && x.ComponentName.Equals(componentName)
                                                                            select x).FirstOrDefault<IndividualComponentConfig>();
                     if (individualComponentConfig != null)
@@ -629,7 +629,7 @@ namespace TorroRia
                             // path, so mainInstallPackage must not be null here.
                             parentPath = CommonUtil.Combine(new string[]
                             {
-                                this.GetParentPath(this.mainInstallPackage.Version, this.mainInstallPackage.ComponentName, dbi, this.TorroRiaConfig.CurrentLanguage, this.mainInstallPackage.TypeName, operateType),
+                                GetParentPath(mainInstallPackage.Version, mainInstallPackage.ComponentName, dbi, TorroRiaConfig.CurrentLanguage, mainInstallPackage.TypeName, operateType),
                                 individualComponentConfig.ParentPath
                             });
                         }
@@ -645,7 +645,7 @@ namespace TorroRia
                         {
                             platform = "x64";
                         }
-                        item = this.GenDownloadInfo(type, componentNamezip, componentName, displayName, individualComponentConfig, dbi, platform, parentPath);
+                        item = GenDownloadInfo(type, componentNamezip, componentName, displayName, individualComponentConfig, dbi, platform, parentPath);
                         item.StartFileName = startFileName;
                         downloadInfos.Add(item);
                     }
